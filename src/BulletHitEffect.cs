@@ -1,0 +1,60 @@
+using System;
+using UnityEngine;
+
+public class BulletHitEffect : MonoBehaviour
+{
+	public GameObject prefabSandbag;
+
+	public GameObject prefabCement;
+
+	public GameObject prefabMetal;
+
+	public GameObject prefabWood;
+
+	public GameObject prefabRedBrick;
+
+	[HideInInspector]
+	public string tagHitTarget;
+
+	private static float DestroyEffectsDelay = 1f;
+
+	/// <summary>
+	/// tagHitTarget must be set before Start runs, and tags must match these strings exactly. With
+	/// no match nothing spawns, but the object is still destroyed.
+	/// </summary>
+	private void Start()
+	{
+		GameObject gameObject = null;
+		if (this.tagHitTarget == "Sandbag")
+		{
+			gameObject = (UnityEngine.Object.Instantiate(this.prefabSandbag) as GameObject);
+		}
+		else if (this.tagHitTarget == "Cement")
+		{
+			gameObject = (UnityEngine.Object.Instantiate(this.prefabCement) as GameObject);
+		}
+		else if (this.tagHitTarget == "Maetl")
+		{
+			gameObject = (UnityEngine.Object.Instantiate(this.prefabMetal) as GameObject);
+		}
+		else if (this.tagHitTarget == "Wood")
+		{
+			gameObject = (UnityEngine.Object.Instantiate(this.prefabWood) as GameObject);
+		}
+		else if (this.tagHitTarget == "RedBrick")
+		{
+			gameObject = (UnityEngine.Object.Instantiate(this.prefabRedBrick) as GameObject);
+		}
+		if (gameObject != null)
+		{
+			Transform transform = gameObject.transform;
+			// Parented with an identity local transform, so the effect sits at the hit point and
+			// is destroyed together with this object after DestroyEffectsDelay.
+			transform.parent = base.gameObject.transform;
+			transform.localPosition = Vector3.zero;
+			transform.localRotation = Quaternion.identity;
+			transform.localScale = Vector3.one;
+		}
+		UnityEngine.Object.Destroy(base.gameObject, BulletHitEffect.DestroyEffectsDelay);
+	}
+}

@@ -1,0 +1,3 @@
+public class C_Channel_android_Dev : C_Channel_None
+{
+}

@@ -1,0 +1,133 @@
+using System.Collections;
+using System.Collections.Generic;
+using LS;
+
+public  abstract class Protocol_New
+{
+    protected Protocol_New() { }
+
+    #region 应用资源。
+    public static void Opr_AddItemDict(Dictionary<int, int> addItems)
+    {
+		foreach (var pair in addItems)
+		{
+			if (pair.Key == 1)
+			{
+				PlayerInfo.AddGolds(pair.Value);
+				continue;
+			}
+			
+			if (pair.Key == 2)
+			{
+				PlayerInfo.AddDiamonds(pair.Value);
+				continue;
+			}
+
+			if (pair.Key == 3)
+			{
+				PlayerInfo.AddNewCurrency(pair.Value);
+				continue;
+			}
+
+			if (pair.Key == 45)
+			{
+				UITaskSystem.vibrant += pair.Value;
+				continue;
+			}
+
+			ItemTemplate itemTemplate = null;
+			if ( Item.GetItemTemplate( pair.Key, out itemTemplate ) )
+			{
+                if(itemTemplate.type == 3)
+                {
+                    PlayerInfo_Skill.AddSkillUseTimes(itemTemplate.linkID, pair.Value);
+                }
+                else
+                {
+                    PlayerInfo.AddItem(pair.Key, pair.Value);
+                }
+            }
+		}
+    }
+
+    public static void Opr_DelItemDict(Dictionary<int, int> addItems)
+    {
+		foreach (var pair in addItems)
+		{
+			if (pair.Key == 1)
+			{
+				PlayerInfo.ReduceGolds(pair.Value);
+				continue;
+			}
+			
+			if (pair.Key == 2)
+			{
+				PlayerInfo.ReduceDiamonds(pair.Value);
+				continue;
+			}
+
+			if (pair.Key == 3)
+			{
+				PlayerInfo.ReduceNewCurrency(pair.Value);
+				continue;
+			}
+
+			ItemTemplate itemTemplate = null;
+			if ( Item.GetItemTemplate( pair.Key, out itemTemplate ) )
+			{
+                if (itemTemplate.type == 3)
+                {
+                    PlayerInfo_Skill.SubSkillUseTimes(itemTemplate.linkID, pair.Value);
+                }
+                else
+                {
+				    PlayerInfo.ReduceItem(pair.Key, pair.Value);
+                }
+			}
+		}
+    }
+
+    public static void Opr_AddItemList(IList<ItemData> AddItemListList)
+    {
+        foreach (var pair in AddItemListList)
+        {
+			if (pair.id == 1)
+			{
+				PlayerInfo.AddGolds(pair.number);
+				continue;
+			}
+			
+			if (pair.id == 2)
+			{
+				PlayerInfo.AddDiamonds(pair.number);
+				continue;
+			}
+
+			if (pair.id == 3)
+            {
+                PlayerInfo.AddNewCurrency(pair.number);
+				continue;
+			}
+
+			if (pair.id == 45)
+			{
+				UITaskSystem.vibrant += pair.number;
+				continue;
+			}
+
+			ItemTemplate itemTemplate = null;
+			if ( Item.GetItemTemplate( pair.id, out itemTemplate ) )
+			{
+                if (itemTemplate.type == 3)
+                {
+                    PlayerInfo_Skill.AddSkillUseTimes(itemTemplate.linkID, pair.number);
+                }
+                else
+                {
+				    PlayerInfo.AddItem(pair.id, pair.number);
+                }
+			}
+        }
+    }
+    #endregion
+}

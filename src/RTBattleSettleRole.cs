@@ -1,0 +1,13 @@
+/// <summary>
+/// One settlement row per role: name, kills, deaths and exp.
+/// </summary>
+public class RTBattleSettleRole
+{
+	public string name;
+
+	public int kill_count;
+
+	public int dead_count;
+
+	public int exp;
+}

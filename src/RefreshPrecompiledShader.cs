@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class RefreshPrecompiledShader : MonoBehaviour
+{
+void Awake()
+{
+}
+}

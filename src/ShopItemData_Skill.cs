@@ -1,0 +1,4 @@
+public class ShopItemData_Skill : ShopItemData
+{
+    public int skillId;     // link_id
+}

@@ -1,0 +1,14 @@
+using System.Xml.Serialization;
+using System.Runtime.CompilerServices;
+using System.Linq.Expressions;
+
+
+
+public enum ShopmentType
+{
+	/// <summary>
+	/// This is the only member and it is 0, so a default-initialized field already reads as a
+	/// weapon.
+	/// </summary>
+	EQUIP_WEAPON = 0,	// 武器
+}

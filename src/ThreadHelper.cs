@@ -1,0 +1,31 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class ThreadHelper : MonoBehaviour
+{
+
+    /// <summary>
+    /// Static, so actions queued before this component exists still run once it updates.
+    /// </summary>
+    public static Queue<Action> queue = new Queue<Action>();
+
+	void Awake()
+	{
+		DontDestroyOnLoad (this);
+	}
+
+	public static void RunUiThread (Action action)
+	{
+		queue.Enqueue(action);
+	}
+
+	void Update()
+	{
+        // Drains everything, including actions queued during the drain, within the same frame.
+        while (queue.Count > 0)
+        {
+            queue.Dequeue().Invoke();
+        }
+	}
+}

@@ -61,6 +61,27 @@ public abstract class AIBehaviorSmart
     /// </summary>
     protected bool bPaused;
 
+    // Behaviours are not components; these give the subclasses the Object/Component calls they use.
+    protected static Object Instantiate(Object original)
+    {
+        return Object.Instantiate(original);
+    }
+
+    protected static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+    {
+        return Object.Instantiate(original, position, rotation);
+    }
+
+    protected static void Destroy(Object obj, float t = 0.0f)
+    {
+        Object.Destroy(obj, t);
+    }
+
+    protected T GetComponent<T>() where T : Component
+    {
+        return gameObject.GetComponent<T>();
+    }
+
     /// <summary>
     /// param is not used here. Subclasses read it through InitCustomizedParam. The trigger list
     /// starts empty.

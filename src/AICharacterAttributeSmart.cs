@@ -1,5 +1,4 @@
 using UnityEngine;
-using Protocol;
 
 /// <summary>
 /// Combat attributes for the smart AI units. Level, stats and bomb damage come from the attribute

@@ -15,6 +15,7 @@ public abstract class AIControllerSmart : AIBase
         ON_GROUND = 0,
         IN_AIR,
         Escape,
+        ON_THE_GROUND_IDLE,
     }
 
 

@@ -50,6 +50,7 @@ public class AIControllerVampire : AIControllerSmart
         public GameObject m_DisappeareEffect;
         public GameObject m_TracerEffect;
         public GameObject m_Target;
+        public float m_DisappeareTime = 1.0f;
     }
 
     [Serializable]
@@ -156,28 +157,28 @@ public class AIControllerVampire : AIControllerSmart
         // TRACER to TRACER4 differ only in which tracer point they teleport to, by index into
         // m_TracerPoint.
         TRACER = new BehaviorTracerSmart(animator, this, aiCharacterAttribute, this.gameObject);
-        ((BehaviorTracerSmart)TRACER).InitCustomizedParam(m_TracerConfig.m_Target, m_TracerConfig.m_TracerPoint[0], m_TracerConfig.m_EffectPoint, m_TracerConfig.m_DisappeareEffect, m_TracerConfig.m_TracerEffect);
+        ((BehaviorTracerSmart)TRACER).InitCustomizedParam(m_TracerConfig.m_Target, m_TracerConfig.m_TracerPoint[0], m_TracerConfig.m_EffectPoint, m_TracerConfig.m_DisappeareEffect, m_TracerConfig.m_TracerEffect, m_TracerConfig.m_DisappeareTime);
         behaviorList.Add(TRACER);
         trigger = new AIBehaviorTriggerSmart(false, BehaviorTriggerType.Done);
         TRACER.InsertNextBehaviorTrigger(trigger);
 
 
 		TRACER2 = new BehaviorTracerSmart(animator, this, aiCharacterAttribute, this.gameObject);
-		((BehaviorTracerSmart)TRACER2).InitCustomizedParam(m_TracerConfig.m_Target, m_TracerConfig.m_TracerPoint[1], m_TracerConfig.m_EffectPoint, m_TracerConfig.m_DisappeareEffect, m_TracerConfig.m_TracerEffect);
+		((BehaviorTracerSmart)TRACER2).InitCustomizedParam(m_TracerConfig.m_Target, m_TracerConfig.m_TracerPoint[1], m_TracerConfig.m_EffectPoint, m_TracerConfig.m_DisappeareEffect, m_TracerConfig.m_TracerEffect, m_TracerConfig.m_DisappeareTime);
 		behaviorList.Add(TRACER2);
 		trigger = new AIBehaviorTriggerSmart(false, BehaviorTriggerType.Done);
 		TRACER2.InsertNextBehaviorTrigger(trigger);
 
 
 		TRACER3 = new BehaviorTracerSmart(animator, this, aiCharacterAttribute, this.gameObject);
-		((BehaviorTracerSmart)TRACER3).InitCustomizedParam(m_TracerConfig.m_Target, m_TracerConfig.m_TracerPoint[2], m_TracerConfig.m_EffectPoint, m_TracerConfig.m_DisappeareEffect, m_TracerConfig.m_TracerEffect);
+		((BehaviorTracerSmart)TRACER3).InitCustomizedParam(m_TracerConfig.m_Target, m_TracerConfig.m_TracerPoint[2], m_TracerConfig.m_EffectPoint, m_TracerConfig.m_DisappeareEffect, m_TracerConfig.m_TracerEffect, m_TracerConfig.m_DisappeareTime);
 		behaviorList.Add(TRACER3);
 		trigger = new AIBehaviorTriggerSmart(false, BehaviorTriggerType.Done);
 		TRACER3.InsertNextBehaviorTrigger(trigger);
 
 
         TRACER4 = new BehaviorTracerSmart(animator, this, aiCharacterAttribute, this.gameObject);
-        ((BehaviorTracerSmart)TRACER4).InitCustomizedParam(m_TracerConfig.m_Target, m_TracerConfig.m_TracerPoint[3], m_TracerConfig.m_EffectPoint, m_TracerConfig.m_DisappeareEffect, m_TracerConfig.m_TracerEffect);
+        ((BehaviorTracerSmart)TRACER4).InitCustomizedParam(m_TracerConfig.m_Target, m_TracerConfig.m_TracerPoint[3], m_TracerConfig.m_EffectPoint, m_TracerConfig.m_DisappeareEffect, m_TracerConfig.m_TracerEffect, m_TracerConfig.m_DisappeareTime);
         behaviorList.Add(TRACER4);
         trigger = new AIBehaviorTriggerSmart(false, BehaviorTriggerType.Done);
         TRACER4.InsertNextBehaviorTrigger(trigger);
@@ -189,7 +190,7 @@ public class AIControllerVampire : AIControllerSmart
         BOOMATTACK.InsertNextBehaviorTrigger(trigger);
 
         DEAD = new BehaviorDieRagdollSmart(animator, this, aiCharacterAttribute, this.gameObject);
-        ((BehaviorDieRagdollSmart)DEAD).InitCustomizedParam(m_DeadRogdoll, m_DeadAudioClip);
+        ((BehaviorDieRagdollSmart)DEAD).InitCustomizedParam(m_DeadRogdoll, m_DeadAudioClip, 0.3f);
         behaviorList.Add(DEAD);
         trigger = new AIBehaviorTriggerSmart(false, BehaviorTriggerType.Done);
         DEAD.InsertNextBehaviorTrigger(trigger);

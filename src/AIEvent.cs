@@ -12,6 +12,10 @@ public class AIEvent
         eventData = data;
     }
 
+    public AIEvent(AIEventID id) : this(id, null)
+    {
+    }
+
     /// <summary>
     /// An explicit cast, so asking for the wrong type throws InvalidCastException.
     /// </summary>

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
 
-using GameUpdateKit;
 using GameToolsOperator;
 
 /// <summary>
@@ -398,7 +397,7 @@ public class AssetUpdateManager<T> : SingletonClass<AssetUpdateManager<T>> where
 	/// <param name="assetname">Assetname.</param>
 	/// <param name="loadFinish">Load finish.</param>
 	/// <param name="isForceUnload">Unload type.</param>
-	public void UnLoad (string bundlename, string assetname, OnAssetLoadFinish loadFinish, UnloadStyleMode isForceUnload = UnloadStyleMode.ForceNone)
+	public void UnLoad (string bundlename, string assetname, OnAssetLoadFinish loadFinish = null, UnloadStyleMode isForceUnload = UnloadStyleMode.ForceNone)
 	{ 
 		string resName = GameStringOperator.getConcatStringValue (bundlename,assetchar,assetname);
 		// Inner resources have no bundles; nothing is released and the entry stays in the lookup.

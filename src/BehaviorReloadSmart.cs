@@ -30,7 +30,7 @@ public class BehaviorReloadSmart : AIBehaviorSmart
 
         m_ReloadTimeAcc = 0.0f;
 
-        if (aiController.EPosStatus == PositionStatus.Stand)
+        if (aiController.EPosStatus == AIControllerSmart.PosStatus.ON_GROUND)
         {
             // BeginReload 1 selects the standing reload, and 2 selects it for every other posture.
             animator.SetInteger("BeginReload", 1);
@@ -48,7 +48,7 @@ public class BehaviorReloadSmart : AIBehaviorSmart
         // Only the timer is reset here. A reload cut short leaves curAmmoNum unchanged.
         m_ReloadTimeAcc = 0.0f;
 
-        if (aiController.EPosStatus == PositionStatus.Stand)
+        if (aiController.EPosStatus == AIControllerSmart.PosStatus.ON_GROUND)
         {
             // -1 leaves the reload animation in either posture.
             animator.SetInteger("BeginReload", -1);
@@ -93,7 +93,7 @@ public class BehaviorReloadSmart : AIBehaviorSmart
             }
             
             aiController.OnTrigger(BehaviorTriggerType.Done);
-            if (aiController.EPosStatus == PositionStatus.Stand)
+            if (aiController.EPosStatus == AIControllerSmart.PosStatus.ON_GROUND)
             {
                 animator.SetInteger("BeginReload", -1);
             }

@@ -18,7 +18,7 @@ public class ChestSystem {
         {
             if (_categories == null)
             {
-                _categories = ChestCategoryType.enum_id_list.ToDictionary(id => id, id => {
+                _categories = ChestCategoryType.enum_id_list.ToDictionary<int, int, ChestCategory>(id => id, id => {
                     var slotType = (int)(double)ChestConfig.categoryConfigs[id]["slotType"];
                     switch (slotType)
                     {
@@ -66,7 +66,7 @@ public class ChestSystem {
         }
     }
 
-    public void Gain(int category, string chestId, bool repeat)
+    public void Gain(int category, string chestId, bool repeat = false)
     {
         var chestCategory = categories[category];
         chestGain = chestCategory.AddChest(new ChestData(chestId, repeat));

@@ -320,7 +320,7 @@ public class Discount : MonoBehaviour {
 	void OnClickBuyBtn(GameObject go)
 	{
 		// Checks diamonds for the full total. On failure the tip stays open.
-		if (!PlayerInfo.check_money((PriceType)(eValueType.DIAMOND), price * buy_count))
+		if (!PlayerInfo.check_money((int)CURRENCY_ITEM_ID.DIAMOND, price * buy_count))
 			return;
 		
 		LS.LocalServer.Inst.Request( new LS.MsgBuyCommodity(m_commodityTemplateid, buy_count));

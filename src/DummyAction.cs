@@ -160,7 +160,7 @@ public class DummyAction : Entity {
 
 		weapons.Add(wb);
 		
-		PackNet.RoleInfo role = RTGame.opp_role_info;
+		RTBattleRole role = RTGame.opp_role_info;
 		role.ActiveWeapon(weapons[currentWeaponIndex]);
 	}
 

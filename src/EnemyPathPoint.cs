@@ -19,6 +19,7 @@ public class EnemyPathPoint : MonoBehaviour
     {
         Stand,
         Crouch,
+        Top,
     }
 
     [HideInInspector]

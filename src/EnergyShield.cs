@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using GameToolsOperator;
-using GUIFramework;
 
 public class EnergyShield : SkillComponent
 {

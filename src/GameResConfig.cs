@@ -5,6 +5,14 @@ using GameToolsOperator;
 public class GameResConfig : SingletonClass<GameResConfig>
 {
 	/// <summary>
+	/// Indexes into assetFoldList; skill effects are prefabs ("Prefab/GameObject").
+	/// </summary>
+	public enum AssetFoldList
+	{
+		SKILLFX = 3,
+	}
+
+	/// <summary>
 	/// true inner,false exterior
 	/// </summary>
 	public bool isInnerRes=false;

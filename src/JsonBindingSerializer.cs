@@ -229,9 +229,9 @@ public partial class JsonBindingSerializer
 				Unescapes.Add(RawEscapeData[i + 1], RawEscapeData[i]);
 		}
 		
-		readonly StreamReader reader;
+		readonly TextReader reader;
 		
-		public JsonObjectReader(StreamReader reader)
+		public JsonObjectReader(TextReader reader)
 		{
 			this.reader = reader;
 		}

@@ -5,6 +5,18 @@ using UnityEngine;
 /// </summary>
 public class MissionCondTrigger 
 {
+    /// <summary>
+    /// Condition types of a level's missions (MissionInfo.cond_type); GameManager sends 1, 2 and 3.
+    /// Kill_Enemy_WayHead missions count Kill_Enemy triggers made the configured way and part.
+    /// </summary>
+    public enum eCondition
+    {
+        Hp_Above = 1,
+        Time_Spent = 2,
+        Kill_Enemy = 3,
+        Kill_Enemy_WayHead = 4,
+    }
+
     public int cond_type;
     /// <summary>
     /// Stored as object, so readers must cast param to the type that matches cond_type.

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Collections;
 using System.Security.Cryptography;
 using UnityEngine;
-using ConfigSys;
 
 public class MonthSign {
     static Dictionary<int, List<List<int>>> awardsInfo = new Dictionary<int, List<List<int>>>();

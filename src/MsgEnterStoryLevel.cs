@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using LS;
+namespace LS;
 
 public class MsgEnterStoryLevel : MsgBase
 {

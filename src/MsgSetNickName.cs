@@ -1,5 +1,5 @@
 using UnityEngine;
-using LS;
+namespace LS;
 
 public class MsgSetNickName : MsgBase
 {

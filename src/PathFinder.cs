@@ -67,7 +67,7 @@ public class PathFinder : MonoBehaviour
         // from it, never from the current agent speed.
         this.navSpeedNormal = this.navAgent.speed;
 
-        if (entity.GetEntityType() == E_EntityType.Player && PlayerInfo_Armor.isInit)
+        if ((E_EntityType)entity.GetEntityType() == E_EntityType.Player && PlayerInfo_Armor.isInit)
         {
             this.navSpeedNormal *= ( 1f + PlayerInfo_Armor.armorAddition.moveSpeedInc );
             this.navAgent.speed = this.navSpeedNormal;
@@ -125,7 +125,7 @@ public class PathFinder : MonoBehaviour
         this.StopMove(true);
 
         // Only entity types ordered after BigNPC in the enum keep path point and neighbour state.
-        if (entity.GetEntityType() > E_EntityType.BigNPC)
+        if ((E_EntityType)entity.GetEntityType() > E_EntityType.BigNPC)
         {
             this.lastArrive_PathPoint = this.moveEnd_PathPoint;
             this.lastArrive_Hole = this.moveEnd_Hole;
@@ -157,7 +157,7 @@ public class PathFinder : MonoBehaviour
         this.StartCoroutine(this.AdjustRotation(delayFrames, -this.moveEnd_Hole.transform.forward));
         this.entity.OnMoveArrived(isBorn, this.moveEnd_Hole);
 
-        if (entity.GetEntityType() == E_EntityType.Player)
+        if ((E_EntityType)entity.GetEntityType() == E_EntityType.Player)
         {
             // This converts frames to seconds at 0.034 per frame. With the 10 frames used on
             // arrival that is 0.374 s; a spawn with 0 frames gives 0.034 s.
@@ -199,7 +199,7 @@ public class PathFinder : MonoBehaviour
         bool runFaceRight = (moveEnd_PathPoint.rightPathPoint == _targetPathPoint);
 
         // For these types the target is the neighbour prepareMove picks, not pathPointUniqueID.
-        if (entity.GetEntityType() > E_EntityType.BigNPC)
+        if ((E_EntityType)entity.GetEntityType() > E_EntityType.BigNPC)
         {
             this.StartCoroutine(this.delayMoveAtFrameEnd( this.prepareMove(runFaceRight), null, runFaceRight, from_position, true ));
         }
@@ -359,7 +359,7 @@ public class PathFinder : MonoBehaviour
         this.isMoving = true;
         this.isSyncRotation = false;
 
-        if (this.isSystemMove && entity.GetEntityType() == E_EntityType.Player)
+        if (this.isSystemMove && (E_EntityType)entity.GetEntityType() == E_EntityType.Player)
         {
             // Example: 5 units at 2.5 units/s gives a camera turn of 2.1 s.
             float duration = ( this.moveEnd_Position - this.navAgent.transform.position ).magnitude / speed + 0.1f;
@@ -374,7 +374,7 @@ public class PathFinder : MonoBehaviour
         {
             // An interrupted move clears the path points. On arrival they are kept, because
             // onArrived overwrites them.
-            if (!is_move_arrived && entity.GetEntityType() > E_EntityType.BigNPC)
+            if (!is_move_arrived && (E_EntityType)entity.GetEntityType() > E_EntityType.BigNPC)
             {
                 this.path_point_a = 0;
                 this.path_point_b = 0;

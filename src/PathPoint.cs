@@ -92,7 +92,7 @@ public class PathPoint : MonoBehaviour
     IEnumerator DelayGoTargetPathPoint(float delayTime, PathFinder _finder)
     {
         yield return new WaitForSeconds(delayTime);
-        _finder.MoveToPathPoint(targetPathPoint, null, runTargetFaceRight, _finder.transform.position);
+        _finder.MoveToPathPoint(targetPathPoint, null, runTargetFaceRight, _finder.transform.position, false);
 
         //PVM模式下，除非玩家第一次出生时，否则走到路径点后有新的进度产生后，就要触发PlayerSoundEffects上提示进度信息的事件：
         if (_finder.bornPathPoint != uniqueID)

@@ -515,7 +515,7 @@ public class PlayerController : Entity
 	public void HideArmorShield()
 	{
 		// Hides only a Once-mode effect with bStartNextOncePlay set.
-		if (forceField.ePlayMode == EPlayMode.Once
+		if (forceField.ePlayMode == Forcefield_Mobile.PlayMode.PlayOnce
 		    && forceField.bStartNextOncePlay) {
 			forceField.gameObject.SetActive( false );
 		}

@@ -972,7 +972,12 @@ public class PlayerInfo : MonoBehaviour, NEventSystem.ffIEventDispatcher
 	}
     #endregion
 
-
+	/// <summary>
+	/// The money types check_money takes (E_PlayerCurrency as ints).
+	/// </summary>
+	public static class Currency {
+		public const int Diamond = (int)E_PlayerCurrency.Diamond;
+	}
 
 	public static bool check_money(int money_type, int money_count, bool show_quick_buy = true) {
 		// A negative amount always fails. An unknown money type with a non-negative amount passes.

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using NEventSystem;
 using UnityEngine;
-using PCustomDataType;
 using LS;
 
 /// <summary>

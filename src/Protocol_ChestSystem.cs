@@ -26,12 +26,12 @@ public class Protocol_ChestSystem
 	/// 打开vip宝箱。
 	/// 此请求不需要客户端检查，因为需要花费钻石。
 	/// </summary>
-	public static void EndOpen(int category, int position, bool useDiamond = false, 
+	public static void EndOpen(int category, int position, bool instantOpen = false, 
 		Action<List<StMultiItemPack>> successCallback = null)
 	{
 		List<StMultiItemPack> items;
 		
-		if (!LS.LSPvpChestModule.Instance.EndOpen(category, position, useDiamond, out items))
+		if (!LS.LSPvpChestModule.Instance.EndOpen(category, position, instantOpen, out items))
 		{
 			return;
 		}

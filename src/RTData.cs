@@ -538,6 +538,11 @@ public class RTData
 		}
 	}
 
+	public void Sync(RT_SYNC syncType)
+	{
+		this.Sync(syncType, null);
+	}
+
 	/// <summary>
 	/// RunAway settles with result 0. For Shield, param must be a bool; the HUD gets its inverse,
 	/// and lowering the shield starts recovery.

@@ -7,8 +7,8 @@ using System.Linq.Expressions;
 public enum ShopmentType
 {
 	/// <summary>
-	/// This is the only member and it is 0, so a default-initialized field already reads as a
-	/// weapon.
+	/// This is 0, so a default-initialized field already reads as a weapon.
 	/// </summary>
 	EQUIP_WEAPON = 0,	// 武器
+	Nature = EQUIP_WEAPON,	// the weapon shop's own purchase, which UIShopWeaponBuy shows in full
 }

@@ -1,7 +1,5 @@
 using UnityEngine;
-using GameClientCore;
 using GameToolsOperator;
-using GUIFramework;
 
 /// <summary>
 /// Base for battle skills. Subclasses override only the hooks they handle, and the rest stay empty.

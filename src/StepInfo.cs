@@ -1,6 +1,5 @@
 using UnityEngine;
 using ff;
-using G2U3D;
 
 	public class StepInfo
 	{

@@ -142,7 +142,7 @@ public class Tank01_AI : AIBehavior
 	{
 		base.OnEvent(e);
 		
-		if (e.id == AI_EVT.AI_DIE)
+		if (e.id == AIEventID.UnitDie)
 		{
 			if (state != E_TankState.TankState_Die)
 			{

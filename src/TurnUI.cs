@@ -35,4 +35,5 @@ public enum TurnUI
 
 	uiDestroyBattleSelect,
 	UiCrazyBattleSelect,
+	uiFail,
 }

@@ -3,7 +3,6 @@ using NEventSystem;
 using System;
 using System.Collections;
 using System.Linq;
-using NetMessage;
 using UnityEngine;
 
 /// <summary>

@@ -3,7 +3,6 @@ using System;
 using UnityEngine;
 using NEventSystem;
 using ProtoBuf;
-using GameProtocol;
 
 /// <summary>
 /// Armour upgrade screen for five pieces with ids 1 to 5. List index i in the inspector lists maps
@@ -270,10 +269,10 @@ public class UIArmorPartOrganize : UIBase, ffIEventListener
                     UIHelper.SetLabelText(m_Consume.m_NumberLabel, _ObjectItemLevelUpInfo.levelUpMoney.ToString());
                     // The second argument is true when check_money reports the player cannot cover
                     // the cost.
-                    SetWidgetColorOrDefault(m_Consume.m_NumberLabel, PlayerInfo.check_money((int)CURRENCY_ITEM_ID.GOLD, _ObjectItemLevelUpInfo.levelUpMoney) == false);
+                    SetWidgetColorOrDefault(m_Consume.m_NumberLabel, PlayerInfo.check_money((int)CURRENCY_ITEM_ID.GOLD, _ObjectItemLevelUpInfo.levelUpMoney) == false, Color.red);
 
                     UIHelper.SetLabelText(m_Consume.m_DiamondUpdateNumberLabel, _ObjectItemLevelUpInfo.LevelUpDiamonds.ToString());
-                    SetWidgetColorOrDefault(m_Consume.m_DiamondUpdateNumberLabel, PlayerInfo.check_money((int)CURRENCY_ITEM_ID.DIAMOND, _ObjectItemLevelUpInfo.LevelUpDiamonds) == false);
+                    SetWidgetColorOrDefault(m_Consume.m_DiamondUpdateNumberLabel, PlayerInfo.check_money((int)CURRENCY_ITEM_ID.DIAMOND, _ObjectItemLevelUpInfo.LevelUpDiamonds) == false, Color.red);
                 }
 
                 //更新获取方式
@@ -437,9 +436,9 @@ public class UIArmorPartOrganize : UIBase, ffIEventListener
     {
         switch (event_name)
         {
-            case NE_Global.EVENT_ACCOUNT_GOLD_CHANGED:
-            case NE_Global.EVENT_ACCOUNT_DIAMOND_CHANGED:
-            case NE_Global.EVENT_ACCOUNT_TEMPLATE_ITEM_CHANGED:
+            case G_CONST.EVENT_ACCOUNT_GOLD_CHANGED:
+            case G_CONST.EVENT_ACCOUNT_DIAMOND_CHANGED:
+            case G_CONST.EVENT_ACCOUNT_TEMPLATE_ITEM_CHANGED:
                 // Any gold, diamond or item change re-renders the current selection. m_NewArmorTid
                 // must already hold a valid id, 1 to 5, when these events arrive.
                 ShowObjectItemInfo(m_NewArmorTid);

@@ -1,4 +1,3 @@
-using GameUtils;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using GameUtils;
 using System.Linq;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Teach;
 
 public class UIFail : UIBase
 {

@@ -1,4 +1,3 @@
-using Assets.scripts.Framework.Notification;
 using LS;
 using NEventSystem;
 using System;

@@ -1587,7 +1587,7 @@ public class UIMain : UIBase
     {
         // Each weapon with a UI prefab gets its own instance under the centre anchor. Only the
         // current weapon's instance is activated.
-        WeaponBattle[] weapons = PlayerController.Instance.weapons;
+        List<WeaponBattle> weapons = PlayerController.Instance.weapons;
         foreach (WeaponBattle weaponBattle in weapons)
         {
             if (weaponBattle.prefab_UIMain_Gun != null)

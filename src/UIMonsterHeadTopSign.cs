@@ -1,5 +1,4 @@
 using UnityEngine;
-using ResourceLoadManager;
 
 // 怪物头顶的标记（包括怪物名称、血条等）
 [AddComponentMenu("Scripts/UI/UIMonsterHeadTopSign")]

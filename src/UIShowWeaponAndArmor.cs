@@ -203,7 +203,7 @@ public class UIShowWeaponAndArmor : UIBase
             // NGUI color tags: the translated caption is drawn in [ffd900] and the score in
             // [ffffff].
             UIHelper.SetLabelText(fwPowerValue, "[ffd900]" + LanguageParser.TranslateLanguageID("04200505") + "[ffffff]" + weaponData_Fw.weaponScore);
-            fwWeaponLevel.Level = weaponData_Fw.weaponAdvanceLv;
+            fwWeaponLevel.Level = (int)weaponData_Fw.weaponAdvanceLv;
             UIHelper.SetLabelText(fw, E_WEAPON.enum_name(weaponData_Fw.subtype));
         }
         else if (PlayerInfo_Tutorial.IsTutorialFinished(TutorialType.Tutorial_1103_BuySniper) == false)
@@ -263,7 +263,7 @@ public class UIShowWeaponAndArmor : UIBase
             }
             UIHelper.SetSprite(swpic, item_sw.iconForWeaponLarge);
             UIHelper.SetLabelText(swPowerValue, "[ffd900]" + LanguageParser.TranslateLanguageID("04200505") + "[ffffff]" + weaponData_Sw.weaponScore);
-            swWeaponLevel.Level = weaponData_Sw.weaponAdvanceLv;
+            swWeaponLevel.Level = (int)weaponData_Sw.weaponAdvanceLv;
             UIHelper.SetLabelText(sw, E_WEAPON.enum_name(weaponData_Sw.subtype));
         }
     }

@@ -326,7 +326,7 @@ public class UISkillIcon : MonoBehaviour, NEventSystem.ffIEventListener
 
 		if (event_name == "EVENT_BUY_RECHARGE_PRODUCT") {
 			// In store mode the game is left paused.
-			if (GameMode.CurGameMode != GameMode.eGameMode.MODE_STORE) {
+			if (GameMode.CurGameMode != eGameMode.MODE_STORE) {
 				GameManager.ResumeGame();
 			}
 		}

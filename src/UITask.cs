@@ -1,5 +1,4 @@
 using UnityEngine;
-using DataTable;
 using NEventSystem;
 using System;
 using System.Collections.Generic;

@@ -11,4 +11,8 @@ public enum eGameMode
 	PVP4,						//4V4	 全男混战
 	DestroyBattle,		//毁灭狂热
 	CrazyBattle,		//毁灭狂欢,疯狂夜
+	MODE_STORE,			// never set: the shop outside a battle
+	Invalid = -1,		// before any mode is set
+	NONE = Peace,		// not in a battle
+	MainFlow = Peace,	// the menus
 }

@@ -27,6 +27,15 @@ public class ItemData
 	public int id;
 
     /// <summary>
+    /// Money types as PlayerInfo.check_money takes them: a weapon star-up's gold cost is checked
+    /// as BIND_DIAMOND, money type 0.
+    /// </summary>
+    public enum MoneyItemID
+    {
+        BIND_DIAMOND = 0,
+    }
+
+    /// <summary>
     /// 赋值此物品数据
     /// </summary>
     /// <param name="data"></param>

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-namespace GARTATRO
+namespace LS
 {
     /// <summary>
     /// Local-server handler for month sign-in and repair requests.

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Collections;
 using UnityEngine;
 
-namespace GARTATRO
+namespace LS
 {
     //公告结构
     public class NotificationInfo

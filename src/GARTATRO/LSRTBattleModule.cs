@@ -2,8 +2,9 @@ using System;
 using System.Collections.Generic;
 
 using System.Collections;
+using ZaldeZo;
 
-namespace GARTATRO
+namespace LS
 {
     /// <summary>
     /// Local-server handler for real-time battle start and settlement. It owns the player's PVP
@@ -276,13 +277,13 @@ namespace GARTATRO
         }
 
         //玩家数据
-        private static Dictionary<int, RankPlayerInfo> PlayerData = new Dictionary<int, RankPlayerInfo>();
+        private Dictionary<int, RankPlayerInfo> PlayerData = new Dictionary<int, RankPlayerInfo>();
 
         //玩家战力排行榜
-        private static Rank FightingRank = new Rank();
+        private Rank FightingRank = new Rank();
         
         //玩家pvp排行榜
-        private static Rank RtbattleRank = new Rank();
+        private Rank RtbattleRank = new Rank();
 
         public LSRankMgrModule()
         {

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-namespace GARTATRO
+namespace LS
 {
     // /////////////////-战斗核心接口-///////////////////////////
     // 战斗结束-结算
@@ -13,7 +13,7 @@ namespace GARTATRO
         public RTBattleSettleRole opp = new RTBattleSettleRole();     // 对方玩家信息
         public LSRTBattleModuleData rtbattleData;
 
-        public MessageType MessageType() { return GARTATRO.MessageType.MT_RTBattleSettke; }
+        public MessageType MessageType() { return LS.MessageType.MT_RTBattleSettke; }
 
         public void OnResponse()
         {

@@ -3,7 +3,7 @@ using UnityEngine;
 
 
 
-namespace GARTATRO
+namespace LS
 {
     //---------月签到
     public class MsgMonthSign : MsgItemBase, MsgBase
@@ -20,7 +20,7 @@ namespace GARTATRO
         public ulong SignInfo;
         public int Diamonds;
 
-        public MessageType MessageType() { return GARTATRO.MessageType.MT_MonthSign; }
+        public MessageType MessageType() { return LS.MessageType.MT_MonthSign; }
         public void OnResponse()
         {
             PlayerInfo.MonthSign = SignInfo;
@@ -42,7 +42,7 @@ namespace GARTATRO
     public class MsgSevenSign : MsgItemBase, MsgBase
     {
 
-        public MessageType MessageType() { return GARTATRO.MessageType.MT_SevenSign; }
+        public MessageType MessageType() { return LS.MessageType.MT_SevenSign; }
         public void OnResponse()
         {
             Protocol_New.Opr_AddItemList(addItemsList);
@@ -92,7 +92,7 @@ namespace GARTATRO
             StoreId = storeId;
         }
 
-        public MessageType MessageType() { return GARTATRO.MessageType.MT_BuyWeapon; }
+        public MessageType MessageType() { return LS.MessageType.MT_BuyWeapon; }
         public void OnResponse()
         {
             // Golds and Diamonds here are amounts spent and are subtracted. The sign-in and
@@ -177,7 +177,7 @@ namespace GARTATRO
         public int item_template_id;
         public int item_number;
 
-        public MessageType MessageType() { return GARTATRO.MessageType.MT_QuickBuyItem; }
+        public MessageType MessageType() { return LS.MessageType.MT_QuickBuyItem; }
         public void OnResponse()
         {
             // Spent items are removed before bought ones are added. Each list is applied only when
@@ -213,7 +213,7 @@ namespace GARTATRO
             this.Level = level;
         }
 
-        public MessageType MessageType() { return GARTATRO.MessageType.MT_TakeLevelAward; }
+        public MessageType MessageType() { return LS.MessageType.MT_TakeLevelAward; }
         public void OnResponse()
         {
             //已经领取
@@ -266,7 +266,7 @@ namespace GARTATRO
             BuyCount = buyCount;
         }
 
-        public MessageType MessageType() { return GARTATRO.MessageType.MT_BuyCommodity; }
+        public MessageType MessageType() { return LS.MessageType.MT_BuyCommodity; }
         public void OnResponse()
         {
             PlayerInfo.diamonds = Diamonds;
@@ -333,7 +333,7 @@ namespace GARTATRO
             this.productId = productId;
         }
 
-        public MessageType MessageType() { return GARTATRO.MessageType.MT_Rechage; }
+        public MessageType MessageType() { return LS.MessageType.MT_Rechage; }
         public void OnResponse()
         {
             Protocol_New.Opr_AddItemList(addItemsList);

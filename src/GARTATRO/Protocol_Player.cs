@@ -1,13 +1,13 @@
 using UnityEngine;
 
-namespace GARTATRO
+namespace LS
 {
     // 进入 炼金空间
     public class MsgEnterDestroy : MsgBase
     {
         public int templateid;           // 对应地图的场景id
 
-        public MessageType MessageType() { return GARTATRO.MessageType.MT_EnterDestroy; }
+        public MessageType MessageType() { return LS.MessageType.MT_EnterDestroy; }
         public void OnResponse()
         {
             PlayerInfo_Destroy.OnEnter(templateid);
@@ -22,7 +22,7 @@ namespace GARTATRO
         public int score;       // 分数
         public int leftEnterCount; // 剩余进入次数
 
-        public MessageType MessageType() { return GARTATRO.MessageType.MT_LeaveDestroy; }
+        public MessageType MessageType() { return LS.MessageType.MT_LeaveDestroy; }
         public void OnResponse()
         {
             // 0 is not one of the settle reasons, so the reply is ignored and no items are added.
@@ -43,7 +43,7 @@ namespace GARTATRO
     public class MsgEnterCrazy : MsgBase
     {
         public int templateid;           // 对应地图的场景id
-        public MessageType MessageType() { return GARTATRO.MessageType.MT_EnterCrazy; }
+        public MessageType MessageType() { return LS.MessageType.MT_EnterCrazy; }
         public void OnResponse()
         {
             // Only this entry switches the game mode, and it does so before OnEnter runs.
@@ -60,7 +60,7 @@ namespace GARTATRO
         public int wave;        // 波次
         public int leftEnterCount; // 剩余进入次数
 
-        public MessageType MessageType() { return GARTATRO.MessageType.MT_LeaveCrazy; }
+        public MessageType MessageType() { return LS.MessageType.MT_LeaveCrazy; }
         public void OnResponse()
         {
             if (settle_type == 0)

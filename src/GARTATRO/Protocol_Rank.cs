@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-namespace GARTATRO
+namespace LS
 {
     /// <summary>
     /// One leaderboard row. Rank starts at 1. On the fighting board, Value is fighting power. On
@@ -22,7 +22,7 @@ namespace GARTATRO
     {
         public List<CommonRank> rankList = new List<CommonRank>();
 
-        public MessageType MessageType() { return GARTATRO.MessageType.MT_QueryFightingRank; }
+        public MessageType MessageType() { return LS.MessageType.MT_QueryFightingRank; }
         public void OnResponse()
         {
             UIManager.TriggerEventListener("EVENT_UI_RANKING_REFRESH", E_UIRankingTabPage.Fighting, this);
@@ -34,7 +34,7 @@ namespace GARTATRO
     {
         public List<CommonRank> rankList = new List<CommonRank>();
 
-        public MessageType MessageType() { return GARTATRO.MessageType.MT_QueryPVPRank; }
+        public MessageType MessageType() { return LS.MessageType.MT_QueryPVPRank; }
         public void OnResponse()
         {
             UIManager.TriggerEventListener("EVENT_UI_RANKING_REFRESH", E_UIRankingTabPage.PVP, this);
@@ -51,7 +51,7 @@ namespace GARTATRO
             Fighting = figthing;
         }
 
-        public MessageType MessageType() { return GARTATRO.MessageType.MT_RefreshFightingRank; }
+        public MessageType MessageType() { return LS.MessageType.MT_RefreshFightingRank; }
         /// <summary>
         /// This reuses the fighting-board refresh event. The message carries no rank list, only the
         /// fighting value that was sent.

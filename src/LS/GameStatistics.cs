@@ -6,6 +6,7 @@ namespace LS
 	public class GameStatistics : LSModuleBase, LSModuleDataBase
 	{
 		public static GameStatistics Instance = new GameStatistics();
+		public const string PVP_COUNT = "PVP_COUNT";
 		
 		[Serializable]
 		class AddtionalCounterItem 

@@ -43,6 +43,10 @@ namespace LS
 		MT_LeaveCrazy,
 	}
 
+}
+
+namespace ZaldeZo
+{
 	/// <summary>
 	/// LogLogin is 0 and LogPhone is 12, numbered by position like MessageType.
 	/// </summary>
@@ -60,8 +64,26 @@ namespace LS
 		LogSkill,
 		LogWeapon,
 		LogArmor,
-		LogPhone
+		LogPhone,
+		client_device_info,
+		evt,
+		player_money,
+		pve_level,
+		game_upgrade_armor,
+		battle,
+		LauncherFunc,
+		GameName,
+		Statistics_LevelLog,
+		Statistics_Log,
+		ReqType_Logger,
+		ReqType_LevelLogger,
+		_doRecordLog,
+		pvp_battle
 	}
+}
+
+namespace LS
+{
 	
 	public interface LSModuleDataBase
 	{

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using System.IO;
 using System.Text;
+using ZaldeZo;
 namespace LS
 {
     /// <summary>

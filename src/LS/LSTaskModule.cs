@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System;
 using System.Linq;
 using UnityEngine;
+using ZaldeZo;
 namespace LS
 {	
 	
@@ -111,7 +112,7 @@ namespace LS
 					StatisticsModule.SetAdditionalCounter(name, key);
 				}
 			};
-			taskDefs.Add(taskType, def);
+			taskDefs[taskType] = def; // modules register theirs again on each server start
 		}
 		
 		static LSTaskModule()

@@ -1,0 +1,8 @@
+/// <summary>
+/// The rank lists RankSystem keeps.
+/// </summary>
+public enum RankType
+{
+	PVP,
+	Fighting,
+}

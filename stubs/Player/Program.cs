@@ -1,0 +1,142 @@
+// Stand-in for the Unity player: loads the first scene, runs frames and reads typed commands.
+using System;
+using System.IO;
+using System.Text;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+public static class Player
+{
+    public const string FirstScene = "UIGameLogo";
+
+    static readonly string scenesFolder = Path.Combine(AppContext.BaseDirectory, "Scenes");
+
+    /// <summary>Builds a scene from Scenes/NAME.json (prefab format); false when the table has no such scene.</summary>
+    public static bool LoadScene(string name)
+    {
+        string file = Path.Combine(scenesFolder, name + ".json");
+        if (!File.Exists(file))
+        {
+            file = Path.Combine(scenesFolder, "BattleLevel.json");
+            if (!IsBattleLevel(name) || !File.Exists(file))
+                return false;
+        }
+        foreach (System.Text.Json.JsonElement root in System.Text.Json.JsonDocument.Parse(File.ReadAllText(file)).RootElement.EnumerateArray())
+            Prefab.Spawn(root.GetRawText());
+        return true;
+    }
+
+    /// <summary>A battle level is any level name the level configs give.</summary>
+    static bool IsBattleLevel(string name)
+    {
+        foreach (string data in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Resources", "Data"), "*.json"))
+        {
+            if (File.ReadAllText(data).Contains("\"" + name + "\""))
+                return true;
+        }
+        return false;
+    }
+
+    public static void Start()
+    {
+        // The Unity player loads the game's assemblies before the first scene.
+        System.Reflection.Assembly.Load("Assembly-CSharp");
+        System.Reflection.Assembly.Load("NGUI");
+        PlayerLoop.sceneLoader = LoadScene;
+        Application.LoadLevel(FirstScene);
+        PlayerLoop.Frame();
+    }
+
+    /// <summary>Runs one command line; returns false when the player should stop.</summary>
+    public static bool Command(string line, TextWriter output)
+    {
+        string[] parts = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+        if (parts.Length == 0)
+            return true;
+        string arg = parts.Length > 1 ? parts[1].Trim() : "";
+        switch (parts[0])
+        {
+            case "wait":
+                PlayerLoop.Run(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture));
+                break;
+            case "click":
+                GameObject go = FindActive(arg);
+                if (go == null)
+                {
+                    output.WriteLine("no active object named " + arg);
+                    break;
+                }
+                UICamera.Notify(go, "OnPress", true);
+                UICamera.Notify(go, "OnPress", false);
+                UICamera.Notify(go, "OnClick", null);
+                PlayerLoop.Frame();
+                break;
+            case "hold":
+                Input.SetMouseButton(0, true);
+                PlayerLoop.Frame();
+                break;
+            case "release":
+                Input.SetMouseButton(0, false);
+                PlayerLoop.Frame();
+                break;
+            case "key":
+                Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
+                PlayerLoop.Frame();
+                break;
+            case "show":
+                output.Write(Show());
+                break;
+            case "quit":
+                return false;
+            default:
+                output.WriteLine("unknown command: " + parts[0]);
+                break;
+        }
+        return !PlayerLoop.quitRequested;
+    }
+
+    static GameObject FindActive(string name)
+    {
+        foreach (Transform t in Object.FindObjectsOfType<Transform>())
+        {
+            if (t.name == name && t.gameObject.activeInHierarchy)
+                return t.gameObject;
+        }
+        return null;
+    }
+
+    /// <summary>What the screen shows: active labels' text, sprite names and button names, one a line.</summary>
+    public static string Show()
+    {
+        StringBuilder sb = new StringBuilder();
+        foreach (UIWidget w in Object.FindObjectsOfType<UIWidget>())
+        {
+            if (!w.gameObject.activeInHierarchy || !w.enabled)
+                continue;
+            UILabel label = w as UILabel;
+            UISprite sprite = w as UISprite;
+            if (label != null && !string.IsNullOrEmpty(label.text))
+                sb.AppendLine("label " + w.name + ": " + label.text);
+            else if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName))
+                sb.AppendLine("sprite " + w.name + ": " + sprite.spriteName);
+        }
+        foreach (UIButton b in Object.FindObjectsOfType<UIButton>())
+        {
+            if (b.gameObject.activeInHierarchy)
+                sb.AppendLine("button " + b.name);
+        }
+        return sb.ToString();
+    }
+
+    public static void Main()
+    {
+        Start();
+        string line;
+        while ((line = Console.ReadLine()) != null)
+        {
+            if (!Command(line, Console.Out))
+                break;
+        }
+        Application.Quit();
+    }
+}

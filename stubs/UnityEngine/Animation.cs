@@ -1,0 +1,175 @@
+// Stands in for the engine's animation: Animator keeps its parameters and the state played on each layer; no clips play.
+using System.Collections.Generic;
+using System.Text;
+
+namespace UnityEngine
+{
+    public enum AnimatorUpdateMode { Normal = 0, AnimatePhysics = 1, UnscaledTime = 2 }
+
+    public class AnimationEvent
+    {
+        public float time;
+        public string functionName;
+    }
+
+    public class AnimationClip : Object
+    {
+        public float length;
+        public List<AnimationEvent> events = new List<AnimationEvent>();
+        public void AddEvent(AnimationEvent evt) { events.Add(evt); }
+    }
+
+    public class RuntimeAnimatorController : Object { }
+
+    public struct AnimationInfo
+    {
+        public AnimationClip clip;
+        public float weight;
+    }
+
+    public struct AnimatorStateInfo
+    {
+        internal int shortHash;
+        public int nameHash;
+        public float normalizedTime;
+        public float length;
+        public bool IsName(string name)
+        {
+            int h = Animator.StringToHash(name);
+            return h == nameHash || h == shortHash;
+        }
+    }
+
+    public class Animator : Behaviour
+    {
+        // every state counts as this long (there are no clips to measure)
+        internal const float StateLength = 1f;
+        const string DefaultState = "Default";
+
+        class State { public string name; public int hash, shortHash; public float time; }
+
+        readonly Dictionary<string, float> floats = new Dictionary<string, float>();
+        readonly Dictionary<string, int> ints = new Dictionary<string, int>();
+        readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
+        readonly Dictionary<int, State> states = new Dictionary<int, State>();
+        public float speed = 1f;
+        public AnimatorUpdateMode updateMode;
+        public RuntimeAnimatorController runtimeAnimatorController;
+
+        // CRC-32 of the UTF-8 text
+        public static int StringToHash(string name)
+        {
+            uint crc = 0xFFFFFFFF;
+            foreach (byte b in Encoding.UTF8.GetBytes(name ?? ""))
+            {
+                crc ^= b;
+                for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? (crc >> 1) ^ 0xEDB88320 : crc >> 1;
+            }
+            return (int)~crc;
+        }
+
+        static string LayerName(int layer) { return layer == 0 ? "Base Layer" : "Layer " + layer; }
+
+        State Layer(int layer)
+        {
+            State s;
+            if (!states.TryGetValue(layer, out s)) states[layer] = s = Enter(layer, DefaultState);
+            return s;
+        }
+
+        static State Enter(int layer, string name)
+        {
+            string full = name.Contains(".") ? name : LayerName(layer) + "." + name;
+            string shortName = name.Substring(name.LastIndexOf('.') + 1);
+            return new State { name = shortName, hash = StringToHash(full), shortHash = StringToHash(shortName) };
+        }
+
+        public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
+        {
+            layer = layer < 0 ? 0 : layer;
+            State s = Enter(layer, stateName);
+            s.time = normalizedTime > 0f ? normalizedTime * StateLength : 0f;
+            states[layer] = s;
+        }
+        // a state given by the hash of its full path
+        public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity)
+        {
+            layer = layer < 0 ? 0 : layer;
+            states[layer] = new State { name = "", hash = stateNameHash, time = normalizedTime > 0f ? normalizedTime * StateLength : 0f };
+        }
+        public void CrossFade(string stateName, float transitionDuration, int layer = -1, float normalizedTime = float.NegativeInfinity)
+        {
+            Play(stateName, layer, normalizedTime);
+        }
+
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer)
+        {
+            State s = Layer(layer);
+            return new AnimatorStateInfo { nameHash = s.hash, shortHash = s.shortHash, normalizedTime = s.time / StateLength, length = StateLength };
+        }
+        public AnimationInfo[] GetCurrentAnimationClipState(int layer)
+        {
+            AnimationClip clip = new AnimationClip();
+            clip.name = Layer(layer).name;
+            clip.length = StateLength;
+            return new AnimationInfo[] { new AnimationInfo { clip = clip, weight = 1f } };
+        }
+
+        // back to the default state on every layer, triggers cleared
+        public void Rebind()
+        {
+            states.Clear();
+            foreach (string k in new List<string>(bools.Keys)) if (triggers.Contains(k)) bools.Remove(k);
+            triggers.Clear();
+        }
+
+        readonly HashSet<string> triggers = new HashSet<string>();
+        public void SetTrigger(string name) { bools[name] = true; triggers.Add(name); }
+        public void ResetTrigger(string name) { bools[name] = false; }
+        public void SetBool(string name, bool value) { bools[name] = value; }
+        public bool GetBool(string name) { bool v; return bools.TryGetValue(name, out v) && v; }
+        public void SetFloat(string name, float value) { floats[name] = value; }
+        public float GetFloat(string name) { float v; return floats.TryGetValue(name, out v) ? v : 0f; }
+        public void SetInteger(string name, int value) { ints[name] = value; }
+        public int GetInteger(string name) { int v; return ints.TryGetValue(name, out v) ? v : 0; }
+
+        // the time spent in each layer's state advances
+        void Update()
+        {
+            float dt = (updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime) * speed;
+            foreach (State s in states.Values) s.time += dt;
+        }
+    }
+
+    // one clip slot of the legacy Animation component
+    public class AnimationTrack
+    {
+        public string name;
+        public AnimationClip clip;
+        public float time;
+        public float speed = 1f;
+    }
+
+    public class Animation : Behaviour
+    {
+        readonly Dictionary<string, AnimationTrack> tracks = new Dictionary<string, AnimationTrack>();
+        string playing;
+        public AnimationTrack this[string name]
+        {
+            get
+            {
+                AnimationTrack t;
+                if (!tracks.TryGetValue(name, out t))
+                {
+                    AnimationClip clip = new AnimationClip();
+                    clip.name = name;
+                    tracks[name] = t = new AnimationTrack { name = name, clip = clip };
+                }
+                return t;
+            }
+        }
+        public bool isPlaying { get { return playing != null; } }
+        public bool Play(string name) { this[name].time = 0f; playing = name; return true; }
+        public void Stop() { playing = null; }
+    }
+}

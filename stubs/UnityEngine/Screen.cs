@@ -1,0 +1,17 @@
+// Stand-in for the Unity engine's Screen: a fixed landscape screen the Player "shows".
+namespace UnityEngine
+{
+    public static class Screen
+    {
+        public static int width = 1280;
+        public static int height = 720;
+        public static int sleepTimeout = SleepTimeout.SystemSetting;
+        public static float dpi { get { return 160f; } }
+    }
+
+    public static class SleepTimeout
+    {
+        public const int NeverSleep = -1;
+        public const int SystemSetting = -2;
+    }
+}

@@ -56,7 +56,7 @@ public class UILabel : UIWidget
     {
         if (sTranslate == null)
         {
-            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+            foreach (Assembly a in System.Runtime.Loader.AssemblyLoadContext.GetLoadContext(typeof(UILabel).Assembly).Assemblies)
             {
                 Type t = a.GetType("LanguageParser");
                 if (t != null) { sTranslate = t.GetMethod("TranslateLanguageID", new Type[] { typeof(string) }); break; }

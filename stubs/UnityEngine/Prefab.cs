@@ -78,7 +78,7 @@ namespace UnityEngine
             Type t;
             if (types.TryGetValue(name, out t)) return t;
             foreach (string full in new[] { name, "UnityEngine." + name })
-                foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+                foreach (Assembly a in System.Runtime.Loader.AssemblyLoadContext.GetLoadContext(typeof(Prefab).Assembly).Assemblies)
                     if (t == null) t = a.GetType(full);
             return types[name] = t;
         }

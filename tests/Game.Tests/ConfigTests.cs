@@ -6,7 +6,7 @@ using Xunit;
 public class ConfigTests : GameTest
 {
     [Fact]
-    public void TheStartReadersLoadTheShippedConfigs()
+    public void TheStartReadersLoadTheShippedConfigs() => Isolated(() =>
     {
         // UIGameLogo's reader list, in its order.
         Action[] readers = { LanguageParser.ReadFile, Item.ReadFile, Level.ReadFile, Error.ReadFile, TaskInfo.ReadFile,
@@ -27,7 +27,7 @@ public class ConfigTests : GameTest
         Assert.Equal(2101, Level.next_difficulty_area_level(1105));
         Assert.Equal(2, PVELevelInfo.GetExpLevel(150));
         Assert.Equal(30, BattleAliveConfig.GetBattleAliveInfo(8).damage_up_percent);
-    }
+    });
 
     [Fact]
     public void JsonDecodeKeepsDigitKeysAsIntsUnlessAskedForStrings()

@@ -1,12 +1,17 @@
 using System;
 using System.IO;
-using UnityEngine;
+using System.Reflection;
+using System.Runtime.Loader;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>Each test gets a fresh engine and its own save folder.</summary>
-public abstract class GameTest : IDisposable
+/// <summary>
+/// The game keeps its configs and player state in static fields, read once a run. Isolated runs a
+/// test body as a new run: the game, the stand-ins and this assembly loaded afresh, with its own save
+/// folder. Play drives the Player as typed commands.
+/// </summary>
+public abstract class GameTest
 {
     protected readonly string dataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 
@@ -14,13 +19,56 @@ public abstract class GameTest : IDisposable
     {
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(dataPath, "data"));
         Environment.SetEnvironmentVariable("UNITY_TEMPORARY_CACHE_PATH", Path.Combine(dataPath, "cache"));
-        PlayerLoop.Reset();
     }
 
-    public void Dispose()
+    class Run : AssemblyLoadContext
     {
-        PlayerLoop.Reset();
-        if (Directory.Exists(dataPath))
-            Directory.Delete(dataPath, true);
+        public Run() : base(true) { }
+
+        protected override Assembly Load(AssemblyName name)
+        {
+            string file = Path.Combine(AppContext.BaseDirectory, name.Name + ".dll");
+            return name.Name.StartsWith("System") || !File.Exists(file) ? null : LoadFromAssemblyPath(file);
+        }
+    }
+
+    /// <summary>Runs the body (a lambda that captures nothing but this test) in a fresh run of the game.</summary>
+    protected void Isolated(Action body)
+    {
+        Run run = new Run();
+        try
+        {
+            Assembly tests = run.LoadFromAssemblyPath(typeof(GameTest).Assembly.Location);
+            MethodBase method = tests.ManifestModule.ResolveMethod(body.Method.MetadataToken);
+            Type owner = method.DeclaringType;
+            object target = owner.Name == "<>c" ? owner.GetField("<>9").GetValue(null) : Activator.CreateInstance(owner);
+            method.Invoke(target, null);
+        }
+        catch (TargetInvocationException e)
+        {
+            System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+        }
+        finally
+        {
+            run.Unload();
+            if (Directory.Exists(dataPath))
+                Directory.Delete(dataPath, true);
+        }
+    }
+
+    /// <summary>Runs the Player's commands, one a line; returns what they printed.</summary>
+    protected static string Play(string commands)
+    {
+        StringWriter output = new StringWriter();
+        foreach (string line in commands.Split('\n'))
+            Player.Command(line, output);
+        return output.ToString();
+    }
+
+    /// <summary>Starts the program as the README does and waits for the enter button (skipping the opening).</summary>
+    protected static string StartToEnterButton()
+    {
+        Player.Start();
+        return Play("wait 10\nhold\nwait 3\nrelease\nwait 5\nshow");
     }
 }

@@ -1,0 +1,10 @@
+using Xunit;
+
+public class StartTests : GameTest
+{
+    [Fact]
+    public void TheStartReachesTheEnterButton() => Isolated(() =>
+    {
+        Assert.Contains("button btnEnterGame", StartToEnterButton());
+    });
+}

@@ -4,4 +4,6 @@
 public enum E_UIBackPackTabPage
 {
 	Weapon,
+	Material,
+	Consumable,
 }

@@ -57,6 +57,14 @@ public abstract class IChannel
                 _instance._http_res_server_port = int.Parse(splitarray[2]);
                 _instance._http_res_server_name = splitarray[3];
                 _instance._channel_salt = splitarray[4];
+                // the resource server: the config's name and port, or the GAME_RES_SERVER setting (host:port)
+                string res_server = Environment.GetEnvironmentVariable("GAME_RES_SERVER");
+                if (!string.IsNullOrEmpty(res_server))
+                {
+                    _instance._http_res_server_name = res_server.Split(':')[0];
+                    _instance._http_res_server_port = int.Parse(res_server.Split(':')[1]);
+                }
+                _instance._http_res_server_ip = _instance._http_res_server_name;
 
                 _instance._local_version = _instance._asset_version;
 

@@ -15,6 +15,7 @@ public class Level
     public static List<List<List<LevelInfo>>> lstLevelDatas = new List<List<List<LevelInfo>>>();
     static Dictionary<int, LevelInfo> levels = new Dictionary<int, LevelInfo>();
     static Dictionary<int, C_Difficulty_Area_Award> areaAwards = new Dictionary<int, C_Difficulty_Area_Award>();
+    static Dictionary<int, int> needLevels = new Dictionary<int, int>();
 
     public static void ReadFile()
     {
@@ -25,6 +26,7 @@ public class Level
         levels.Clear();
         lstLevelDatas.Clear();
         areaAwards.Clear();
+        needLevels.Clear();
         int storyDifficulties = (int)root["story"];
         for (int d = 0; d < storyDifficulties; d++)
             lstLevelDatas.Add(new List<List<LevelInfo>>());
@@ -70,6 +72,8 @@ public class Level
                 info.allMissionInfo.Add(mission);
             }
             levels[id] = info;
+            if (row.ContainsKey("need_level"))
+                needLevels[id] = (int)row["need_level"];
 
             int difficulty, area, level;
             unpack_difficulty_area_level(id, out difficulty, out area, out level);
@@ -191,12 +195,17 @@ public class Level
     }
 
     /// <summary>
-    /// The requirement that keeps a level locked, or null. The config sets no level requirements
-    /// beyond passing the previous level, which PlayerInfo.CanEnterLevel checks.
+    /// The requirement that keeps a level locked, or null: the player level a row's "need_level"
+    /// asks for. Passing the previous level is PlayerInfo.CanEnterLevel's check.
     /// </summary>
     public static LocalTaskItem checkLevelLimit(int difficulty_area_level)
     {
-        return null;
+        int need;
+        if (!needLevels.TryGetValue(difficulty_area_level, out need) || PlayerInfo.level >= need)
+            return null;
+        LocalTaskItem limit = new LocalTaskItem();
+        limit.NotEnoughString = string.Format(LanguageParser.TranslateLanguageID("07000104"), need);
+        return limit;
     }
 
     public static LocalTaskItem checkLevelLimit(int difficulty, int area, int level)

@@ -123,7 +123,7 @@ public  class UINotification : MonoBehaviour
     // 图片加载回调在OnDestroy()后执行，报空
     public void Show(LS.NotificationInfo info)
     {
-        UIHelper.SetVisible<UIButton>(m_btn, false);
+        UIHelper.SetVisible<UIButton>(m_btn, true);
         // Records this notification's Sort value as PlayerInfo.isShowPopup.
         PlayerInfo.isShowPopup = info.Sort;
         m_textureName = info.ShowImage;

@@ -81,10 +81,12 @@ namespace LS
             // position are already updated when the client reads them.
             data.OnSettle(msg.result == 1, win_exp);
 
+            msg.hero.name = RTGame.hero_role_info.playerName;
             msg.hero.kill_count = msg.kill_count;
             msg.hero.dead_count = msg.dead_count;
             msg.hero.exp = win_exp;
             // The opponent's kills and deaths are the player's, swapped.
+            msg.opp.name = RTGame.opp_role_info.playerName;
             msg.opp.kill_count = msg.dead_count;
             msg.opp.dead_count = msg.kill_count;
             msg.opp.exp = lose_exp;

@@ -97,7 +97,7 @@ namespace LS
 						return StatisticsModule.GetCounter(key);
 					}
 					case TASKTYPE_DALIY:{
-						var key = string.Format(subkey != null ? "task/{0}/{1}" : "task/{0}", tid, subkey);
+						var key = string.Format("task/{0}", tid);
 						return StatisticsModule.GetAdditionalCounter(key);
 					}
 					default:
@@ -165,9 +165,8 @@ namespace LS
 					changed = true;
 				}
 				ModuleTime = PlayerInfo.getServer_day_zero_Timestamp();
-				// With check_daily_cond false, CanAccept rejects every daily task, so this pass
-				// only accepts main tasks.
-				foreach(var taskId in AllTaskInfos.Keys.Where(taskId => !activeTasks.Contains(taskId) && !FinishedTasks.Contains(taskId) && CanAccept(taskId, false))){
+				// Daily tasks are accepted here too, again after each day boundary.
+				foreach(var taskId in AllTaskInfos.Keys.Where(taskId => !activeTasks.Contains(taskId) && !FinishedTasks.Contains(taskId) && CanAccept(taskId, true))){
 					AcceptTask(taskId);
 					changed = true;
 				}

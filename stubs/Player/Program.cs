@@ -26,9 +26,11 @@ public static class Player
         return true;
     }
 
-    /// <summary>A battle level is any level name the level configs give.</summary>
+    /// <summary>A battle level is any level name the level configs give, and the 1v1 arena the PVP match loads.</summary>
     static bool IsBattleLevel(string name)
     {
+        if (name == "Level_PVP_RT_1V1_1")
+            return true;
         foreach (string data in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Resources", "Data"), "*.json"))
         {
             if (File.ReadAllText(data).Contains("\"" + name + "\""))
@@ -69,6 +71,20 @@ public static class Player
                 UICamera.Notify(go, "OnPress", true);
                 UICamera.Notify(go, "OnPress", false);
                 UICamera.Notify(go, "OnClick", null);
+                PlayerLoop.Frame();
+                break;
+            case "type":
+                string[] typed = arg.Split(' ', 2);
+                GameObject field = FindActive(typed[0]);
+                UIInput input = field == null ? null : field.GetComponent<UIInput>();
+                if (input == null)
+                {
+                    output.WriteLine("no active input named " + typed[0]);
+                    break;
+                }
+                field.SendMessage("OnSelect", true, SendMessageOptions.DontRequireReceiver);
+                input.value = typed.Length > 1 ? typed[1] : "";
+                field.SendMessage("OnSelect", false, SendMessageOptions.DontRequireReceiver);
                 PlayerLoop.Frame();
                 break;
             case "hold":

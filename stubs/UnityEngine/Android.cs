@@ -49,6 +49,18 @@ namespace UnityEngine
                     if (name == "runOnUiThread" && args.Length == 1 && args[0] is AndroidJavaRunnable) ((AndroidJavaRunnable)args[0])();
                     return null;
                 } },
+            // the billing SDK's exit dialog: the player cancels
+            { "cn.cmgame.billing.api.GameInterface", (name, args) =>
+                {
+                    if (name == "exit" && args.Length == 2 && args[1] is AndroidJavaProxy) ((AndroidJavaProxy)args[1]).Invoke("onCancelExit", null);
+                    return null;
+                } },
+            // the channel SDK's payment: nothing can be paid here, each payment fails
+            { "com.sdk.manager.SdkManager", (name, args) =>
+                {
+                    if (name == "onPay" && args.Length == 2 && args[1] is AndroidJavaProxy) ((AndroidJavaProxy)args[1]).Invoke("onFail", null);
+                    return null;
+                } },
         };
         public AndroidJavaClass(string className) : base(className) { }
     }

@@ -158,7 +158,12 @@ namespace UnityEngine
         {
             GameObject go = new GameObject(name);
             go.transform.SetParent(owner.transform, false);
-            return type == typeof(GameObject) ? go : type == typeof(Transform) ? go.transform : (object)go.AddComponent(type);
+            if (type == typeof(GameObject)) return go;
+            if (type == typeof(Transform)) return go.transform;
+            // Like a deserialized component, the blank one's serialized strings are empty, not null.
+            Component c = go.AddComponent(type);
+            foreach (FieldInfo f in Serialized(type)) if (f.FieldType == typeof(string) && f.GetValue(c) == null) f.SetValue(c, "");
+            return c;
         }
 
         static FieldInfo[] Serialized(Type type)

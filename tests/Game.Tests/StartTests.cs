@@ -1,10 +1,39 @@
+using System.IO;
 using Xunit;
 
 public class StartTests : GameTest
 {
     [Fact]
-    public void TheStartReachesTheEnterButton() => Isolated(() =>
+    public void FirstStartShowsTheOpeningAndEntersTheHomeScreen() => Isolated(() =>
     {
-        Assert.Contains("button btnEnterGame", StartToEnterButton());
+        Player.Start();
+        Assert.Contains("label TipsLabel: Hold to skip", Play("wait 10\nhold\nwait 1\nshow"));
+        Assert.Contains("button btnEnterGame", Play("wait 2\nrelease\nwait 5\nshow"));
+        string home = Play("click btnEnterGame\nwait 3\nshow");
+        Assert.Contains("label m_level_label: Lv.1", home);
+        Assert.Contains("label GoldNum: 0", home);
+        Assert.Contains("button Character", home);
+        Assert.True(File.Exists(Path.Combine(UnityEngine.Application.persistentDataPath, "Local/save.json")));
+    });
+
+    [Fact]
+    public void SecondStartSkipsTheOpeningAndShowsTheSave() => Isolated(() =>
+    {
+        string local = Path.Combine(UnityEngine.Application.persistentDataPath, "Local");
+        Directory.CreateDirectory(local);
+        File.WriteAllText(Path.Combine(local, "save.json"), "{\"LS.LSAccountModule\":{\"pveExp\":350,\"_golds\":1234,\"_diamonds\":56,"
+            + "\"nickName\":\"Ann\"},\"TeachingData\":{\"completeTeach\":[" + (int)E_Teach.passLevel1_5 + "]}}");
+        Player.Start();
+        Assert.Contains("button btnEnterGame", Play("wait 8\nshow"));
+        string popups = Play("click btnEnterGame\nwait 3\nshow");
+        Assert.Contains("label GoldNum: 1,234", popups);
+        Assert.Contains("label DiamondNum: 56", popups);
+        Assert.Contains("button SevenSign", popups);
+        Assert.Contains("button NoticeClose", popups);
+        Assert.DoesNotContain("button Character", popups);
+        string home = Play("click SevenSign\nwait 1\nclick DropClose\nclick SevenClose\nwait 0.5\nshow");
+        Assert.Contains("label m_nickName_label: Ann", home);
+        Assert.Contains("label m_level_label: Lv.3", home);
+        Assert.Contains("label GoldNum: 1,434", home);
     });
 }

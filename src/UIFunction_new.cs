@@ -150,6 +150,7 @@ public class UIFunction_new : UIBase, ffIEventListener
 			UIFunction_new.FunRightBtn funRightBtn = right_btn_list[l];
 			UIHelper.AddBtnClickEventListener(funRightBtn.m_btn, new UIEventListener.VoidDelegate(this.OnClickRightBtn));
 		}
+		this.InitTutorialUI();
 	}
 
 	private void OnClickRightBtn(GameObject go)

@@ -138,8 +138,8 @@ namespace LS
             LSRankMgrModule.Inst.RefreshPVPRank(pvpExp);//刷新排行榜
             //上传AccountData 到投BI
             WebServer.Inst.Upload(EReqType.pvp_battle, new Dictionary<string, string> { 
-            {"pvp_level",pvpExp.ToString()},
-            {"pvp_exp",pvpLevel.ToString()},
+            {"pvp_level",pvpLevel.ToString()},
+            {"pvp_exp",pvpExp.ToString()},
             {"pvp_winCount",pvpWinCount.ToString()},
             {"pvp_totalCount",pvpTotalCount.ToString()},
             {"award_exp",award_exp.ToString()},

@@ -11,18 +11,19 @@ public static class Player
 
     static readonly string scenesFolder = Path.Combine(AppContext.BaseDirectory, "Scenes");
 
-    /// <summary>Builds a scene from Scenes/NAME.json (prefab format); false when the table has no such scene.</summary>
+    /// <summary>Builds a scene from Scenes/NAME.json (prefab format); a battle level is BattleLevel.json plus the roots of its
+    /// own NAME.json if there is one (what that level adds: a mode's component, the PVP arena's birth points). False when
+    /// the table has no such scene.</summary>
     public static bool LoadScene(string name)
     {
         string file = Path.Combine(scenesFolder, name + ".json");
-        if (!File.Exists(file))
-        {
-            file = Path.Combine(scenesFolder, "BattleLevel.json");
-            if (!IsBattleLevel(name) || !File.Exists(file))
-                return false;
-        }
-        foreach (System.Text.Json.JsonElement root in System.Text.Json.JsonDocument.Parse(File.ReadAllText(file)).RootElement.EnumerateArray())
-            Prefab.Spawn(root.GetRawText());
+        string[] parts = IsBattleLevel(name) ? new[] { Path.Combine(scenesFolder, "BattleLevel.json"), file } : new[] { file };
+        if (!File.Exists(parts[0]))
+            return false;
+        foreach (string part in parts)
+            if (File.Exists(part))
+                foreach (System.Text.Json.JsonElement root in System.Text.Json.JsonDocument.Parse(File.ReadAllText(part)).RootElement.EnumerateArray())
+                    Prefab.Spawn(root.GetRawText());
         return true;
     }
 
@@ -75,8 +76,8 @@ public static class Player
                 break;
             case "type":
                 string[] typed = arg.Split(' ', 2);
-                GameObject field = FindActive(typed[0]);
-                UIInput input = field == null ? null : field.GetComponent<UIInput>();
+                UIInput input = Array.Find(Object.FindObjectsOfType<UIInput>(), i => i.name == typed[0] && i.gameObject.activeInHierarchy);
+                GameObject field = input == null ? null : input.gameObject;
                 if (input == null)
                 {
                     output.WriteLine("no active input named " + typed[0]);

@@ -5,9 +5,11 @@ using Xunit;
 public class BattleTests : GameTest
 {
     /// <summary>Logs in, equips two weapons (a new account has none), walks home -> story map -> level 1-1 -> UIStandBy.</summary>
-    static void ToStandBy()
+    static void ToStandBy(bool passedArea1 = false)
     {
         StartToEnterButton();
+        if (passedArea1)
+            LS.LSStoryLevelModule.Inst.StoryLevelData().dictStarRank[1105] = 1;
         Play("click btnEnterGame\nwait 3");
         LS.LSWeaponModule.Inst.SetEquippedWeapon(0, LS.LSWeaponModule.Inst.AddWeapon(1002));
         LS.LSWeaponModule.Inst.SetEquippedWeapon(1, LS.LSWeaponModule.Inst.AddWeapon(1001));
@@ -61,5 +63,160 @@ public class BattleTests : GameTest
         Play("wait 315\nclick WeaponBtn\nwait 3");
         Assert.Equal("GameFunction", Application.loadedLevelName);
         Assert.Equal(TurnUI.uiFailToWeapon, UIFunctionRoot.mTurnUI);
+    });
+
+    [Fact]
+    public void HudButtonsReachThePlayer() => Isolated(() =>
+    {
+        ToStandBy();
+        Play("click ContinueBtn\nwait 2");
+        PlayerController player = PlayerController.Instance;
+        Assert.False(player.characterAnimation.isStand);
+        GameObject fire = GameObject.Find("FireBtn");
+        UICamera.Notify(fire, "OnPress", true);
+        Play("wait 0.1");
+        Assert.True(player.characterAnimation.isStand);
+        player.characterAnimation.animator.Play(CharacterAnimation.stand_hash); // the stand-up clip ends (no clips play here)
+        Play("wait 1");
+        Assert.True(player.currentWeapon.clipCount < player.currentWeapon.clipCapacity);
+        UICamera.Notify(fire, "OnPress", false);
+        Play("click reloadBtn\nwait 1");
+        Assert.False(player.characterAnimation.isStand);
+        Play("click shieldOnOffBtn\nwait 1");
+        Assert.True(player.shieldController.bShieldOn);
+        TeachController.StartTeaching(new System.Collections.Generic.List<E_Teach> { E_Teach.useSniperRifle }, fire, "");
+        Play("click changeGunBtn\nwait 2");
+        Assert.Equal(1, player.currentWeaponIndex);
+    });
+
+    /// <summary>A hit the player's defence cannot absorb, then the die clip's key frame event (no clips play here).</summary>
+    static void KillPlayer()
+    {
+        CharacterAttribute enemy = new GameObject("Enemy").AddComponent<CharacterAttribute>();
+        enemy.attack = 1000000;
+        PlayerController.Instance.GetComponent<PlayerDemageReceiver>().OnDamage(new AttackInfo { char_attr = enemy, damageSource = enemy.gameObject });
+        Play("wait 1");
+        PlayerController.Instance.GetComponentInChildren<PlayerAnimationKeyFrame>().SendMessage("OnDieAnimationKey");
+    }
+
+    [Fact]
+    public void DeathOffersAPaidReviveAndDecliningEndsInUIFail() => Isolated(() =>
+    {
+        ToStandBy();
+        Play("click ContinueBtn\nwait 2");
+        // The path point the level's scene would hold, where the player is born again.
+        Prefab.Spawn("{\"name\": \"PathPoint\", \"components\": {\"PathPoint\": {\"uniqueID\": 0, \"targetPathPoint\": \"\"}}, \"children\": [{\"name\": \"Hole\", \"components\": {\"PathPointHole\": {\"ownPathPoint\": \"\"}}}]}");
+        KillPlayer();
+        Assert.Contains("label Cost: 100", Play("wait 1\nshow"));
+        LS.LSAccountModule.Inst.GetAccountData().AddMoney(1, 100, null, G_CONST.LogReason.invalid);
+        PlayerInfo.diamonds += 100;
+        Play("click BuyBtn\nwait 1");
+        Assert.Equal(0, PlayerInfo.diamonds);
+        Assert.Equal(PlayerController.Instance.characterAttribute.maxHealPoint, PlayerController.Instance.characterAttribute.healPoint);
+
+        KillPlayer();
+        string fail = Play("wait 1\nclick CloseBtn\nwait 6\nshow");
+        Assert.Contains("label Title: Mission failed", fail);
+        Assert.Contains("\"level_result\":\"die\"", File.ReadAllText(Path.Combine(Application.persistentDataPath, "Local/upload.json")));
+    });
+
+    [Fact]
+    public void PauseAndEscapeResumeOrQuitToTheLobby() => Isolated(() =>
+    {
+        ToStandBy(true);
+        LS.LocalServer.Inst.Request(new LS.MsgSetNickName { nickname = "Ace" });
+        Play("click ContinueBtn\nwait 2\nclick m_PauseBtn\nwait 1");
+        Assert.True(GameManager.isPause);
+        Play("click ResumeBtn\nwait 1");
+        Assert.False(GameManager.isPause);
+        Play("key Escape\nwait 1");
+        Assert.True(GameManager.isPause);
+        Play("click rightBtn\nwait 1");
+        Assert.False(GameManager.isPause);
+
+        Play("click m_PauseBtn\nwait 1\nclick LeaveBtn\nwait 3");
+        Assert.Equal("GameFunction", Application.loadedLevelName);
+        Assert.Contains("\"level_result\":\"runAway\"", File.ReadAllText(Path.Combine(Application.persistentDataPath, "Local/upload.json")));
+    });
+
+    /// <summary>A soldier as the level's scene would hold it, standing in the middle of the player's sight.</summary>
+    static GameObject SoldierInSight()
+    {
+        GameObject soldier = Prefab.Spawn("{\"name\": \"Soldier\", \"components\": {\"Animator\": {}, \"AICharacterAttribute\": {\"attr_type\": 1, \"entity_level\": 1},"
+            + " \"AIController\": {\"entity_type\": 3}, \"AIDamageReceiver\": {}, \"UIMonsterHeadTopSign\": {}, \"NavMeshAgent\": {}},"
+            + " \"children\": [{\"name\": \"Body\", \"layer\": 9, \"components\": {\"BoxCollider\": {}}}]}");
+        Ray sight = PlayerController.Instance.playerCamera.ScreenCenterRay();
+        soldier.transform.position = sight.origin + sight.direction * 8f;
+        soldier.GetComponentInChildren<BoxCollider>().size = new Vector3(2, 2, 2);
+        return soldier;
+    }
+
+    [Fact]
+    public void KillingTheEnemyWinsTheLevelWithItsRewards() => Isolated(() =>
+    {
+        ToStandBy();
+        Play("click ContinueBtn\nwait 2");
+        SoldierInSight();
+        Play("wait 1");
+        UICamera.Notify(GameObject.Find("FireBtn"), "OnPress", true);
+        Play("wait 0.1");
+        PlayerController.Instance.characterAnimation.animator.Play(CharacterAnimation.stand_hash); // the stand-up clip ends
+        string shown = Play("wait 2\nshow");
+        Assert.Contains("label Num: 1/1", shown);
+        shown = Play("wait 10\nshow");
+        Assert.Contains("label Title: Victory", shown);
+        Assert.Contains("label Mission0: Kill all enemies", shown);
+        Assert.Contains("label Name: Steel Part", shown);
+        Assert.Contains("label Exp: +50EXP", shown);
+        // level 1101: 100 gold, 50 experience, first drop 2 steel parts, secret drop 10 diamonds
+        Assert.Equal(100, PlayerInfo.golds);
+        Assert.Equal(50, PlayerInfo.exp);
+        Assert.Equal(10, PlayerInfo.diamonds);
+        Assert.Contains("\"dictStarRank\":{\"1101\":7}", File.ReadAllText(Path.Combine(Application.persistentDataPath, "Local/save.json")));
+    });
+
+    [Fact]
+    public void ASkillIconWithNoUsesBuysOneAndCastsIt() => Isolated(() =>
+    {
+        ToStandBy();
+        LS.LSAccountModule.Inst.GetAccountData().AddMoney(0, 1000, null, G_CONST.LogReason.invalid);
+        PlayerInfo.AddGolds(1000);
+        Play("click ContinueBtn\nwait 2");
+        UISkillIcon heal = Object.FindObjectOfType<UISkillIcon>();
+        Assert.Equal(2, heal.skillData.skillID);
+        Assert.Equal(0, heal.useTime);
+        CharacterAttribute player = PlayerController.Instance.characterAttribute;
+        player.healPoint = 500;
+
+        Play("click " + heal.name + "\nwait 2");
+        Assert.Equal(600, PlayerInfo.golds);
+        Assert.True(player.healPoint > 500);
+        Assert.Equal(0, Skill(2).useTimes);
+        Assert.Contains("\"skill_count\":\"-1\"", File.ReadAllText(Path.Combine(Application.persistentDataPath, "Local/upload.json")));
+    });
+
+    [Fact]
+    public void TheDiscountWeaponIsLentForTheLevelAndOfferedAfterTheWin() => Isolated(() =>
+    {
+        ToStandBy();
+        Play("click ContinueBtn\nwait 2");
+        // The level's discount trigger (scene data) shows the offer as LevelManager does.
+        GameObject offer = (GameObject)Object.Instantiate(Resources.Load("UI/UIDiscountWeapon"));
+        offer.transform.SetParent(UIMain.m_UIMain.m_UIPanel.transform, false);
+        offer.GetComponent<UIDiscountWeapon>().ShowForUse(Shop.Instance.GetDiscountWeaponCommondity_ByCommodityID(101));
+        Assert.Contains("label Name: weapon_5", Play("wait 1\nshow"));
+        Play("click UseBtn\nwait 1");
+        Assert.Equal(-2, PlayerController.Instance.currentWeapon.weapon_instance_id);
+
+        SoldierInSight();
+        Play("wait 1");
+        UICamera.Notify(GameObject.Find("FireBtn"), "OnPress", true);
+        Play("wait 0.1");
+        PlayerController.Instance.characterAnimation.animator.Play(CharacterAnimation.stand_hash);
+        string shown = Play("wait 12\nshow");
+        Assert.Contains("label Label: CNY 12.00", shown);
+        Play("click BuyBtn\nwait 1");
+        Assert.False(LS.LSWeaponModule.Inst.HasWeaponByTemplateID(1005)); // the shipped billing answers unpaid
+        Assert.Contains("label Title: Victory", Play("click CloseBtn\nwait 2\nshow"));
     });
 }

@@ -51,8 +51,12 @@ public abstract class GameTest
         finally
         {
             run.Unload();
-            if (Directory.Exists(dataPath))
-                Directory.Delete(dataPath, true);
+            // A body that uses this runs on a new test object, with a save folder of its own.
+            foreach (string folder in new[] { dataPath, Path.GetDirectoryName(Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH")) })
+            {
+                if (Directory.Exists(folder))
+                    Directory.Delete(folder, true);
+            }
         }
     }
 

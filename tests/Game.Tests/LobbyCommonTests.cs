@@ -34,7 +34,7 @@ public class LobbyCommonTests : GameTest
     [Fact]
     public void TopBarNavigatesReturnsGoesHomeAndOffersQuickBuy() => Isolated(() =>
     {
-        Assert.Contains("button Option", EnterHome());
+        Assert.Contains("button Option", EnterHome("{\"LS.LSAccountModule\":{\"nickName\":\"Ann\"}}"));
         string month = Play("click MonthSign_Btn\nwait 0.1\nshow");
         Assert.Contains("button MonthClose", month);
         Assert.Contains("button Home", month);

@@ -23,7 +23,8 @@ public class ShopTests : GameTest
         string materials = Play("click Material\nwait 1\nshow");
         Assert.Contains("weapon_3", weapons);
         Assert.Contains("label number: *7", materials);
-        Assert.Contains("button Consumable", Play("click Consumable\nwait 1\nshow"));
+        // No consumable item exists in the configs, so the save holds none and that tab lists nothing.
+        Assert.DoesNotContain("label number:", Play("click Consumable\nwait 1\nshow"));
     });
 
     [Fact]

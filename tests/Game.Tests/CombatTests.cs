@@ -1,0 +1,125 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The battle rules in story level 1-1, reached through the game's own screens, with the enemies a level would hold.</summary>
+public class CombatTests : GameTest
+{
+    /// <summary>Logs in with two guns, walks home -> story map -> level 1-1 -> UIStandBy and enters the level.</summary>
+    static PlayerController EnterLevel()
+    {
+        StartToEnterButton();
+        Play("click btnEnterGame\nwait 3");
+        LS.LSWeaponModule.Inst.SetEquippedWeapon(0, LS.LSWeaponModule.Inst.AddWeapon(1002));
+        LS.LSWeaponModule.Inst.SetEquippedWeapon(1, LS.LSWeaponModule.Inst.AddWeapon(1001));
+        Play("click PVE\nwait 2\nclick EnterBtn\nwait 2\nclick ContinueBtn\nwait 3");
+        return PlayerController.Instance;
+    }
+
+    /// <summary>A level-1 soldier (config attr type 1) standing 10 m down the player's line of sight, its collider named as the model's.</summary>
+    static GameObject Soldier(string collider, float distance = 10)
+    {
+        GameObject soldier = Prefab.Spawn("{\"name\":\"Soldier\",\"components\":{\"Animator\":{},\"AICharacterAttribute\":{\"attr_type\":1,\"entity_level\":1},"
+            + "\"AIController\":{\"entity_type\":\"EntityType_Gunner\"},\"AIDamageReceiver\":{},\"UIMonsterHeadTopSign\":{},\"BehaviorIdle\":{},\"BehaviorAlert\":{\"alertTime\":1}},"
+            + "\"children\":[{\"name\":\"" + collider + "\",\"layer\":9,\"components\":{\"BoxCollider\":{\"size\":{\"x\":2,\"y\":2,\"z\":2}}}}]}");
+        Ray sight = PlayerController.Instance.playerCamera.ScreenCenterRay();
+        soldier.transform.position = sight.origin + sight.direction * distance;
+        PlayerLoop.Frame();
+        return soldier;
+    }
+
+    [Fact]
+    public void TheWeaponsShotDamagesTheEnemyInItsSights() => Isolated(() =>
+    {
+        PlayerController player = EnterLevel();
+        AICharacterAttribute enemy = Soldier("Bip01 Head").GetComponent<AICharacterAttribute>();
+        enemy.defence = 100;
+        enemy.healPoint = 1000;
+        player.currentWeapon.Fire_Player();
+        // attack 60, penetration 10: defence 99, ceil(6000/99) = 61, a head shot x1.5
+        Assert.Equal(1000 - 91.5f, enemy.healPoint);
+    });
+
+    [Fact]
+    public void ASoldierHitHardTurnsToAlertAndBackToIdle() => Isolated(() =>
+    {
+        PlayerController player = EnterLevel();
+        GameObject soldier = Soldier("Body");
+        soldier.GetComponent<AICharacterAttribute>().defence = 100;
+        soldier.GetComponent<AIDamageReceiver>().singleDamageToReact = 50;
+        BehaviorIdle idle = soldier.GetComponent<BehaviorIdle>();
+        BehaviorAlert alert = soldier.GetComponent<BehaviorAlert>();
+        idle.triggers = new List<AIBehaviorTrigger> { new AIBehaviorTrigger { triggerType = BehaviorTriggerType.BeAttack, targetBehavior = alert } };
+        alert.triggers = new List<AIBehaviorTrigger> { new AIBehaviorTrigger { triggerType = BehaviorTriggerType.Done, targetBehavior = idle } };
+        Assert.True(idle.enabled);
+
+        player.currentWeapon.Fire_Player();
+        Assert.True(alert.enabled);
+        Assert.False(idle.enabled);
+        Assert.Contains(player.gameObject, soldier.GetComponent<AIController>().EnemyList);
+        Play("wait 1.5");
+        Assert.True(idle.enabled);
+        Assert.False(alert.enabled);
+    });
+
+    [Fact]
+    public void ATurretIdlesThenFiresAtThePlayerUntilEmptyAndReloads() => Isolated(() =>
+    {
+        PlayerController player = EnterLevel();
+        // the player model's collider, registered as PlayerController.Start registers the model's
+        GameManager.Instance.RegisterEnemy(player.gameObject.AddComponent<BoxCollider>(), player.gameObject);
+        AIControllerTurret turret = Prefab.Spawn("{\"name\":\"Turret\",\"components\":{\"Animator\":{},\"AICharacterAttributeSmart\":{\"attr_type\":1,\"entity_level\":1,\"clipSize\":3,\"firePoints\":[null]},"
+            + "\"AIControllerTurret\":{\"dieAudioClips\":[null]},\"UIMonsterHeadTopSign\":{}}}").GetComponent<AIControllerTurret>();
+        turret.transform.position = player.transform.position + new Vector3(0, 0, 10);
+        AICharacterAttributeSmart attr = turret.GetComponent<AICharacterAttributeSmart>();
+        attr.projectilePrefab = null; // no bullet art: the shot hits at once
+        float hp = player.characterAttribute.healPoint;
+
+        Play("wait 2.5");
+        Assert.Equal(3, attr.curAmmoNum);
+        for (int i = 0; i < 300 && !turret.m_IsAmmoEmpty; i++)
+            PlayerLoop.Frame();
+        Assert.Equal(0, attr.curAmmoNum);
+        Assert.True(player.characterAttribute.healPoint < hp);
+        for (int i = 0; i < 300 && turret.m_IsAmmoEmpty; i++)
+            PlayerLoop.Frame();
+        Assert.Equal(3, attr.curAmmoNum);
+    });
+
+    [Fact]
+    public void OnlyHeadKillsCountTowardAHeadKillMissionWhichEndsTheLevelWon() => Isolated(() =>
+    {
+        PlayerController player = EnterLevel();
+        List<Mission> missions = MissionSystem.Instance.allMissions;
+        missions.Clear();
+        // kill with any weapon (9) on the head (1) one gunner (5); the main mission
+        missions.Add(new Mission(MissionInfo.ParseFromString("4,9,1,5,1,1")));
+        Soldier("Body", 5);
+        player.currentWeapon.Fire_Player();
+        Assert.Equal(1, GameManager.Instance.GetKilledSoldierCount());
+        Assert.Equal(0, missions[0].numCurrent);
+
+        Play("wait 10"); // weapon_2 fires once in 1000/fire_speed(100) s
+        Soldier("Bip01 Head", 3);
+        player.currentWeapon.Fire_Player();
+        Assert.Equal(1, missions[0].numCurrent);
+        Assert.Contains("label Label: Victory", Play("wait 6\nshow"));
+        Assert.Equal(MissionState.Completed, GameManager.Instance.curMissionState);
+    });
+
+    [Fact]
+    public void AMainHealthMissionFailsTheLevelWhenAHitTakesHalfTheHealth() => Isolated(() =>
+    {
+        PlayerController player = EnterLevel();
+        MissionSystem.Instance.allMissions.Clear();
+        MissionSystem.Instance.allMissions.Add(new Mission(MissionInfo.ParseFromString("1,50,1")));
+        AICharacterAttribute enemy = Soldier("Body").GetComponent<AICharacterAttribute>();
+        enemy.attack = 500;
+        player.SendMessage("OnDamage", AttackInfo.BuildAttackInfo_MonsterAttack(enemy, new RaycastHit(), player.gameObject));
+        Play("wait 0.1");
+        Assert.True(player.characterAttribute.isAlive);
+        Assert.True(player.characterAttribute.healPoint < player.characterAttribute.maxHealPoint / 2);
+        Assert.Equal(MissionState.Failed, GameManager.Instance.curMissionState);
+        Assert.Contains("label Title: Mission failed", Play("wait 6\nshow"));
+    });
+}

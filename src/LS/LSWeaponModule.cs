@@ -53,8 +53,18 @@ namespace LS
         {
         }
 
+        /// <summary>
+        /// A new save starts with this weapon (the auto rifle) as its main weapon: the lobby's model
+        /// and the battle both need one.
+        /// </summary>
+        public const int StarterWeaponTemplateID = 1002;
+
         public void OnInitDocData()
         {
+            if (nextOid == 1)
+            {
+                AddWeapon(StarterWeaponTemplateID);
+            }
         }
 
         public WeaponData MainWeapon

@@ -88,6 +88,8 @@ namespace UnityEngine
             if (e.ValueKind == JsonValueKind.Null) return null;
             if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
+                // "@Skill/Missile": another prefab file, as a field holding a prefab asset (not part of this object)
+                if (e.GetString().StartsWith("@")) return Resources.Load(e.GetString().Substring(1), type);
                 Transform t = e.GetString() == "" ? root.transform : root.transform.Find(e.GetString());
                 if (t == null) { Debug.LogError("Prefab " + root.name + ": no object at " + e.GetString()); return null; }
                 return type == typeof(GameObject) ? (object)t.go : t.go.GetComponent(type);

@@ -11,7 +11,6 @@ public class BattleTests : GameTest
         if (passedArea1)
             LS.LSStoryLevelModule.Inst.StoryLevelData().dictStarRank[1105] = 1;
         Play("click btnEnterGame\nwait 3");
-        LS.LSWeaponModule.Inst.SetEquippedWeapon(0, LS.LSWeaponModule.Inst.AddWeapon(1002));
         LS.LSWeaponModule.Inst.SetEquippedWeapon(1, LS.LSWeaponModule.Inst.AddWeapon(1001));
         Play("click PVE\nwait 2\nclick EnterBtn\nwait 2");
     }

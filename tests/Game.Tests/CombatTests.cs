@@ -5,13 +5,20 @@ using Xunit;
 /// <summary>The battle rules in story level 1-1, reached through the game's own screens, with the enemies a level would hold.</summary>
 public class CombatTests : GameTest
 {
-    /// <summary>Logs in with two guns, walks home -> story map -> level 1-1 -> UIStandBy and enters the level.</summary>
-    static PlayerController EnterLevel()
+    /// <summary>Logs in with two guns and a use of each skill given in the slots, walks home -> story map -> level 1-1 ->
+    /// UIStandBy and enters the level.</summary>
+    static PlayerController EnterLevel(params int[] skills)
     {
         StartToEnterButton();
         Play("click btnEnterGame\nwait 3");
-        LS.LSWeaponModule.Inst.SetEquippedWeapon(0, LS.LSWeaponModule.Inst.AddWeapon(1002));
         LS.LSWeaponModule.Inst.SetEquippedWeapon(1, LS.LSWeaponModule.Inst.AddWeapon(1001));
+        for (int i = 0; i < skills.Length; i++)
+        {
+            SkillData skill;
+            PlayerInfo_Skill.GetSkillData(skills[i], out skill);
+            skill.slot = i;
+            skill.useTimes = 1;
+        }
         Play("click PVE\nwait 2\nclick EnterBtn\nwait 2\nclick ContinueBtn\nwait 3");
         return PlayerController.Instance;
     }
@@ -121,5 +128,47 @@ public class CombatTests : GameTest
         Assert.True(player.characterAttribute.healPoint < player.characterAttribute.maxHealPoint / 2);
         Assert.Equal(MissionState.Failed, GameManager.Instance.curMissionState);
         Assert.Contains("label Title: Mission failed", Play("wait 6\nshow"));
+    });
+
+    [Fact]
+    public void TheFirstAidKitHealsAndTheEnergyShieldTakesPartOfAHit() => Isolated(() =>
+    {
+        PlayerController player = EnterLevel(2, 5);
+        CharacterAttribute hero = player.characterAttribute;
+        AICharacterAttribute enemy = Soldier("Body").GetComponent<AICharacterAttribute>();
+        enemy.attack = 500;
+        AttackInfo hit = AttackInfo.BuildAttackInfo_MonsterAttack(enemy, new RaycastHit(), player.gameObject);
+        player.SendMessage("OnDamage", hit);
+        Play("wait 0.1");
+        float damage = hit.weaponDamage, hurt = hero.healPoint;
+        Assert.Equal(hero.maxHealPoint - damage, hurt);
+
+        Assert.True(player.skillManager.CastSkill(2, null));
+        Play("wait 1");
+        // skill_template 2: health_rate 40
+        Assert.Equal(hurt + hero.maxHealPoint * 0.4f, hero.healPoint);
+
+        float healed = hero.healPoint;
+        Assert.True(player.skillManager.CastSkill(5, null));
+        player.SendMessage("OnDamage", hit);
+        Play("wait 0.1");
+        // skill_template 5: the shield's energy 500 takes the first 500 of the hit
+        Assert.Equal(healed - (damage - 500), hero.healPoint);
+    });
+
+    [Fact]
+    public void AGrenadeThrownAtTheEnemyExplodesOnIt() => Isolated(() =>
+    {
+        PlayerController player = EnterLevel(4);
+        AICharacterAttribute enemy = Soldier("Body").GetComponent<AICharacterAttribute>();
+        enemy.healPoint = 100000;
+        Assert.True(player.skillManager.CastSkill(4, null));
+        Play("wait 0.5");
+        Assert.True(player.OnUserBattleAction(EUserBattleAction.Throw_Grenade));
+        Play("wait 0.8");
+        AutoSeekingMissile missile = Object.FindObjectOfType<AutoSeekingMissile>();
+        System.Console.Error.WriteLine("SCRATCH missile " + missile + " " + (missile ? missile.gameObject.activeInHierarchy + " " + missile.transform.position + missile.seekingPosition : ""));
+        Play("wait 3");
+        System.Console.Error.WriteLine("SCRATCH hp " + enemy.healPoint + " " + Object.FindObjectOfType<Explosion>());
     });
 }

@@ -100,7 +100,7 @@ public class LobbyTests : GameTest
         EnterWithSave(Rich + "," + Taught);
         Assert.Contains("label m_NumberLabel: 200", Play("click Character\nwait 1\nclick armorBtn\nwait 1\nclick Part1\nwait 1\nshow"));
         string upgraded = Play("click UpdataBtn\nwait 0.5\nshow");
-        Assert.Contains("label m_PowerValue: Power: 5797", upgraded);
+        Assert.Contains("label m_PowerValue: Power: 86012", upgraded);
         Assert.Contains("sprite D3: ", upgraded);
         Play("click DiamondUpdateBtn\nwait 1");
         Assert.Contains("\"5\":{\"tid\":5,\"level\":3}", Save());

@@ -106,7 +106,7 @@ public class LocalServerTests : GameTest
     {
         LogIn();
         List<CommonRank> fighting = Ask(new MsgQueryFightingRank()).rankList;
-        Assert.Equal(new[] { "Falcon0", "Storm5", "" }, new[] { fighting[0].PlayerName, fighting[5].PlayerName, fighting[6].PlayerName });
+        Assert.Equal(new[] { "", "Blaze4", "Storm5" }, new[] { fighting[0].PlayerName, fighting[5].PlayerName, fighting[6].PlayerName });
         Assert.Equal(10, fighting.Count);
         Ask(new MsgRefreshFightingRank(100));
         fighting = Ask(new MsgQueryFightingRank()).rankList;
@@ -194,7 +194,8 @@ public class LocalServerTests : GameTest
     {
         LogIn();
         LSWeaponModule weapons = LSWeaponModule.Inst;
-        WeaponData gun = weapons.AddWeapon(1001), rifle = weapons.AddWeapon(1002);
+        WeaponData rifle = weapons.MainWeapon, gun = weapons.AddWeapon(1001);
+        Assert.Equal(LSWeaponModule.StarterWeaponTemplateID, rifle.itemTemplateID);
         Assert.Null(weapons.AddWeapon(1001));
         Assert.False(weapons.StarUp(gun.Oid, 0));
         Give(1, 300);
@@ -204,9 +205,9 @@ public class LocalServerTests : GameTest
         Assert.True(weapons.AdvanceUp(gun.Oid, 1));
         Assert.Equal(new[] { 1u, 1u }, new[] { gun.weaponStarLv, gun.weaponAdvanceLv });
         Assert.Equal(new[] { 0, 0, 0 }, new[] { Account.golds, Account._hejin, Account.diamonds });
-        weapons.SetEquippedWeapon(1, rifle);
-        weapons.SetEquippedWeapon(0, rifle);
-        Assert.Equal(new List<int> { rifle.Oid, gun.Oid }, weapons.Equipped);
+        weapons.SetEquippedWeapon(1, gun);
+        weapons.SetEquippedWeapon(0, gun);
+        Assert.Equal(new List<int> { gun.Oid, rifle.Oid }, weapons.Equipped);
         weapons.FullUpgrade(gun.Oid, null);
         Assert.Equal(new[] { (uint)gun.MaxStarLv, (uint)gun.MaxAdvanceRank }, new[] { gun.weaponStarLv, gun.weaponAdvanceLv });
         Assert.False(weapons.StarUp(gun.Oid, 1));
@@ -216,11 +217,11 @@ public class LocalServerTests : GameTest
     public void SynthesisUsesTheChipsAndArmorUpgradesForDiamonds() => Isolated(() =>
     {
         LogIn();
-        Assert.False(LSItemModule.Inst.Synthetic(1002));
-        Give(502, 30);
-        Assert.True(LSItemModule.Inst.Synthetic(1002));
-        Assert.True(LSWeaponModule.Inst.HasWeaponByTemplateID(1002));
-        Assert.Equal(0, Items.GetItemCount(502));
+        Assert.False(LSItemModule.Inst.Synthetic(1003));
+        Give(503, 30);
+        Assert.True(LSItemModule.Inst.Synthetic(1003));
+        Assert.True(LSWeaponModule.Inst.HasWeaponByTemplateID(1003));
+        Assert.Equal(0, Items.GetItemCount(503));
 
         ArmorLevelData armor = LSArmorModule.Instance.Armors[1];
         Assert.False(LSArmorModule.Instance.UpgradeArmor(1, 1));
@@ -266,7 +267,7 @@ public class LocalServerTests : GameTest
         LogIn();
         Ask(new MsgSetNickName { nickname = "Ann" });
         Ask(new MsgLeaveStoryLevel { difficulty_area_level_id = 1101, starRank = 3 });
-        LSWeaponModule.Inst.AddWeapon(1003);
+        LSWeaponModule.Inst.MainWeapon = LSWeaponModule.Inst.AddWeapon(1003);
         PlayerLoop.Frame();
         for (int start = 0; start < 2; start++)
         {

@@ -10,8 +10,8 @@ public class ModeBattleTests : GameTest
     {
         StartToEnterButton();
         Play("click btnEnterGame\nwait 5");
-        LS.LSWeaponModule.Inst.AddWeapon(1001);
-        LS.LSWeaponModule.Inst.SecondaryWeapon = LS.LSWeaponModule.Inst.AddWeapon(1002);
+        LS.LSWeaponModule.Inst.SecondaryWeapon = LS.LSWeaponModule.Inst.MainWeapon;
+        LS.LSWeaponModule.Inst.MainWeapon = LS.LSWeaponModule.Inst.AddWeapon(1001);
         UIHelper.ShowUI(UIFunctionRoot.sFuncUIRootNode, screen);
         Play("wait 1\nclick " + enterButton + "\nwait 1\nclick ContinueBtn");
         for (int i = 0; i < 900 && Application.loadedLevelName != level; i++)

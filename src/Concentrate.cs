@@ -10,6 +10,7 @@ public class Concentrate : SkillComponent
 
     protected override void Start()
     {
+        UIHelper.SendMsgToUI("UIMain", "AddSkillIcon", this);
         base.Start();
         // The component stays disabled until cast, so Update does not count down.
         enabled = false;

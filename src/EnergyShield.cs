@@ -29,8 +29,13 @@ public class EnergyShield : SkillComponent
         activeShieldResist = new List<ShieldResist>();
 
         damageReceiver = GetComponent<PlayerDemageReceiver>();
+    }
 
+    // The icon needs skillData, which SkillManager sets after Awake.
+    protected override void Start()
+    {
         UIHelper.SendMsgToUI("UIMain", "AddSkillIcon", this);
+        base.Start();
     }
 
     public override void ApplySkillInfo(SkillLevelInfo skillInfo)

@@ -29,6 +29,12 @@ public class Sk_DefensiveArmor : SkillComponent
         m_CharacterAttribute = GetComponent<CharacterAttribute>();
         m_PlayerController = GetComponent<PlayerController>();
     }
+
+    protected override void Start()
+    {
+        UIHelper.SendMsgToUI("UIMain", "AddSkillIcon", this);
+        base.Start();
+    }
     #endregion
 
     // Update is called once per frame

@@ -29,6 +29,12 @@ public class Sk_MaxStrong : SkillComponent
         m_CharacterAttribute = GetComponent<CharacterAttribute>();
         m_PlayerController = GetComponent<PlayerController>();
     }
+
+    protected override void Start()
+    {
+        UIHelper.SendMsgToUI("UIMain", "AddSkillIcon", this);
+        base.Start();
+    }
     #endregion
 
     public override void ApplySkillInfo(SkillLevelInfo m_SkillInfo)

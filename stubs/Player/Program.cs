@@ -116,7 +116,9 @@ public static class Player
     {
         foreach (Transform t in Object.FindObjectsOfType<Transform>())
         {
-            if (t.name == name && t.gameObject.activeInHierarchy)
+            // "Parent/NAME" picks one of several objects of the same name by its parent's name.
+            bool named = t.name == name || (t.parent != null && t.parent.name + "/" + t.name == name);
+            if (named && t.gameObject.activeInHierarchy)
                 return t.gameObject;
         }
         return null;

@@ -5,7 +5,7 @@ using Xunit;
 /// <summary>The battle rules in story level 1-1, reached through the game's own screens, with the enemies a level would hold.</summary>
 public class CombatTests : GameTest
 {
-    /// <summary>Logs in with two guns and a use of each skill given in the slots, walks home -> story map -> level 1-1 ->
+    /// <summary>Logs in with the new save's auto rifle and a sniper rifle, and a use of each skill given in the slots, walks home -> story map -> level 1-1 ->
     /// UIStandBy and enters the level.</summary>
     static PlayerController EnterLevel(params int[] skills)
     {
@@ -166,9 +166,40 @@ public class CombatTests : GameTest
         Play("wait 0.5");
         Assert.True(player.OnUserBattleAction(EUserBattleAction.Throw_Grenade));
         Play("wait 0.8");
-        AutoSeekingMissile missile = Object.FindObjectOfType<AutoSeekingMissile>();
-        System.Console.Error.WriteLine("SCRATCH missile " + missile + " " + (missile ? missile.gameObject.activeInHierarchy + " " + missile.transform.position + missile.seekingPosition : ""));
-        Play("wait 3");
-        System.Console.Error.WriteLine("SCRATCH hp " + enemy.healPoint + " " + Object.FindObjectOfType<Explosion>());
+        AutoSeekingMissile grenade = Object.FindObjectOfType<AutoSeekingMissile>();
+        Assert.True(Vector3.Distance(grenade.seekingPosition, enemy.transform.position) < 1.1f);
+        Explosion explosion = null;
+        for (int i = 0; i < 300 && explosion == null; i++)
+        {
+            PlayerLoop.Frame();
+            explosion = Object.FindObjectOfType<Explosion>();
+        }
+        // skill_template 4: range 30
+        Assert.Equal(30, explosion.damageRange);
+        Play("wait 0.1");
+        Assert.True(enemy.healPoint < 100000);
+    });
+
+    [Fact]
+    public void AnRPGShellFliesToTheEnemyAndExplodes() => Isolated(() =>
+    {
+        PlayerController player = EnterLevel(8);
+        AICharacterAttribute enemy = Soldier("Body").GetComponent<AICharacterAttribute>();
+        enemy.healPoint = 100000;
+        Assert.True(player.skillManager.CastSkill(8, null));
+        Play("wait 0.5");
+        Assert.True(player.OnUserBattleAction(EUserBattleAction.Throw_Rpg));
+        SimpleBullet shell = Object.FindObjectOfType<SimpleBullet>();
+        Assert.Equal(enemy.gameObject, shell.hitObject);
+        Explosion explosion = null;
+        for (int i = 0; i < 300 && explosion == null; i++)
+        {
+            PlayerLoop.Frame();
+            explosion = Object.FindObjectOfType<Explosion>();
+        }
+        // skill_template 8: m_Range 40
+        Assert.Equal(40, explosion.damageRange);
+        Play("wait 0.1");
+        Assert.True(enemy.healPoint < 100000);
     });
 }

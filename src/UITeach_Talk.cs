@@ -141,6 +141,7 @@ public class UITeach_Talk : MonoBehaviour
     {
         // Destroy is deferred to the end of the frame, so gameObject is still valid when passed to
         // ExecutionNextStep below.
+        TryCallBack(false);
         Destroy(gameObject);
 
         TeachController.ExecutionNextStep(new List<StepInfo>

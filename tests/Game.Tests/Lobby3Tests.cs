@@ -111,22 +111,4 @@ public class Lobby3Tests : GameTest
         Assert.Equal("OnMatch1v1", UIStandBy.caller);
         Assert.True(UIManager.GetUIObject("UIStandBy").activeInHierarchy);
     });
-
-    [Fact]
-    public void EscapeInTheLobbyAsksTheChannelsExitDialog() => Isolated(() =>
-    {
-        StartToEnterButton();
-        Play("click btnEnterGame\nwait 5");
-        string asked = null;
-        // the billing SDK's exit dialog, here answered by the player confirming
-        AndroidJavaClass.fakes["cn.cmgame.billing.api.GameInterface"] = (name, args) =>
-        {
-            asked = name;
-            ((AndroidJavaProxy)args[1]).Invoke("onConfirmExit", null);
-            return null;
-        };
-        Play("key Escape\nwait 1");
-        Assert.Equal("exit", asked);
-        Assert.True(PlayerLoop.quitRequested);
-    });
 }

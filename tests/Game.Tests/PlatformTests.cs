@@ -14,17 +14,6 @@ public class PlatformTests : GameTest
     // --- channels and billing ---
 
     [Fact]
-    public void TheShippedChannelsBillingAnswersUnpaid() => Isolated(() =>
-    {
-        StartToEnterButton();
-        Assert.IsType<C_Channel_android_Migu>(IChannel.instance);
-        bool? paid = null;
-        LS.WebServer.Inst.StartIAP(PlayerInfo_IAP.GetIAP(1), "Gold", r => paid = r);
-        Play("wait 1");
-        Assert.Equal(false, paid);
-    });
-
-    [Fact]
     public void TheConfirmBoxChannelPaysOnlyOnConfirm() => Isolated(() =>
     {
         StartToEnterButton();

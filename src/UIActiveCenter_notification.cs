@@ -24,14 +24,7 @@ public class UIActiveCenter_notification : MonoBehaviour
 	void OnEnable()
 	{
 		m_ItemTemplate.gameObject.SetActive(false);
-		List<GameObject> old = new List<GameObject>();
-		foreach (Transform child in m_Grid.transform)
-		{
-			if (child != m_ItemTemplate.transform)
-				old.Add(child.gameObject);
-		}
-		foreach (GameObject go in old)
-			DestroyImmediate(go);
+		UIHelper.DestroyChildrenExcept(m_Grid.transform, m_ItemTemplate.transform);
 		NotificationInfo first = null;
 		foreach (NotificationInfo info in PlayerInfo.getNotificationInfo())
 		{

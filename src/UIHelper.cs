@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -322,6 +323,22 @@ public static class UIHelper
 		TweenScale tween = TweenScale.Begin(go, duration, to);
 		tween.from = from;
 		onFinished(tween, finished);
+	}
+
+	/// <summary>
+	/// Destroys the list's children at once (so a grid lays out only the new ones), all but the
+	/// template the new ones are copied from.
+	/// </summary>
+	public static void DestroyChildrenExcept(Transform parent, Transform keep)
+	{
+		List<GameObject> old = new List<GameObject>();
+		foreach (Transform child in parent)
+		{
+			if (child != keep)
+				old.Add(child.gameObject);
+		}
+		foreach (GameObject go in old)
+			UnityEngine.Object.DestroyImmediate(go);
 	}
 
 	public static Transform GetChildTransformByChildName(Transform root, string name, bool includeInactive = false)

@@ -36,15 +36,7 @@ public class UIRecelve : UIBase
 	public void ShowItemList(List<ItemData> items)
 	{
 		m_ItemTemplate.gameObject.SetActive(false);
-		// Immediate, so the old icons are gone before the grid lays out the new ones.
-		List<GameObject> old = new List<GameObject>();
-		foreach (Transform child in m_Grid.transform)
-		{
-			if (child != m_ItemTemplate.transform)
-				old.Add(child.gameObject);
-		}
-		foreach (GameObject go in old)
-			DestroyImmediate(go);
+		UIHelper.DestroyChildrenExcept(m_Grid.transform, m_ItemTemplate.transform);
 		foreach (ItemData item in items)
 		{
 			UIItemIcon icon = Instantiate(m_ItemTemplate.gameObject).GetComponent<UIItemIcon>();

@@ -56,7 +56,7 @@ public class BattleTests : GameTest
         string fail = Play("wait 315\nshow");
         Assert.Contains("label Title: Mission failed", fail);
         Assert.DoesNotContain("button FireBtn", fail);
-        Assert.Contains("\"level_result\":\"timeOver\"", File.ReadAllText(Path.Combine(Application.persistentDataPath, "Local/upload.json")));
+        Assert.Contains("\"level_result\":\"timeOver\"", Uploads());
 
         Assert.Contains("label uiCD_Normal: 04:5", Play("click RetryBtn\nwait 3\nshow"));
         Play("wait 315\nclick WeaponBtn\nwait 3");
@@ -116,7 +116,7 @@ public class BattleTests : GameTest
         KillPlayer();
         string fail = Play("wait 1\nclick CloseBtn\nwait 6\nshow");
         Assert.Contains("label Title: Mission failed", fail);
-        Assert.Contains("\"level_result\":\"die\"", File.ReadAllText(Path.Combine(Application.persistentDataPath, "Local/upload.json")));
+        Assert.Contains("\"level_result\":\"die\"", Uploads());
     });
 
     [Fact]
@@ -135,7 +135,7 @@ public class BattleTests : GameTest
 
         Play("click m_PauseBtn\nwait 1\nclick LeaveBtn\nwait 3");
         Assert.Equal("GameFunction", Application.loadedLevelName);
-        Assert.Contains("\"level_result\":\"runAway\"", File.ReadAllText(Path.Combine(Application.persistentDataPath, "Local/upload.json")));
+        Assert.Contains("\"level_result\":\"runAway\"", Uploads());
     });
 
     /// <summary>A soldier as the level's scene would hold it, standing in the middle of the player's sight.</summary>
@@ -171,7 +171,7 @@ public class BattleTests : GameTest
         Assert.Equal(100, PlayerInfo.golds);
         Assert.Equal(50, PlayerInfo.exp);
         Assert.Equal(10, PlayerInfo.diamonds);
-        Assert.Contains("\"dictStarRank\":{\"1101\":7}", File.ReadAllText(Path.Combine(Application.persistentDataPath, "Local/save.json")));
+        Assert.Contains("\"dictStarRank\":{\"1101\":7}", Save());
     });
 
     [Fact]
@@ -191,7 +191,7 @@ public class BattleTests : GameTest
         Assert.Equal(600, PlayerInfo.golds);
         Assert.True(player.healPoint > 500);
         Assert.Equal(0, Skill(2).useTimes);
-        Assert.Contains("\"skill_count\":\"-1\"", File.ReadAllText(Path.Combine(Application.persistentDataPath, "Local/upload.json")));
+        Assert.Contains("\"skill_count\":\"-1\"", Uploads());
     });
 
     [Fact]

@@ -60,6 +60,21 @@ public abstract class GameTest
         }
     }
 
+    /// <summary>The save file of the run.</summary>
+    protected static string SavePath => Path.Combine(UnityEngine.Application.persistentDataPath, "Local/save.json");
+
+    /// <summary>Writes a save (module name: its data as JSON; the modules not named start fresh) before the start.</summary>
+    protected static void WriteSave(string modules)
+    {
+        Directory.CreateDirectory(Path.GetDirectoryName(SavePath));
+        File.WriteAllText(SavePath, "{" + modules + "}");
+    }
+
+    protected static string Save() => File.ReadAllText(SavePath);
+
+    /// <summary>The statistics uploads still queued.</summary>
+    protected static string Uploads() => File.ReadAllText(Path.Combine(UnityEngine.Application.persistentDataPath, "Local/upload.json"));
+
     /// <summary>Runs the Player's commands, one a line; returns what they printed.</summary>
     protected static string Play(string commands)
     {

@@ -5,14 +5,6 @@ using Xunit;
 
 public class Lobby3Tests : GameTest
 {
-    /// <summary>A returning player's save (only the modules named; the others start fresh).</summary>
-    static void SavedGame(string modules)
-    {
-        string save = Path.Combine(Application.persistentDataPath, "Local/save.json");
-        Directory.CreateDirectory(Path.GetDirectoryName(save));
-        File.WriteAllText(save, "{" + modules + "}");
-    }
-
     const string PvpModesOpen = "\"LS.LSStoryLevelModule\":{\"dictStarRank\":{\"3101\":1,\"3102\":1,\"3103\":1},\"dictAreaStarAward\":{}}";
 
     [Fact]
@@ -26,7 +18,7 @@ public class Lobby3Tests : GameTest
 
         Assert.Contains("label labelVibrant: 20", shown);
         Assert.Equal(800, PlayerInfo.golds); // 300 from the task, 500 from the 20-point stage
-        string save = File.ReadAllText(Path.Combine(Application.persistentDataPath, "Local/save.json"));
+        string save = Save();
         Assert.Contains("\"FinishedTasks\":[101]", save);
         Assert.Contains("\"VibrantTaked\":[20]", save);
 
@@ -53,7 +45,7 @@ public class Lobby3Tests : GameTest
     [Fact]
     public void APvpWinChestUnlocksAndOpensWithDiamonds() => Isolated(() =>
     {
-        SavedGame(PvpModesOpen + ",\"LS.LSAccountModule\":{\"_diamonds\":10}");
+        WriteSave(PvpModesOpen + ",\"LS.LSAccountModule\":{\"_diamonds\":10}");
         StartToEnterButton();
         Play("click btnEnterGame\nwait 5");
         LS.LSPvpChestModule.Instance.AddPoint(0); // a PVP win's point fills slot 0 (1 point needed)
@@ -70,7 +62,7 @@ public class Lobby3Tests : GameTest
     public void AChestWhoseTimeIsUpOpensForFree() => Isolated(() =>
     {
         // a chest unlocked 1000 s ago; it takes 900 s
-        SavedGame(PvpModesOpen + ",\"LS.LSPvpChestModule\":{\"rawDatas\":[{\"position\":0,\"chestId\":\"101\",\"started\":true,\"_startTime\":"
+        WriteSave(PvpModesOpen + ",\"LS.LSPvpChestModule\":{\"rawDatas\":[{\"position\":0,\"chestId\":\"101\",\"started\":true,\"_startTime\":"
             + (DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 1000) + "}]}");
         StartToEnterButton();
         string shown = Play("click btnEnterGame\nwait 5\nclick PVP\nwait 1\nclick Chest\nwait 1\nclick unlocking_continueButton\nwait 1\nshow");
@@ -82,7 +74,7 @@ public class Lobby3Tests : GameTest
     [Fact]
     public void AChestDoesNotOpenWithoutTheDiamonds() => Isolated(() =>
     {
-        SavedGame(PvpModesOpen);
+        WriteSave(PvpModesOpen);
         StartToEnterButton();
         Play("click btnEnterGame\nwait 5");
         LS.LSPvpChestModule.Instance.AddPoint(0);
@@ -95,7 +87,7 @@ public class Lobby3Tests : GameTest
     public void ModeScreensShowTheirPlaysAndLeadToStandBy() => Isolated(() =>
     {
         // signed in today, so the home shows no sign-in popup on the way back
-        SavedGame(PvpModesOpen + ",\"LS.LSAccountModule\":{\"SevenLoginTime\":" + DateTimeOffset.UtcNow.ToUnixTimeSeconds() + "}");
+        WriteSave(PvpModesOpen + ",\"LS.LSAccountModule\":{\"SevenLoginTime\":" + DateTimeOffset.UtcNow.ToUnixTimeSeconds() + "}");
         StartToEnterButton();
         Assert.Contains("label playTimesLeftLabel: Plays left: 3", Play("click btnEnterGame\nwait 5\nclick Destroy\nwait 1\nshow"));
         Play("click enterZombieLevelBtn\nwait 1");

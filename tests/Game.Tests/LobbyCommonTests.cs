@@ -4,14 +4,10 @@ using Xunit;
 
 public class LobbyCommonTests : GameTest
 {
-    static string EnterHome(string save = null)
+    static string EnterHome(string modules = null)
     {
-        if (save != null)
-        {
-            string local = Path.Combine(UnityEngine.Application.persistentDataPath, "Local");
-            Directory.CreateDirectory(local);
-            File.WriteAllText(Path.Combine(local, "save.json"), save);
-        }
+        if (modules != null)
+            WriteSave(modules);
         StartToEnterButton();
         return Play("click btnEnterGame\nwait 3\nshow");
     }
@@ -34,7 +30,7 @@ public class LobbyCommonTests : GameTest
     [Fact]
     public void TopBarNavigatesReturnsGoesHomeAndOffersQuickBuy() => Isolated(() =>
     {
-        Assert.Contains("button Option", EnterHome("{\"LS.LSAccountModule\":{\"nickName\":\"Ann\"}}"));
+        Assert.Contains("button Option", EnterHome("\"LS.LSAccountModule\":{\"nickName\":\"Ann\"}"));
         string month = Play("click MonthSign_Btn\nwait 0.1\nshow");
         Assert.Contains("button MonthClose", month);
         Assert.Contains("button Home", month);
@@ -50,7 +46,7 @@ public class LobbyCommonTests : GameTest
     [Fact]
     public void MonthSignSignsRepairsAndShowsTheReward() => Isolated(() =>
     {
-        EnterHome("{\"LS.LSAccountModule\":{\"_diamonds\":40}}");
+        EnterHome("\"LS.LSAccountModule\":{\"_diamonds\":40}");
         string signed = Play("click MonthSign_Btn\nwait 0.1\nclick SignBtn\nwait 1\nshow");
         Assert.Contains("label m_sign_label: Signed 1 days", signed);
         Assert.Contains("label uiNum: x100", signed);
@@ -80,7 +76,7 @@ public class LobbyCommonTests : GameTest
     [Fact]
     public void TutorialTalkStepsTheRunningTeaching() => Isolated(() =>
     {
-        EnterHome("{\"TeachingData\":{\"curTeach\":" + (int)E_Teach.weaponUpgrade + "}}");
+        EnterHome("\"TeachingData\":{\"curTeach\":" + (int)E_Teach.weaponUpgrade + "}");
         Assert.Equal(E_Teach.weaponUpgrade, TeachController.CurTeach);
         UITeach_Talk talk = ResourcesLoad.LoadUI<UITeach_Talk>("UITeach/UITeach_Talk");
         talk.ShowTalk(E_Teach_Talk.Shield, null);

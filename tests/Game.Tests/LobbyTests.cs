@@ -7,13 +7,11 @@ public class LobbyTests : GameTest
     /// <summary>Writes a save (module name: its data as JSON) before the start, then enters the home screen.</summary>
     static void EnterWithSave(string modules)
     {
-        Directory.CreateDirectory(Path.Combine(Application.persistentDataPath, "Local"));
-        File.WriteAllText(Path.Combine(Application.persistentDataPath, "Local/save.json"), "{" + modules + "}");
+        WriteSave(modules);
         StartToEnterButton();
         Play("click btnEnterGame\nwait 5");
     }
 
-    static string Save() => File.ReadAllText(Path.Combine(Application.persistentDataPath, "Local/save.json"));
 
     const string Rich = "\"LS.LSAccountModule\":{\"nickName\":\"Bob\",\"_golds\":5000,\"_diamonds\":500,\"_hejin\":100},\"LS.LSItemModule\":{\"dictItems\":{\"201\":3}}";
     const string Taught = "\"TeachingData\":{\"completeTeach\":[7,8,9,10]}";

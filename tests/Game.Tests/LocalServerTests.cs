@@ -36,7 +36,7 @@ public class LocalServerTests : GameTest
         Ask(new MsgSetNickName { nickname = "Ann" });
         Assert.Equal("Ann", PlayerInfo.nickname);
         Assert.Equal("Ann", Account.nickName);
-        Assert.Contains("\"Ann\"", File.ReadAllText(Path.Combine(Application.persistentDataPath, "Local/save.json")));
+        Assert.Contains("\"Ann\"", Save());
     });
 
     [Fact]
@@ -275,7 +275,7 @@ public class LocalServerTests : GameTest
             Assert.Equal("Ann", Account.nickName);
             Assert.Equal(3, LSStoryLevelModule.Inst.StoryLevelData().dictStarRank[1101]);
             Assert.Equal(1003, LSWeaponModule.Inst.MainWeapon.itemTemplateID);
-            File.WriteAllText(Path.Combine(Application.persistentDataPath, "Local/save.json"), "{\"LS.LSAccountModule\":{\"nickName\":");
+            File.WriteAllText(SavePath, "{\"LS.LSAccountModule\":{\"nickName\":");
         }
     });
 }

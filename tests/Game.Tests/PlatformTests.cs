@@ -190,7 +190,7 @@ public class PlatformTests : GameTest
     {
         StartToEnterButton();
         Play("click btnEnterGame\nwait 5");
-        Assert.Contains("first_login", File.ReadAllText(Path.Combine(Application.persistentDataPath, "Local/upload.json")));
+        Assert.Contains("first_login", Uploads());
     });
 
     // --- local data ---

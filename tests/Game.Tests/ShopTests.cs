@@ -7,13 +7,11 @@ public class ShopTests : GameTest
     /// <summary>Writes a save (module name: its data as JSON) before the start, then enters the home screen.</summary>
     static string StartWithSave(string modules)
     {
-        Directory.CreateDirectory(Path.Combine(Application.persistentDataPath, "Local"));
-        File.WriteAllText(Path.Combine(Application.persistentDataPath, "Local/save.json"), "{" + modules + "}");
+        WriteSave(modules);
         StartToEnterButton();
         return Play("click btnEnterGame\nwait 5\nshow");
     }
 
-    static string Save() => File.ReadAllText(Path.Combine(Application.persistentDataPath, "Local/save.json"));
 
     [Fact]
     public void TheBackpackTabsListTheSavedWeaponsAndMaterials() => Isolated(() =>

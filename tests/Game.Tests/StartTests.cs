@@ -13,16 +13,14 @@ public class StartTests : GameTest
         Assert.Contains("label m_level_label: Lv.1", home);
         Assert.Contains("label GoldNum: 0", home);
         Assert.Contains("button Character", home);
-        Assert.True(File.Exists(Path.Combine(UnityEngine.Application.persistentDataPath, "Local/save.json")));
+        Assert.True(File.Exists(SavePath));
     });
 
     [Fact]
     public void SecondStartSkipsTheOpeningAndShowsTheSave() => Isolated(() =>
     {
-        string local = Path.Combine(UnityEngine.Application.persistentDataPath, "Local");
-        Directory.CreateDirectory(local);
-        File.WriteAllText(Path.Combine(local, "save.json"), "{\"LS.LSAccountModule\":{\"pveExp\":350,\"_golds\":1234,\"_diamonds\":56,"
-            + "\"nickName\":\"Ann\"},\"TeachingData\":{\"completeTeach\":[" + (int)E_Teach.passLevel1_5 + "]}}");
+        WriteSave("\"LS.LSAccountModule\":{\"pveExp\":350,\"_golds\":1234,\"_diamonds\":56,"
+            + "\"nickName\":\"Ann\"},\"TeachingData\":{\"completeTeach\":[" + (int)E_Teach.passLevel1_5 + "]}");
         Player.Start();
         Assert.Contains("button btnEnterGame", Play("wait 8\nshow"));
         string popups = Play("click btnEnterGame\nwait 3\nshow");

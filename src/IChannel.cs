@@ -61,8 +61,9 @@ public abstract class IChannel
                 string res_server = Environment.GetEnvironmentVariable("GAME_RES_SERVER");
                 if (!string.IsNullOrEmpty(res_server))
                 {
-                    _instance._http_res_server_name = res_server.Split(':')[0];
-                    _instance._http_res_server_port = int.Parse(res_server.Split(':')[1]);
+                    string[] host_port = res_server.Split(':');
+                    _instance._http_res_server_name = host_port[0];
+                    _instance._http_res_server_port = int.Parse(host_port[1]);
                 }
                 _instance._http_res_server_ip = _instance._http_res_server_name;
 

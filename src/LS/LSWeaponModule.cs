@@ -109,7 +109,7 @@ namespace LS
 
         /// <summary>
         /// Each weapon is owned once: a template already owned adds nothing and returns null. The
-        /// first weapon goes into the empty main slot.
+        /// first weapon goes into the empty main slot, the next into the empty secondary slot.
         /// </summary>
         public WeaponData AddWeapon(int itemTemplateID)
         {
@@ -122,6 +122,10 @@ namespace LS
             if (mainOid == G_CONST.INVALID_WEAPON_INSTANCE_ID)
             {
                 mainOid = weapon.Oid;
+            }
+            else if (secondaryOid == G_CONST.INVALID_WEAPON_INSTANCE_ID)
+            {
+                secondaryOid = weapon.Oid;
             }
             Changed();
             return weapon;

@@ -39,8 +39,13 @@ namespace UnityEngine
                 Each(h => h.FixedUpdate);
                 Coroutines.Resume(Coroutine.Wait.Fixed);
             }
-            foreach (Component c in components.ToArray())
-                if (!c.destroyed && c.enableCalled && !c.started) { c.started = true; if (Hooks.Of(c).Start != null) Call(c, Hooks.Of(c).Start); }
+            // Components added or enabled during a Start pass are started in the same frame, before Update.
+            for (bool more = true; more; )
+            {
+                more = false;
+                foreach (Component c in components.ToArray())
+                    if (!c.destroyed && c.enableCalled && !c.started) { more = c.started = true; if (Hooks.Of(c).Start != null) Call(c, Hooks.Of(c).Start); }
+            }
             Each(h => h.Update);
             Coroutines.Resume(Coroutine.Wait.Frame);
             foreach (Invocation i in invokes.ToArray())

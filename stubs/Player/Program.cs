@@ -63,15 +63,25 @@ public static class Player
                 PlayerLoop.Run(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture));
                 break;
             case "click":
-                GameObject go = FindActive(arg);
+                GameObject go = FindHittable(arg, output);
                 if (go == null)
-                {
-                    output.WriteLine("no active object named " + arg);
                     break;
-                }
                 UICamera.Notify(go, "OnPress", true);
                 UICamera.Notify(go, "OnPress", false);
                 UICamera.Notify(go, "OnClick", null);
+                PlayerLoop.Frame();
+                break;
+            case "slide":
+                string[] slid = arg.Split(' ', 2);
+                GameObject bar = FindHittable(slid[0], output);
+                UISlider slider = bar == null ? null : bar.GetComponent<UISlider>();
+                if (slider == null || slid.Length < 2)
+                {
+                    if (bar != null)
+                        output.WriteLine(slid[0] + " is no slider, or no value given");
+                    break;
+                }
+                slider.value = float.Parse(slid[1], System.Globalization.CultureInfo.InvariantCulture);
                 PlayerLoop.Frame();
                 break;
             case "type":
@@ -89,11 +99,20 @@ public static class Player
                 PlayerLoop.Frame();
                 break;
             case "hold":
-                Input.SetMouseButton(0, true);
-                PlayerLoop.Frame();
-                break;
             case "release":
-                Input.SetMouseButton(0, false);
+                bool down = parts[0] == "hold";
+                if (arg == "")
+                    Input.SetMouseButton(0, down);
+                else
+                {
+                    // A named object is pressed and stays pressed over waits; its release over it is a click.
+                    GameObject pressed = FindHittable(arg, output);
+                    if (pressed == null)
+                        break;
+                    UICamera.Notify(pressed, "OnPress", down);
+                    if (!down)
+                        UICamera.Notify(pressed, "OnClick", null);
+                }
                 PlayerLoop.Frame();
                 break;
             case "key":
@@ -112,19 +131,41 @@ public static class Player
         return !PlayerLoop.quitRequested;
     }
 
+    /// <summary>The active object of that name; "Parent/NAME" picks one of several of that name by its parent's
+    /// name, "NAME#N" the Nth of them (from 1).</summary>
     static GameObject FindActive(string name)
     {
+        int n = 1, nth, mark = name.LastIndexOf('#');
+        if (mark > 0 && int.TryParse(name.Substring(mark + 1), out nth))
+        {
+            n = nth;
+            name = name.Substring(0, mark);
+        }
         foreach (Transform t in Object.FindObjectsOfType<Transform>())
         {
-            // "Parent/NAME" picks one of several objects of the same name by its parent's name.
             bool named = t.name == name || (t.parent != null && t.parent.name + "/" + t.name == name);
-            if (named && t.gameObject.activeInHierarchy)
+            if (named && t.gameObject.activeInHierarchy && --n == 0)
                 return t.gameObject;
         }
         return null;
     }
 
-    /// <summary>What the screen shows: active labels' text, sprite names and button names, one a line.</summary>
+    /// <summary>The active object of that name that a touch can hit: NGUI's raycast misses one whose collider is off.</summary>
+    static GameObject FindHittable(string name, TextWriter output)
+    {
+        GameObject go = FindActive(name);
+        if (go == null)
+            output.WriteLine("no active object named " + name);
+        else if (go.GetComponent<Collider>() != null && !go.GetComponent<Collider>().enabled)
+        {
+            output.WriteLine(name + " has its collider off: the touch misses it");
+            return null;
+        }
+        return go;
+    }
+
+    /// <summary>What the screen shows: active labels' text, sprite names, the fill of filled sprites, sliders' values and
+    /// button names, one a line.</summary>
     public static string Show()
     {
         StringBuilder sb = new StringBuilder();
@@ -138,6 +179,13 @@ public static class Player
                 sb.AppendLine("label " + w.name + ": " + label.text);
             else if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName))
                 sb.AppendLine("sprite " + w.name + ": " + sprite.spriteName);
+            if (sprite != null && sprite.type == UISprite.Type.Filled)
+                sb.AppendLine("fill " + w.name + ": " + Fraction(sprite.fillAmount));
+        }
+        foreach (UISlider s in Object.FindObjectsOfType<UISlider>())
+        {
+            if (s.gameObject.activeInHierarchy)
+                sb.AppendLine("slider " + s.name + ": " + Fraction(s.value));
         }
         foreach (UIButton b in Object.FindObjectsOfType<UIButton>())
         {
@@ -145,6 +193,11 @@ public static class Player
                 sb.AppendLine("button " + b.name);
         }
         return sb.ToString();
+    }
+
+    static string Fraction(float value)
+    {
+        return value.ToString("0.###", System.Globalization.CultureInfo.InvariantCulture);
     }
 
     public static void Main()

@@ -47,7 +47,7 @@ namespace UnityEngine
 
     public class Collider : Component
     {
-        bool m_Enabled = true;
+        [SerializeField] bool m_Enabled = true;
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
         // the collider's box in its own space
         protected virtual Bounds LocalBox() { return new Bounds(Vector3.zero, Vector3.zero); }

@@ -239,14 +239,14 @@ public class ActiveNodeCell : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Day i is reached once SevenloginTime &gt;= i. Bit i-1 of TakeSignInData marks it taken, so
-	/// day 3 tests mask 1 &lt;&lt; 2 = 4.
+	/// Day i is reached once SignInInfo.ReachedDay() &gt;= i. Bit i-1 of TakeSignInData marks it
+	/// taken, so day 3 tests mask 1 &lt;&lt; 2 = 4.
 	/// </summary>
 	public static bool getLoginState()
 	{
 		for (int i = 1; i < SignInInfo.GetSignInfoData().Count+1; i++) {
 			SignInData data = null;
-			if (SignInInfo.TryGetValue( i, out data) && PlayerInfo.SevenloginTime >= i)
+			if (SignInInfo.TryGetValue( i, out data) && SignInInfo.ReachedDay() >= i)
 			{
 				if ((PlayerInfo.TakeSignInData & 1 << i-1) > 0)
 				{
@@ -277,7 +277,7 @@ public class ActiveNodeCell : MonoBehaviour {
 		for (int i = 1; i < SignInInfo.GetSignInfoData().Count+1; i++) 
 		{
 			SignInData data = null;
-			if (SignInInfo.TryGetValue( i, out data) && PlayerInfo.SevenloginTime >= i)
+			if (SignInInfo.TryGetValue( i, out data) && SignInInfo.ReachedDay() >= i)
 			{
 				if ((PlayerInfo.TakeSignInData & 1 << i-1) > 0)
 				{
@@ -305,7 +305,7 @@ public class ActiveNodeCell : MonoBehaviour {
 			SignInData data = null;
 			if (SignInInfo.TryGetValue( i, out data))
 			{
-				if (PlayerInfo.SevenloginTime < i)
+				if (SignInInfo.ReachedDay() < i)
 				{
 					UIreach_reward_cell cell = ResourcesLoad.LoadUI_RemovePanel<UIreach_reward_cell>();
 					if(cell!=null) {
@@ -321,7 +321,7 @@ public class ActiveNodeCell : MonoBehaviour {
 		for (int i = 1; i < SignInInfo.GetSignInfoData().Count+1; i++) 
 		{
 			SignInData data = null;
-			if (SignInInfo.TryGetValue( i, out data) && PlayerInfo.SevenloginTime >= i)
+			if (SignInInfo.TryGetValue( i, out data) && SignInInfo.ReachedDay() >= i)
 			{
 				if ((PlayerInfo.TakeSignInData & 1 << i-1) > 0)
 				{

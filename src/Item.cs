@@ -5,8 +5,9 @@ using UnityEngine;
 
 /// <summary>
 /// The item templates from the "Item" config: {"items": {id: row}, "materials": [ids shown in the
-/// backpack]}. A row's fields are named like ItemTemplate's; "attrs" and the advance and star
-/// steps keep their decoded Hashtables (int keys, int values).
+/// backpack]}. A row's fields are named like ItemTemplate's; "name" and "desc" are language keys,
+/// kept translated; "attrs" and the advance and star steps keep their decoded Hashtables (int keys,
+/// int values).
 /// </summary>
 public class Item
 {
@@ -56,8 +57,8 @@ public class Item
             Hashtable row = (Hashtable)entry.Value;
             ItemTemplate t = new ItemTemplate();
             t.id = (int)entry.Key;
-            t.name = (string)row["name"];
-            t.desc = (string)row["desc"];
+            t.name = LanguageParser.TranslateLanguageID((string)row["name"]);
+            t.desc = LanguageParser.TranslateLanguageID((string)row["desc"]);
             t.type = (int)row["type"];
             t.subType = row.ContainsKey("subType") ? (int)row["subType"] : 0;
             t.linkID = row.ContainsKey("linkID") ? (int)row["linkID"] : 0;

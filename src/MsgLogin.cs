@@ -36,7 +36,7 @@ public class MsgLogin : MsgBase
         // Win rate is a whole percent, e.g. 7 wins in 10 gives 70. With no battles it shows 100.
         PlayerInfo.SaveRTBattleData(rtbattleData.pvpExp, rtbattleData.pvpLevel,
                                     (rtbattleData.pvpTotalCount > 0 ? rtbattleData.pvpWinCount * 100 / rtbattleData.pvpTotalCount : 100),
-                                    LSRankMgrModule.Inst.PlayerPVPRank);
+                                    LSRankMgrModule.Inst.PlayerPVPRank + 1);
         PlayerInfo_Destroy.OnInit(destroyData);
         PlayerInfo_Crazy.OnInit(crazyData);
 

@@ -35,6 +35,15 @@ public class SignInInfo
     }
 
     /// <summary>
+    /// The last day reached, as the seven-day screen and the local server decide: the days taken,
+    /// and today's when today is not signed yet. Two days taken and none today gives 3.
+    /// </summary>
+    public static int ReachedDay()
+    {
+        return PlayerInfo.TakeSignInNum + (PlayerInfo.SevenloginTime < PlayerInfo.getServer_day_zero_Timestamp() ? 1 : 0);
+    }
+
+    /// <summary>
     /// The last sign-in day.
     /// </summary>
     public static int GetLastSignInMaxNum()

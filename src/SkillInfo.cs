@@ -5,7 +5,7 @@ using System.Collections.Generic;
 /// <summary>
 /// A skill from the "skill_template" config: {skill id: [{"class": SkillLevelInfo subclass,
 /// "icon", "unlock": story level that unlocks it (0 from the start), "levels": [{field: value}]}]}.
-/// Each level's keys are the subclass's field names.
+/// Each level's keys are the subclass's field names; its "desc" language key is kept translated.
 /// </summary>
 public class SkillInfo
 {
@@ -37,6 +37,7 @@ public class SkillInfo
                 if (f != null)
                     f.SetValue(level, Convert.ChangeType(field.Value, f.FieldType));
             }
+            level.desc = LanguageParser.TranslateLanguageID(level.desc);
             info.skillInfos.Add(level);
         }
         return info;

@@ -93,7 +93,7 @@ public class UIWin : UIBase
 		if (GameMode.LastGameMode == eGameMode.NormalBattle)
 		{
 			List<Mission> allMissions = MissionSystem.Instance.allMissions;
-			LevelInfo levelInfo = Level.GetLevelInfo(PlayerInfo.CurrentDifficultyAreaLevelId);
+			LevelInfo levelInfo = UISelect.sLevelInfo;
 			int exp_reward = levelInfo.exp_reward;
 			// The first star is always set. Stars two and three follow isComplete, so allMissions
 			// and both arrays need at least three entries.

@@ -361,6 +361,7 @@ namespace LS
                     comrank.PlayerName = data.nickName;
                     comrank.VipLV = data.vipLv;
                     comrank.Value = data.fighting;
+                    comrank.Value2 = data.vipLv;
                 }
                 else
                 {
@@ -368,6 +369,7 @@ namespace LS
                     comrank.PlayerName = data.Name;
                     comrank.VipLV = data.VipLv;
                     comrank.Value = data.Fighting;
+                    comrank.Value2 = data.VipLv;
                 }
                 msg.rankList.Add(comrank);
             }
@@ -381,6 +383,7 @@ namespace LS
                 comrank.PlayerName = data.nickName;
                 comrank.VipLV = data.vipLv;
                 comrank.Value = data.fighting;
+                comrank.Value2 = data.vipLv;
 
                 msg.rankList.Add(comrank);
             }
@@ -446,8 +449,8 @@ namespace LS
         }
 
         /// <summary>
-        /// A zero-based position, or -1 if the player is absent. The client saves this raw value
-        /// with its battle data after settlement.
+        /// A zero-based position, or -1 if the player is absent. The client saves it plus one, the
+        /// place from 1, with its battle data at login and after settlement.
         /// </summary>
         public int PlayerPVPRank
         {

@@ -23,7 +23,7 @@ namespace LS
             if (result == 0) return;
 
             // 更新战斗经验与战斗等级
-            PlayerInfo.SaveRTBattleData(rtbattleData.pvpExp, rtbattleData.pvpLevel, (rtbattleData.pvpTotalCount > 0 ? rtbattleData.pvpWinCount * 100 / rtbattleData.pvpTotalCount : 100), LSRankMgrModule.Inst.PlayerPVPRank);
+            PlayerInfo.SaveRTBattleData(rtbattleData.pvpExp, rtbattleData.pvpLevel, (rtbattleData.pvpTotalCount > 0 ? rtbattleData.pvpWinCount * 100 / rtbattleData.pvpTotalCount : 100), LSRankMgrModule.Inst.PlayerPVPRank + 1);
 
             // The game is resumed here so the result effect can play. It is paused again only
             // after the three-second delay, once the result screen is up.

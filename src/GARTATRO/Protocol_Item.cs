@@ -45,6 +45,8 @@ namespace LS
         public MessageType MessageType() { return LS.MessageType.MT_SevenSign; }
         public void OnResponse()
         {
+            // A refused sign grants nothing and changes nothing.
+            if (addItemsList.Count == 0 && addWeapons.Count == 0) return;
             Protocol_New.Opr_AddItemList(addItemsList);
 
             List<ItemData> items = new List<ItemData>();

@@ -29,7 +29,7 @@ public class BattleTests : GameTest
         LS.LSAccountModule.Inst.GetAccountData().AddMoney(0, 500, null, G_CONST.LogReason.invalid);
         PlayerInfo.AddGolds(500);
         string shown = Play("show");
-        Assert.Contains("label swName: weapon_2", shown);
+        Assert.Contains("label swName: Hornet Rifle", shown);
         Assert.Contains("label priceLabel: 200", shown);
 
         int uses = Skill(1).useTimes;
@@ -203,7 +203,7 @@ public class BattleTests : GameTest
         GameObject offer = (GameObject)Object.Instantiate(Resources.Load("UI/UIDiscountWeapon"));
         offer.transform.SetParent(UIMain.m_UIMain.m_UIPanel.transform, false);
         offer.GetComponent<UIDiscountWeapon>().ShowForUse(Shop.Instance.GetDiscountWeaponCommondity_ByCommodityID(101));
-        Assert.Contains("label Name: weapon_5", Play("wait 1\nshow"));
+        Assert.Contains("label Name: Photon Gun", Play("wait 1\nshow"));
         Play("click UseBtn\nwait 1");
         Assert.Equal(-2, PlayerController.Instance.currentWeapon.weapon_instance_id);
 

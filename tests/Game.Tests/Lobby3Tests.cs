@@ -103,4 +103,20 @@ public class Lobby3Tests : GameTest
         Assert.Equal("OnMatch1v1", UIStandBy.caller);
         Assert.True(UIManager.GetUIObject("UIStandBy").activeInHierarchy);
     });
+
+    [Fact]
+    public void TheLoginAwardTabOffersOnlyTodaysDayAndARefusedSignChangesNothing() => Isolated(() =>
+    {
+        // day 1 taken yesterday: day 2 is today's, days 3-7 not reached
+        WriteSave("\"LS.LSAccountModule\":{\"nickName\":\"Ann\",\"SevenLoginAward\":1,\"SevenLoginTime\":" + (DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 86400) + "}");
+        StartToEnterButton();
+        string tab = Play("click btnEnterGame\nwait 5\nclick NoticeClose\nwait 1\nclick Activity_Btn\nwait 2\nclick LoginAward\nwait 1\nshow");
+        Assert.Contains("label m_title_label: Day 2\nsprite m_btnBG_sprite: Ten_Buy", tab);
+        Assert.Contains("label m_title_label: Day 3\nsprite m_btnBG_sprite: Btn_Gray", tab);
+        Play("click m_btn\nwait 1\nclick DropClose\nwait 1");
+        Assert.Equal(400, PlayerInfo.golds);
+        // the tab is not redrawn: its day 2 button asks again and the server refuses
+        Assert.DoesNotContain("DropClose", Play("click m_btn\nwait 1\nshow"));
+        Assert.Equal(3, PlayerInfo.TakeSignInData);
+    });
 }

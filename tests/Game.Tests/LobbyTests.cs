@@ -65,7 +65,7 @@ public class LobbyTests : GameTest
         // The secondary slot takes the idle weapon 2, then the two swap hands.
         Play("click Character\nwait 1\nclick fwChangeBtn\nwait 1\nclick show\nwait 1\nclick changeBtn\nwait 1");
         Assert.Equal(2, PlayerInfo.EquipedSecondaryWeapon);
-        Assert.Contains("label swName: weapon_3", Play("click m_ChangeGunBtn\nwait 2\nshow"));
+        Assert.Contains("label swName: Boar Shotgun", Play("click m_ChangeGunBtn\nwait 2\nshow"));
         Assert.Contains("\"mainOid\":2,\"secondaryOid\":1", Save());
         // A weapon bought in the shop is shown by UINewWeapon, whose button equips it as the main one.
         Assert.Contains("button newWeaponBtn", Play("click backBtn\nwait 1\nclick Shop\nwait 1\nclick Sniper\nclick purchase\nwait 1\nclick Buy\nwait 1\nshow"));
@@ -88,7 +88,7 @@ public class LobbyTests : GameTest
         Assert.Equal(400, PlayerInfo.diamonds);
         // The other sniper, one rank higher, offers its rank for 60 diamonds.
         string inherit = Play("click TabInherit\nclick AdvanceInheritBtn\nwait 1\nshow");
-        Assert.Contains("label name: weapon_6", inherit);
+        Assert.Contains("label name: Eagle Sniper", inherit);
         Assert.Contains("label Cost: 60", inherit);
     });
 

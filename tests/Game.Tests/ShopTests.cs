@@ -19,7 +19,7 @@ public class ShopTests : GameTest
         StartWithSave("\"LS.LSWeaponModule\":{\"Weapons\":{\"1\":{\"Oid\":1,\"itemTemplateID\":1003}},\"nextOid\":2},\"LS.LSItemModule\":{\"dictItems\":{\"201\":7}}");
         string weapons = Play("click Package\nwait 1\nshow");
         string materials = Play("click Material\nwait 1\nshow");
-        Assert.Contains("weapon_3", weapons);
+        Assert.Contains("Boar Shotgun", weapons);
         Assert.Contains("label number: *7", materials);
         // No consumable item exists in the configs, so the save holds none and that tab lists nothing.
         Assert.DoesNotContain("label number:", Play("click Consumable\nwait 1\nshow"));

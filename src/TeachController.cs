@@ -5,7 +5,7 @@ using UnityEngine;
 /// <summary>
 /// Tutorial state. Its static fields are the save's "TeachingData" (LS.LocalServer writes every
 /// static field it can): the running tutorial, its last step and the started and finished ones.
-/// A tutorial starts on a screen that offers it; each ExecutionNextStep naming the running one
+/// A tutorial starts on a screen or a level entry that offers it; each ExecutionNextStep naming the running one
 /// moves it on: an empty step or "完成" finishes it, an enforced step closes it for now (it can be
 /// resumed), any other step name is recorded.
 /// </summary>
@@ -29,16 +29,18 @@ public static class TeachController
 	}
 
 	/// <summary>
-	/// Starts the first tutorial of the list that never started. It needs the screen (go) its
-	/// pointers are shown on, and nothing else running.
+	/// Starts the first tutorial of the list that never started, when nothing else runs. go is the
+	/// screen that offers it; with none (entering a story level), the level shows it. The basic
+	/// tutorial is played in a training level, scene content that is not here: it never starts, so
+	/// the login goes on to the lobby.
 	/// </summary>
 	public static bool StartTeaching(List<E_Teach> teaches, GameObject go, string where)
 	{
-		if (go == null || CurTeach != E_Teach.Invalid)
+		if (CurTeach != E_Teach.Invalid)
 			return false;
 		foreach (E_Teach teach in teaches)
 		{
-			if (!IsComplete(teach) && !startedTeach.Contains((int)teach))
+			if (teach != E_Teach.basicOperation && !IsComplete(teach) && !startedTeach.Contains((int)teach))
 			{
 				startedTeach.Add((int)teach);
 				curTeach = (int)teach;

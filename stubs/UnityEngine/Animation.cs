@@ -1,4 +1,5 @@
-// Stands in for the engine's animation: Animator keeps its parameters and the state played on each layer; no clips play.
+// Stands in for the engine's animation: Animator keeps its parameters and the state played on each layer, and plays the controller's part given as plain data; no clips play.
+using System;
 using System.Collections.Generic;
 using System.Text;
 
@@ -6,6 +7,8 @@ namespace UnityEngine
 {
     public enum AnimatorUpdateMode { Normal = 0, AnimatePhysics = 1, UnscaledTime = 2 }
 
+    // an event of a clip: the method sent to the animator's object when the clip reaches time (seconds)
+    [Serializable]
     public class AnimationEvent
     {
         public float time;
@@ -20,6 +23,16 @@ namespace UnityEngine
     }
 
     public class RuntimeAnimatorController : Object { }
+
+    /// <summary>A state of the animator controller asset, as plain data (there is no asset): the state it moves to
+    /// when its clip ends, and the clip's events.</summary>
+    [Serializable]
+    public class AnimatorStateData
+    {
+        public string name;
+        public string next;
+        public List<AnimationEvent> events = new List<AnimationEvent>();
+    }
 
     public struct AnimationInfo
     {
@@ -46,7 +59,7 @@ namespace UnityEngine
         internal const float StateLength = 1f;
         const string DefaultState = "Default";
 
-        class State { public string name; public int hash, shortHash; public float time; }
+        class State { public string name; public int hash, shortHash; public float time; public AnimatorStateData data; }
 
         readonly Dictionary<string, float> floats = new Dictionary<string, float>();
         readonly Dictionary<string, int> ints = new Dictionary<string, int>();
@@ -55,6 +68,8 @@ namespace UnityEngine
         public float speed = 1f;
         public AnimatorUpdateMode updateMode;
         public RuntimeAnimatorController runtimeAnimatorController;
+        // the controller's part, as a scene or prefab file gives it: a state not named here holds when its clip ends
+        public List<AnimatorStateData> controller = new List<AnimatorStateData>();
 
         // CRC-32 of the UTF-8 text
         public static int StringToHash(string name)
@@ -77,11 +92,19 @@ namespace UnityEngine
             return s;
         }
 
-        static State Enter(int layer, string name)
+        static string FullName(int layer, string name) { return name.Contains(".") ? name : LayerName(layer) + "." + name; }
+
+        State Enter(int layer, string name)
         {
-            string full = name.Contains(".") ? name : LayerName(layer) + "." + name;
             string shortName = name.Substring(name.LastIndexOf('.') + 1);
-            return new State { name = shortName, hash = StringToHash(full), shortHash = StringToHash(shortName) };
+            return Known(layer, new State { name = shortName, hash = StringToHash(FullName(layer, name)), shortHash = StringToHash(shortName) });
+        }
+
+        // the controller's data for the state, if it has some
+        State Known(int layer, State s)
+        {
+            s.data = controller.Find(d => StringToHash(FullName(layer, d.name)) == s.hash);
+            return s;
         }
 
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
@@ -95,7 +118,7 @@ namespace UnityEngine
         public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity)
         {
             layer = layer < 0 ? 0 : layer;
-            states[layer] = new State { name = "", hash = stateNameHash, time = normalizedTime > 0f ? normalizedTime * StateLength : 0f };
+            states[layer] = Known(layer, new State { name = "", hash = stateNameHash, time = normalizedTime > 0f ? normalizedTime * StateLength : 0f });
         }
         public void CrossFade(string stateName, float transitionDuration, int layer = -1, float normalizedTime = float.NegativeInfinity)
         {
@@ -133,11 +156,23 @@ namespace UnityEngine
         public void SetInteger(string name, int value) { ints[name] = value; }
         public int GetInteger(string name) { int v; return ints.TryGetValue(name, out v) ? v : 0; }
 
-        // the time spent in each layer's state advances
+        // the time spent in each layer's state advances; the clip's events it passes are sent to this object, and at
+        // the clip's end the state moves to its next one
         void Update()
         {
             float dt = (updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime) * speed;
-            foreach (State s in states.Values) s.time += dt;
+            Layer(0);
+            foreach (KeyValuePair<int, State> p in new List<KeyValuePair<int, State>>(states))
+            {
+                State s = p.Value, now;
+                float before = s.time;
+                s.time += dt;
+                if (s.data == null) continue;
+                foreach (AnimationEvent e in s.data.events)
+                    if (e.time >= before && e.time < s.time) SendMessage(e.functionName);
+                if (!string.IsNullOrEmpty(s.data.next) && s.time >= StateLength && states.TryGetValue(p.Key, out now) && now == s)
+                    states[p.Key] = Enter(p.Key, s.data.next);
+            }
         }
     }
 

@@ -4,9 +4,12 @@ using Xunit;
 
 public class BattleTests : GameTest
 {
-    /// <summary>Logs in, equips two weapons (a new account has none), walks home -> story map -> level 1-1 -> UIStandBy.</summary>
+    /// <summary>Logs in, equips two weapons (a new account has none), walks home -> story map -> level 1-1 -> UIStandBy.
+    /// A player past area 1 has run the battle lessons.</summary>
     static void ToStandBy(bool passedArea1 = false)
     {
+        if (passedArea1)
+            WriteSave("\"TeachingData\":{\"completeTeach\":[" + (int)E_Teach.useGrenades + "," + (int)E_Teach.useRPG + "," + (int)E_Teach.useUAV + "," + (int)E_Teach.useSniperRifle + "]}");
         StartToEnterButton();
         if (passedArea1)
             LS.LSStoryLevelModule.Inst.StoryLevelData().dictStarRank[1105] = 1;
@@ -67,7 +70,7 @@ public class BattleTests : GameTest
     [Fact]
     public void HudButtonsReachThePlayer() => Isolated(() =>
     {
-        ToStandBy();
+        ToStandBy(true);
         Play("click ContinueBtn\nwait 2");
         PlayerController player = PlayerController.Instance;
         Assert.False(player.characterAnimation.isStand);
@@ -75,27 +78,24 @@ public class BattleTests : GameTest
         UICamera.Notify(fire, "OnPress", true);
         Play("wait 0.1");
         Assert.True(player.characterAnimation.isStand);
-        player.characterAnimation.animator.Play(CharacterAnimation.stand_hash); // the stand-up clip ends (no clips play here)
-        Play("wait 1");
+        Play("wait 2");
         Assert.True(player.currentWeapon.clipCount < player.currentWeapon.clipCapacity);
         UICamera.Notify(fire, "OnPress", false);
         Play("click reloadBtn\nwait 1");
         Assert.False(player.characterAnimation.isStand);
         Play("click shieldOnOffBtn\nwait 1");
         Assert.True(player.shieldController.bShieldOn);
-        TeachController.StartTeaching(new System.Collections.Generic.List<E_Teach> { E_Teach.useSniperRifle }, fire, "");
         Play("click changeGunBtn\nwait 2");
         Assert.Equal(1, player.currentWeaponIndex);
     });
 
-    /// <summary>A hit the player's defence cannot absorb, then the die clip's key frame event (no clips play here).</summary>
+    /// <summary>A hit the player's defence cannot absorb; the die clip's key frame event follows.</summary>
     static void KillPlayer()
     {
         CharacterAttribute enemy = new GameObject("Enemy").AddComponent<CharacterAttribute>();
         enemy.attack = 1000000;
         PlayerController.Instance.GetComponent<PlayerDemageReceiver>().OnDamage(new AttackInfo { char_attr = enemy, damageSource = enemy.gameObject });
         Play("wait 1");
-        PlayerController.Instance.GetComponentInChildren<PlayerAnimationKeyFrame>().SendMessage("OnDieAnimationKey");
     }
 
     [Fact]
@@ -159,7 +159,6 @@ public class BattleTests : GameTest
         Play("wait 1");
         UICamera.Notify(GameObject.Find("FireBtn"), "OnPress", true);
         Play("wait 0.1");
-        PlayerController.Instance.characterAnimation.animator.Play(CharacterAnimation.stand_hash); // the stand-up clip ends
         string shown = Play("wait 2\nshow");
         Assert.Contains("label Num: 1/1", shown);
         shown = Play("wait 10\nshow");
@@ -181,13 +180,12 @@ public class BattleTests : GameTest
         LS.LSAccountModule.Inst.GetAccountData().AddMoney(0, 1000, null, G_CONST.LogReason.invalid);
         PlayerInfo.AddGolds(1000);
         Play("click ContinueBtn\nwait 2");
-        UISkillIcon heal = Object.FindObjectOfType<UISkillIcon>();
-        Assert.Equal(2, heal.skillData.skillID);
+        UISkillIcon heal = System.Array.Find(Object.FindObjectsOfType<UISkillIcon>(), i => i.skillData.skillID == 2);
         Assert.Equal(0, heal.useTime);
         CharacterAttribute player = PlayerController.Instance.characterAttribute;
         player.healPoint = 500;
 
-        Play("click " + heal.name + "\nwait 2");
+        Play("click " + heal.transform.parent.name + "/" + heal.name + "\nwait 2");
         Assert.Equal(600, PlayerInfo.golds);
         Assert.True(player.healPoint > 500);
         Assert.Equal(0, Skill(2).useTimes);
@@ -211,11 +209,30 @@ public class BattleTests : GameTest
         Play("wait 1");
         UICamera.Notify(GameObject.Find("FireBtn"), "OnPress", true);
         Play("wait 0.1");
-        PlayerController.Instance.characterAnimation.animator.Play(CharacterAnimation.stand_hash);
         string shown = Play("wait 12\nshow");
         Assert.Contains("label Label: CNY 12.00", shown);
         Play("click BuyBtn\nwait 1");
         Assert.False(LS.LSWeaponModule.Inst.HasWeaponByTemplateID(1005)); // the shipped billing answers unpaid
         Assert.Contains("label Title: Victory", Play("click CloseBtn\nwait 2\nshow"));
+    });
+
+    [Fact]
+    public void ChangingGunShowsTheOtherGunsClipOnTheHud() => Isolated(() =>
+    {
+        ToStandBy(true);
+        Play("click ContinueBtn\nwait 2");
+        Assert.Contains("label m_ProjectileNumLabel: 30/30", Play("show"));
+        string shown = Play("click changeGunBtn\nwait 2\nshow");
+        Assert.Contains("label m_ProjectileNumLabel: 5/5", shown);
+    });
+
+    [Fact]
+    public void TheFirstStoryLevelEntryStartsTheGrenadeLesson() => Isolated(() =>
+    {
+        ToStandBy();
+        Assert.Equal("GameFunction", Application.loadedLevelName);
+        Play("click ContinueBtn\nwait 2");
+        Assert.Equal(E_Teach.useGrenades, TeachController.CurTeach);
+        Assert.Contains("sprite Icon: Skill_4", Play("show"));
     });
 }

@@ -764,7 +764,7 @@ public class GameManager : MonoBehaviour,NEventSystem.ffIEventListener
         enemyKillCount[type] = kill_count + num;
 
 		// Always adds 1 to the global statistics, whatever num is.
-		LS.GameStatistics.Instance.IncCounter("ENEMY_KILL", 1, null);
+		LS.GameStatistics.Instance.IncCounter("ENEMY_KILL", 1, ((int)type).ToString());
 
 
         if (hitPart == HitPart.Head) 
@@ -773,7 +773,7 @@ public class GameManager : MonoBehaviour,NEventSystem.ffIEventListener
             enemyHeadKillCount.TryGetValue(type, out kill_count_head);//get the old count if it exist
             enemyHeadKillCount[type] = kill_count_head + num;
 
-            LS.GameStatistics.Instance.IncCounter("ENEMY_KILL_HEAD", 1, null);
+            LS.GameStatistics.Instance.IncCounter("ENEMY_KILL_HEAD", 1, ((int)type).ToString());
         }
     }
 

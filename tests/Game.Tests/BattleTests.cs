@@ -30,17 +30,17 @@ public class BattleTests : GameTest
         PlayerInfo.AddGolds(500);
         string shown = Play("show");
         Assert.Contains("label swName: weapon_2", shown);
-        Assert.Contains("label priceLabel: 200", shown);
+        Assert.Contains("label priceLabel: 400", shown);
 
-        int uses = Skill(1).useTimes;
+        int uses = Skill(2).useTimes;
         Play("click BuyBtn\nwait 1");
-        Assert.Equal(uses + 1, Skill(1).useTimes);
-        Assert.Equal(300, PlayerInfo.golds);
+        Assert.Equal(uses + 1, Skill(2).useTimes);
+        Assert.Equal(100, PlayerInfo.golds);
 
         Play("click Toggle\nwait 1");
-        Assert.Equal(-1, Skill(1).slot);
+        Assert.Equal(-1, Skill(2).slot);
         Play("click Toggle\nwait 1");
-        Assert.True(Skill(1).slot >= 0);
+        Assert.True(Skill(2).slot >= 0);
 
         Play("click ContinueBtn\nwait 3");
         Assert.Equal("Level_1_1", Application.loadedLevelName);
@@ -202,7 +202,7 @@ public class BattleTests : GameTest
         // The level's discount trigger (scene data) shows the offer as LevelManager does.
         GameObject offer = (GameObject)Object.Instantiate(Resources.Load("UI/UIDiscountWeapon"));
         offer.transform.SetParent(UIMain.m_UIMain.m_UIPanel.transform, false);
-        offer.GetComponent<UIDiscountWeapon>().ShowForUse(Shop.Instance.GetDiscountWeaponCommondity_ByCommodityID(101));
+        offer.GetComponent<UIDiscountWeapon>().ShowForUse(Shop.Instance.GetDiscountWeaponCommondity_ByCommodityID(7001));
         Assert.Contains("label Name: weapon_5", Play("wait 1\nshow"));
         Play("click UseBtn\nwait 1");
         Assert.Equal(-2, PlayerController.Instance.currentWeapon.weapon_instance_id);

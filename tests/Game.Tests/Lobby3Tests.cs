@@ -37,7 +37,7 @@ public class Lobby3Tests : GameTest
         Assert.Contains("label LDescOne: Falcon0", pvp);
         Assert.Contains("label LRank: 41", pvp); // a new player below the 40 robots
         string power = Play("click btnFighting\nwait 1\nshow");
-        Assert.Contains("label LDescThree: 9000", power);
+        Assert.Contains("label LDescThree: 200000", power);
         Assert.Contains("label LDescThree: " + LS.LSAccountModule.Inst.GetAccountData().fighting, power);
         Assert.DoesNotContain("label LRank: 41", power);
     });

@@ -63,15 +63,15 @@ public class LocalServerTests : GameTest
     {
         LogIn();
         Give(1, 1000);
-        SkillData skill = LSSkillModule.Inst.GetSkillData().dictSkills[1];
+        SkillData skill = LSSkillModule.Inst.GetSkillData().dictSkills[2];
         int uses = skill.useTimes;
-        Ask(new MsgBuySkill { shopID = 1 });
+        Ask(new MsgBuySkill { shopID = 2 });
         Assert.Equal(uses + 1, skill.useTimes);
-        Assert.Equal(800, Account.golds);
-        Assert.Equal(800, PlayerInfo.golds);
-        Ask(new MsgSlotSkill { skillID = 1, slot = 3 });
+        Assert.Equal(600, Account.golds);
+        Assert.Equal(600, PlayerInfo.golds);
+        Ask(new MsgSlotSkill { skillID = 2, slot = 3 });
         Assert.Equal(3, skill.slot);
-        Ask(new MsgConsumeSkill { skillID = 1, subTimes = uses + 5 });
+        Ask(new MsgConsumeSkill { skillID = 2, subTimes = uses + 5 });
         Assert.Equal(0, skill.useTimes);
     });
 
@@ -106,7 +106,7 @@ public class LocalServerTests : GameTest
     {
         LogIn();
         List<CommonRank> fighting = Ask(new MsgQueryFightingRank()).rankList;
-        Assert.Equal(new[] { "", "Blaze4", "Storm5" }, new[] { fighting[0].PlayerName, fighting[5].PlayerName, fighting[6].PlayerName });
+        Assert.Equal(new[] { "Wolf6", "", "Cobra7" }, new[] { fighting[6].PlayerName, fighting[7].PlayerName, fighting[8].PlayerName });
         Assert.Equal(10, fighting.Count);
         Ask(new MsgRefreshFightingRank(100));
         fighting = Ask(new MsgQueryFightingRank()).rankList;

@@ -5,13 +5,14 @@ using Xunit;
 public class SkillTests : GameTest
 {
     /// <summary>
-    /// A save past 1-5 whose grenade, RPG and UAV lessons are done, with 2 uses of each skill (none of
+    /// A save past 2-5 whose grenade, RPG and UAV lessons are done, with 2 uses of each skill (none of
     /// MaxStrong) and 100 diamonds; equips the given skills and enters level 1-1.
     /// </summary>
     static PlayerController EnterWith(params int[] skills)
     {
         StartToEnterButton();
-        LS.LSStoryLevelModule.Inst.StoryLevelData().dictStarRank[1105] = 1;
+        foreach (int level in new[] { 1105, 2101, 2102, 2103, 2104, 2105 })
+            LS.LSStoryLevelModule.Inst.StoryLevelData().dictStarRank[level] = 1;
         foreach (SkillData skill in LS.LSSkillModule.Inst.GetSkillData().dictSkills.Values)
             skill.useTimes = skill.skillID == 9 ? 0 : 2;
         LS.LSAccountModule.Inst.GetAccountData().AddMoney(1, 100, null, G_CONST.LogReason.invalid);
@@ -23,7 +24,7 @@ public class SkillTests : GameTest
             TeachController.ExecutionNextStep(new List<StepInfo> { new StepInfo(teach) });
         }
         LS.LSWeaponModule.Inst.SetEquippedWeapon(1, LS.LSWeaponModule.Inst.AddWeapon(1001));
-        foreach (int id in new[] { 1, 2, 3, 4 })
+        foreach (int id in new[] { 2, 3, 4, 5 })
             PlayerInfo_Skill.UpdateSkillSlot(id, -1);
         foreach (int id in skills)
             PlayerInfo_Skill.ForceEquipedSkillSlot(id);

@@ -24,15 +24,13 @@ public static class UIHelper
 	}
 
 	/// <summary>
-	/// The current page is destroyed unless it is a main UI (the home page stays, hidden by the caller).
+	/// An older copy of the screen is destroyed and a fresh one shown; the page the caller hid stays
+	/// to return to.
 	/// </summary>
 	public static GameObject ShowUIAndDestroyPre(string name)
 	{
-		GameObject pre = UIManager.CurShowMainUI;
-		GameObject go = ShowUI(UIFunctionRoot.sFuncUIRootNode, name);
-		if (pre != null && pre != go && !UIManager.IsMainUI(pre.name))
-			UIManager.DestroyUI(pre.name);
-		return go;
+		UIManager.DestroyUI(name);
+		return ShowUI(UIFunctionRoot.sFuncUIRootNode, name);
 	}
 
 	/// <summary>

@@ -77,12 +77,6 @@ public class UIManager : MonoBehaviour
 		uiDict[name] = info;
 	}
 
-	internal static bool IsMainUI(string name)
-	{
-		UIInfo info;
-		return uiDict.TryGetValue(name, out info) && info.isMainUI;
-	}
-
 	public static void RemoveUI(string name)
 	{
 		uiDict.Remove(name);
@@ -174,7 +168,15 @@ public class UIManager : MonoBehaviour
 		if (go != null)
 		{
 			if (curShowMainUI == go)
+			{
+				// The page under it, the main UI (home), is current again.
 				curShowMainUI = null;
+				foreach (UIInfo info in uiDict.Values)
+				{
+					if (info.isMainUI && info.obj != null)
+						curShowMainUI = info.obj;
+				}
+			}
 			Destroy(go);
 		}
 		TriggerEventListener(G_CONST.EVENT_UI_DESTROY, null, name);

@@ -85,4 +85,20 @@ public class LobbyCommonTests : GameTest
         Assert.True(TeachController.IsComplete(E_Teach.weaponUpgrade));
         Assert.DoesNotContain("button Continue", Play("show"));
     });
+
+    [Fact]
+    public void HomeButtonsOpenAfterNamingAndAfterABackButton() => Isolated(() =>
+    {
+        EnterHome();
+        Assert.Contains("button Part1", Play("type Input Bob\nclick StartGameBtn\nwait 1\nclick Armor\nwait 1\nshow"));
+        Assert.Contains("button Part1", Play("click backBtn\nwait 1\nclick Task\nwait 1\nclick returnBtn\nwait 1\nclick Armor\nwait 1\nshow"));
+    });
+
+    [Fact]
+    public void ReturningFromTheInheritScreenShowsTheWeaponPageAgain() => Isolated(() =>
+    {
+        EnterHome("\"LS.LSAccountModule\":{\"nickName\":\"Ann\"},\"LS.LSWeaponModule\":{\"Weapons\":{\"1\":{\"Oid\":1,\"itemTemplateID\":1001},\"2\":{\"Oid\":2,\"itemTemplateID\":1006,\"weaponAdvanceLv\":3}},\"nextOid\":3,\"mainOid\":1},\"TeachingData\":{\"completeTeach\":[7,8,9,10]}");
+        Assert.Contains("button btnInherit", Play("click Character\nwait 1\nclick swUpgradeBtn\nwait 1\nclick TabInherit\nclick AdvanceInheritBtn\nwait 1\nshow"));
+        Assert.Contains("button AdvanceInheritBtn", Play("click btnBack\nwait 1\nshow"));
+    });
 }

@@ -11,14 +11,14 @@ public static class EncryptHelper
     /// </summary>
     public static int NowTimestamp()
     {
-        return (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        return (int)TimeHelper.ToUnixTime(DateTime.Now);
     }
 
     public static string RandomEncryptKey(int length)
     {
         StringBuilder sb = new StringBuilder(length);
         for (int i = 0; i < length; i++)
-            sb.Append(KeyChars[RandomNumberGenerator.GetInt32(KeyChars.Length)]);
+            sb.Append(KeyChars[UnityEngine.Random.Range(0, KeyChars.Length)]);
         return sb.ToString();
     }
 
@@ -27,7 +27,10 @@ public static class EncryptHelper
     /// </summary>
     public static string MD5_bytes(byte[] bytes)
     {
-        return Convert.ToHexString(MD5.HashData(bytes)).ToLowerInvariant();
+        StringBuilder sb = new StringBuilder();
+        foreach (byte b in MD5.Create().ComputeHash(bytes))
+            sb.Append(b.ToString("x2"));
+        return sb.ToString();
     }
 
     /// <summary>

@@ -62,8 +62,14 @@ public abstract class IChannel
                 if (!string.IsNullOrEmpty(res_server))
                 {
                     string[] host_port = res_server.Split(':');
-                    _instance._http_res_server_name = host_port[0];
-                    _instance._http_res_server_port = int.Parse(host_port[1]);
+                    int port;
+                    if (host_port.Length == 2 && int.TryParse(host_port[1], out port))
+                    {
+                        _instance._http_res_server_name = host_port[0];
+                        _instance._http_res_server_port = port;
+                    }
+                    else
+                        Debug.LogWarning("GAME_RES_SERVER is not host:port, kept " + _instance._http_res_server_name + ":" + _instance._http_res_server_port + ": " + res_server);
                 }
                 _instance._http_res_server_ip = _instance._http_res_server_name;
 

@@ -252,6 +252,8 @@ public partial class JsonBindingSerializer
 			StringBuilder sb = new StringBuilder();
 			while(true)
 			{
+				if (reader.Peek() < 0)
+					throw new FormatException("End of input inside a value");
 				char ch = (char)reader.Peek();
 				if (",}]\" \t\r\n".Contains(ch))
 					return sb.ToString();
@@ -267,6 +269,8 @@ public partial class JsonBindingSerializer
 			StringBuilder sb = new StringBuilder();
 			for (; ; )
 			{
+				if (reader.Peek() < 0)
+					throw new FormatException("End of input inside a string");
 				char ch = (char)reader.Read();
 				if (escaping)
 				{

@@ -1,5 +1,6 @@
 using UnityEngine;
-namespace LS;
+namespace LS
+{
 
 public class MsgBuySkill : MsgItemBase, MsgBase
 {
@@ -24,4 +25,5 @@ public class MsgBuySkill : MsgItemBase, MsgBase
         Protocol_New.Opr_DelItemDict(subItemsDict);
 
     }
+}
 }

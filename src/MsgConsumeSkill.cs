@@ -1,5 +1,6 @@
 using UnityEngine;
-namespace LS;
+namespace LS
+{
 
 public class MsgConsumeSkill : MsgBase
 {
@@ -19,4 +20,5 @@ public class MsgConsumeSkill : MsgBase
         // subTimes is how many uses are taken from the skill.
         PlayerInfo_Skill.SubSkillUseTimes(skillID, subTimes);
     }
+}
 }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
-namespace LS;
+namespace LS
+{
 
 public class MsgEnterStoryLevel : MsgBase
 {
@@ -63,4 +64,5 @@ public class MsgEnterStoryLevel : MsgBase
             }
         }
     }
+}
 }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
-namespace LS;
+namespace LS
+{
 
 public class MsgLeaveStoryLevel : MsgItemBase, MsgBase
 {
@@ -54,4 +55,5 @@ public class MsgLeaveStoryLevel : MsgItemBase, MsgBase
             GameManager.Instance.OnResponseFinishMission();
         }
     }
+}
 }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
-namespace LS;
+namespace LS
+{
 
 public class MsgLogin : MsgBase
 {
@@ -74,4 +75,5 @@ public class MsgLogin : MsgBase
             }
         }
     }
+}
 }

@@ -1,5 +1,6 @@
 using UnityEngine;
-namespace LS;
+namespace LS
+{
 
 public class MsgSetNickName : MsgBase
 {
@@ -18,4 +19,5 @@ public class MsgSetNickName : MsgBase
         // Only the local nickname changes; the reply carries nothing else.
         PlayerInfo.nickname = nickname;
     }
+}
 }

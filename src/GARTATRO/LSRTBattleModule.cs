@@ -279,13 +279,13 @@ namespace LS
         }
 
         //玩家数据
-        private Dictionary<int, RankPlayerInfo> PlayerData = new Dictionary<int, RankPlayerInfo>();
+        private static Dictionary<int, RankPlayerInfo> PlayerData = new Dictionary<int, RankPlayerInfo>();
 
         //玩家战力排行榜
-        private Rank FightingRank = new Rank();
+        private static Rank FightingRank = new Rank();
         
         //玩家pvp排行榜
-        private Rank RtbattleRank = new Rank();
+        private static Rank RtbattleRank = new Rank();
 
         public LSRankMgrModule()
         {

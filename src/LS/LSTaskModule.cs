@@ -112,7 +112,7 @@ namespace LS
 					StatisticsModule.SetAdditionalCounter(name, key);
 				}
 			};
-			taskDefs[taskType] = def; // modules register theirs again on each server start
+			taskDefs.Add(taskType, def);
 		}
 		
 		static LSTaskModule()

@@ -144,19 +144,7 @@ namespace LS
         /// </summary>
         public bool StarUp(int oid, int currencyType)
         {
-            WeaponData weapon = GetWeapon(oid);
-            if (weapon == null || weapon.weaponStarLv >= weapon.MaxStarLv)
-            {
-                return false;
-            }
-            Dictionary<int, int> costs = currencyType == 1 ? Diamonds(weapon.StarUpDiamond) : weapon.StarUpRequrirements;
-            if (!Pay(costs, G_CONST.LogReason.weaponStarUp))
-            {
-                return false;
-            }
-            weapon.weaponStarLv++;
-            Changed();
-            return true;
+            return LevelUp(oid, currencyType, true);
         }
 
         /// <summary>
@@ -165,17 +153,30 @@ namespace LS
         /// </summary>
         public bool AdvanceUp(int oid, int currencyType)
         {
+            return LevelUp(oid, currencyType, false);
+        }
+
+        private bool LevelUp(int oid, int currencyType, bool star)
+        {
             WeaponData weapon = GetWeapon(oid);
-            if (weapon == null || weapon.weaponAdvanceLv >= weapon.MaxAdvanceRank)
+            if (weapon == null || (star ? weapon.weaponStarLv >= weapon.MaxStarLv : weapon.weaponAdvanceLv >= weapon.MaxAdvanceRank))
             {
                 return false;
             }
-            Dictionary<int, int> costs = currencyType == 1 ? Diamonds(weapon.AdvanceUpDiamond) : weapon.AdvanceUpRequirements;
-            if (!Pay(costs, G_CONST.LogReason.weaponAdvanceUp))
+            Dictionary<int, int> costs = currencyType == 1 ? Diamonds(star ? weapon.StarUpDiamond : weapon.AdvanceUpDiamond)
+                : star ? weapon.StarUpRequrirements : weapon.AdvanceUpRequirements;
+            if (!Pay(costs, star ? G_CONST.LogReason.weaponStarUp : G_CONST.LogReason.weaponAdvanceUp))
             {
                 return false;
             }
-            weapon.weaponAdvanceLv++;
+            if (star)
+            {
+                weapon.weaponStarLv++;
+            }
+            else
+            {
+                weapon.weaponAdvanceLv++;
+            }
             Changed();
             return true;
         }

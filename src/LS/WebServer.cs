@@ -1,173 +1,76 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
-using System.IO;
-using System.Net.Http;
-using System.Threading.Tasks;
+using System.Text;
 using UnityEngine;
 using ZaldeZo;
 
 namespace LS
 {
     /// <summary>
-    /// The game's outside services: statistics uploads and purchases. Uploads wait in a queue,
-    /// kept in Local/upload.json, and go one at a time, oldest first, to the statistics server
-    /// named by the GAME_STATS_URL setting (read on each frame) once the game data is loaded. With
-    /// no address they only wait; a failed send is tried again after RETRY_SECONDS.
+    /// The game's outside services: statistics uploads and purchases. Each upload goes at once with
+    /// WWW to the statistics server named by the GAME_STATS_URL setting, its fields plus req_type and
+    /// client in the query. With no server set, or when the send fails, it is dropped with a warning.
     /// </summary>
     public class WebServer
     {
-        public const string STATS_URL_SETTING = "GAME_STATS_URL";
-        const double RETRY_SECONDS = 10;
-
-        [Serializable]
-        public class UploadData
-        {
-            public EReqType type;
-            public long time;
-            public Dictionary<string, string> fields;
-        }
-
-        class UploadQueue
-        {
-            public List<UploadData> uploads = new List<UploadData>();
-        }
-
         public static WebServer Inst = null;
-
-        private UploadQueue queue = new UploadQueue();
-        private bool queueChanged;
-        private bool gameDataReady;
-        private HttpClient client;
-        private Task<HttpResponseMessage> sending;
-        private DateTime nextTry = DateTime.MinValue;
 
         public WebServer()
         {
             Inst = this;
         }
 
-        public List<UploadData> Uploads
-        {
-            get { return queue.uploads; }
-        }
-
-        private static string QueueFilePath
-        {
-            get { return Path.Combine(Application.persistentDataPath, "Local", "upload.json"); }
-        }
-
-        /// <summary>
-        /// Reads the uploads left by the last run; an unreadable file is logged and dropped.
-        /// </summary>
+        // The local server's load, save and frame calls: an upload is sent at once, nothing is kept.
         public void Init()
         {
-            if (!File.Exists(QueueFilePath))
-            {
-                return;
-            }
-            try
-            {
-                using (TextReader reader = File.OpenText(QueueFilePath))
-                {
-                    new JsonBindingSerializer.JsonObjectReader(reader).ReadObject(queue);
-                }
-            }
-            catch (Exception e)
-            {
-                Debug.LogError(e);
-            }
         }
 
         public void OnGameDataInitOver()
         {
-            gameDataReady = true;
-            Save();
+        }
+
+        public void Save()
+        {
+        }
+
+        public void Clear()
+        {
+        }
+
+        public void UpdateByMainThread()
+        {
         }
 
         public void Upload(EReqType type, Dictionary<string, string> fields)
         {
-            queue.uploads.Add(new UploadData { type = type, time = TimeHelper.ToUnixTime(DateTime.Now), fields = fields });
-            queueChanged = true;
-        }
-
-        /// <summary>
-        /// Writes the queue when it changed since the last write.
-        /// </summary>
-        public void Save()
-        {
-            if (!queueChanged)
+            string url = Environment.GetEnvironmentVariable("GAME_STATS_URL");
+            if (string.IsNullOrEmpty(url))
             {
+                Debug.LogWarning("No statistics server (GAME_STATS_URL): upload " + type + " dropped");
                 return;
             }
-            try
-            {
-                using (TextWriter writer = File.CreateText(QueueFilePath))
-                {
-                    new JsonBindingSerializer.JsonObjectWriter(writer).WriteObject(queue);
-                }
-                queueChanged = false;
-            }
-            catch (Exception e)
-            {
-                Debug.LogError(e);
-            }
-        }
-
-        /// <summary>
-        /// Ends sending when the local server goes; what is not sent stays in the queue file.
-        /// </summary>
-        public void Clear()
-        {
-            Save();
-            if (client != null)
-            {
-                client.Dispose();
-                client = null;
-            }
-            sending = null;
-        }
-
-        /// <summary>
-        /// Each frame: takes the answer of the upload in flight (accepted: it leaves the queue),
-        /// then posts the oldest upload as a form: its fields plus req_type, time and client.
-        /// </summary>
-        public void UpdateByMainThread()
-        {
-            if (sending != null)
-            {
-                if (!sending.IsCompleted)
-                {
-                    return;
-                }
-                if (sending.Status == TaskStatus.RanToCompletion && sending.Result.IsSuccessStatusCode)
-                {
-                    queue.uploads.RemoveAt(0);
-                    queueChanged = true;
-                    Save();
-                }
-                else
-                {
-                    Debug.LogWarning("Statistics upload failed: " + (sending.Exception != null ? sending.Exception.GetBaseException().Message : sending.Result.StatusCode.ToString()));
-                    nextTry = DateTime.Now.AddSeconds(RETRY_SECONDS);
-                }
-                sending = null;
-            }
-
-            string url = Environment.GetEnvironmentVariable(STATS_URL_SETTING);
-            if (!gameDataReady || string.IsNullOrEmpty(url) || queue.uploads.Count == 0 || DateTime.Now < nextTry)
-            {
-                return;
-            }
-            UploadData upload = queue.uploads[0];
-            Dictionary<string, string> form = new Dictionary<string, string>(upload.fields);
-            form["req_type"] = upload.type.ToString();
-            form["time"] = upload.time.ToString();
+            Dictionary<string, string> form = new Dictionary<string, string>(fields);
+            form["req_type"] = type.ToString();
             form["client"] = LSAccountModule.Inst.GetAccountData().clientGUID;
-            if (client == null)
+            StringBuilder query = new StringBuilder(url);
+            foreach (var field in form)
             {
-                client = new HttpClient();
+                query.Append(query.Length == url.Length ? '?' : '&').Append(Uri.EscapeDataString(field.Key)).Append('=').Append(Uri.EscapeDataString(field.Value ?? ""));
             }
-            sending = client.PostAsync(url, new FormUrlEncodedContent(form));
+            LocalServer.Inst.StartCoroutine(Send(type, query.ToString()));
+        }
+
+        IEnumerator Send(EReqType type, string url)
+        {
+            using (WWW task = new WWW(url))
+            {
+                yield return task;
+                if (task.error != null)
+                {
+                    Debug.LogWarning("Statistics upload " + type + " failed, dropped: " + task.error);
+                }
+            }
         }
 
         /// <summary>

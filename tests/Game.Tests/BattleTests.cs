@@ -50,13 +50,14 @@ public class BattleTests : GameTest
     [Fact]
     public void TimeRunsOutIntoUIFailWhoseRetryStartsTheLevelAgain() => Isolated(() =>
     {
+        using Stats stats = new Stats();
         ToStandBy();
         Play("click ContinueBtn\nwait 2");
         Assert.Contains("label uiCD_Normal: 04:59", Play("show"));
         string fail = Play("wait 315\nshow");
         Assert.Contains("label Title: Mission failed", fail);
         Assert.DoesNotContain("button FireBtn", fail);
-        Assert.Contains("\"level_result\":\"timeOver\"", Uploads());
+        Assert.True(stats.Uploaded("level_result=timeOver"));
 
         Assert.Contains("label uiCD_Normal: 04:5", Play("click RetryBtn\nwait 3\nshow"));
         Play("wait 315\nclick WeaponBtn\nwait 3");
@@ -101,6 +102,7 @@ public class BattleTests : GameTest
     [Fact]
     public void DeathOffersAPaidReviveAndDecliningEndsInUIFail() => Isolated(() =>
     {
+        using Stats stats = new Stats();
         ToStandBy();
         Play("click ContinueBtn\nwait 2");
         // The path point the level's scene would hold, where the player is born again.
@@ -116,12 +118,13 @@ public class BattleTests : GameTest
         KillPlayer();
         string fail = Play("wait 1\nclick CloseBtn\nwait 6\nshow");
         Assert.Contains("label Title: Mission failed", fail);
-        Assert.Contains("\"level_result\":\"die\"", Uploads());
+        Assert.True(stats.Uploaded("level_result=die"));
     });
 
     [Fact]
     public void PauseAndEscapeResumeOrQuitToTheLobby() => Isolated(() =>
     {
+        using Stats stats = new Stats();
         ToStandBy(true);
         LS.LocalServer.Inst.Request(new LS.MsgSetNickName { nickname = "Ace" });
         Play("click ContinueBtn\nwait 2\nclick m_PauseBtn\nwait 1");
@@ -135,7 +138,7 @@ public class BattleTests : GameTest
 
         Play("click m_PauseBtn\nwait 1\nclick LeaveBtn\nwait 3");
         Assert.Equal("GameFunction", Application.loadedLevelName);
-        Assert.Contains("\"level_result\":\"runAway\"", Uploads());
+        Assert.True(stats.Uploaded("level_result=runAway"));
     });
 
     /// <summary>A soldier as the level's scene would hold it, standing in the middle of the player's sight.</summary>
@@ -177,6 +180,7 @@ public class BattleTests : GameTest
     [Fact]
     public void ASkillIconWithNoUsesBuysOneAndCastsIt() => Isolated(() =>
     {
+        using Stats stats = new Stats();
         ToStandBy();
         LS.LSAccountModule.Inst.GetAccountData().AddMoney(0, 1000, null, G_CONST.LogReason.invalid);
         PlayerInfo.AddGolds(1000);
@@ -191,7 +195,7 @@ public class BattleTests : GameTest
         Assert.Equal(600, PlayerInfo.golds);
         Assert.True(player.healPoint > 500);
         Assert.Equal(0, Skill(2).useTimes);
-        Assert.Contains("\"skill_count\":\"-1\"", Uploads());
+        Assert.True(stats.Uploaded("skill_count=-1"));
     });
 
     [Fact]

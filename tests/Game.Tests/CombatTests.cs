@@ -156,6 +156,18 @@ public class CombatTests : GameTest
         Assert.Equal(healed - (damage - 500), hero.healPoint);
     });
 
+    /// <summary>Runs frames until an explosion appears, 300 at most.</summary>
+    static Explosion WaitForExplosion()
+    {
+        Explosion explosion = null;
+        for (int i = 0; i < 300 && explosion == null; i++)
+        {
+            PlayerLoop.Frame();
+            explosion = Object.FindObjectOfType<Explosion>();
+        }
+        return explosion;
+    }
+
     [Fact]
     public void AGrenadeThrownAtTheEnemyExplodesOnIt() => Isolated(() =>
     {
@@ -168,12 +180,7 @@ public class CombatTests : GameTest
         Play("wait 0.8");
         AutoSeekingMissile grenade = Object.FindObjectOfType<AutoSeekingMissile>();
         Assert.True(Vector3.Distance(grenade.seekingPosition, enemy.transform.position) < 1.1f);
-        Explosion explosion = null;
-        for (int i = 0; i < 300 && explosion == null; i++)
-        {
-            PlayerLoop.Frame();
-            explosion = Object.FindObjectOfType<Explosion>();
-        }
+        Explosion explosion = WaitForExplosion();
         // skill_template 4: range 30
         Assert.Equal(30, explosion.damageRange);
         Play("wait 0.1");
@@ -191,12 +198,7 @@ public class CombatTests : GameTest
         Assert.True(player.OnUserBattleAction(EUserBattleAction.Throw_Rpg));
         SimpleBullet shell = Object.FindObjectOfType<SimpleBullet>();
         Assert.Equal(enemy.gameObject, shell.hitObject);
-        Explosion explosion = null;
-        for (int i = 0; i < 300 && explosion == null; i++)
-        {
-            PlayerLoop.Frame();
-            explosion = Object.FindObjectOfType<Explosion>();
-        }
+        Explosion explosion = WaitForExplosion();
         // skill_template 8: m_Range 40
         Assert.Equal(40, explosion.damageRange);
         Play("wait 0.1");

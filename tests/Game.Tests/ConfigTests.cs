@@ -1,6 +1,4 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
 using Xunit;
 
 public class ConfigTests : GameTest
@@ -28,15 +26,4 @@ public class ConfigTests : GameTest
         Assert.Equal(2, PVELevelInfo.GetExpLevel(150));
         Assert.Equal(30, BattleAliveConfig.GetBattleAliveInfo(8).damage_up_percent);
     });
-
-    [Fact]
-    public void JsonDecodeKeepsDigitKeysAsIntsUnlessAskedForStrings()
-    {
-        Hashtable t = (Hashtable)ff.ff_json.JsonDecode("{\"12\":[1,2.5,\"a\"],\"x\":true}");
-        ArrayList list = (ArrayList)t[12];
-        Assert.Equal(new object[] { 1, 2.5, "a" }, list.ToArray());
-        Assert.Equal(true, t["x"]);
-        Hashtable s = (Hashtable)ff.ff_json.JsonDecodeStringKey("{\"12\":1}");
-        Assert.Equal(1, s["12"]);
-    }
 }

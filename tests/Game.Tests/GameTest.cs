@@ -1,5 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using System.Threading.Tasks;
 using System.Reflection;
 using System.Runtime.Loader;
 using Xunit;
@@ -72,8 +77,73 @@ public abstract class GameTest
 
     protected static string Save() => File.ReadAllText(SavePath);
 
-    /// <summary>The statistics uploads still queued.</summary>
-    protected static string Uploads() => File.ReadAllText(Path.Combine(UnityEngine.Application.persistentDataPath, "Local/upload.json"));
+    /// <summary>An HTTP server on 127.0.0.1 answering each request, named in the setting (format gets host:port) till disposed.</summary>
+    protected sealed class Server : IDisposable
+    {
+        readonly HttpListener listener = new HttpListener();
+        readonly string setting;
+        public readonly string url;
+
+        public Server(Func<HttpListenerRequest, byte[]> answer, string setting, string format)
+        {
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            string address = "127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            url = "http://" + address + "/";
+            listener.Prefixes.Add(url);
+            listener.Start();
+            this.setting = setting;
+            if (setting != null)
+                Environment.SetEnvironmentVariable(setting, string.Format(format, address));
+            Task.Run(() =>
+            {
+                try
+                {
+                    while (listener.IsListening)
+                    {
+                        HttpListenerContext context = listener.GetContext();
+                        byte[] body = answer(context.Request);
+                        context.Response.OutputStream.Write(body, 0, body.Length);
+                        context.Response.Close();
+                    }
+                }
+                catch (Exception) { }
+            });
+        }
+
+        public void Dispose()
+        {
+            listener.Close();
+            if (setting != null)
+                Environment.SetEnvironmentVariable(setting, null);
+        }
+    }
+
+    /// <summary>A statistics server (the GAME_STATS_URL setting) till disposed, keeping the query of each upload.</summary>
+    protected sealed class Stats : IDisposable
+    {
+        readonly List<string> queries = new List<string>();
+        readonly Server server;
+
+        public Stats()
+        {
+            server = new Server(request => { lock (queries) queries.Add(request.Url.Query); return new byte[0]; }, "GAME_STATS_URL", "http://{0}/");
+        }
+
+        /// <summary>Whether an upload holding the text arrives within 5 s (uploads go out at once, frames or not).</summary>
+        public bool Uploaded(string text)
+        {
+            for (int i = 0; i < 250; i++, Thread.Sleep(20))
+                lock (queries)
+                    if (queries.Exists(q => q.Contains(text)))
+                        return true;
+            return false;
+        }
+
+        public void Dispose() => server.Dispose();
+    }
+
 
     /// <summary>Runs the Player's commands, one a line; returns what they printed.</summary>
     protected static string Play(string commands)

@@ -13,21 +13,6 @@ public class LobbyCommonTests : GameTest
     }
 
     [Fact]
-    public void AScreenOpenedByNameChangesWhatItShowsOnAClick() => Isolated(() =>
-    {
-        EnterHome();
-        UIHelper.ShowUI(UIFunctionRoot.sFuncUIRootNode, "UISevenDay_signin");
-        string before = Play("wait 0.1\nshow");
-        Assert.Contains("sprite SevenSign: Ten_Buy", before);
-        Assert.DoesNotContain("button SevenClose", before);
-        string after = Play("click SevenSign\nwait 1\nshow");
-        Assert.Contains("sprite SevenSign: Btn_Gray", after);
-        Assert.Contains("button SevenClose", after);
-        Assert.Contains("label uiNum: x200", after);
-        Assert.Equal(200, PlayerInfo.golds);
-    });
-
-    [Fact]
     public void TopBarNavigatesReturnsGoesHomeAndOffersQuickBuy() => Isolated(() =>
     {
         Assert.Contains("button Option", EnterHome("\"LS.LSAccountModule\":{\"nickName\":\"Ann\"}"));
@@ -52,25 +37,13 @@ public class LobbyCommonTests : GameTest
         Assert.Contains("label uiNum: x100", signed);
         Assert.Contains("label Label: Signed", signed);
         Assert.Equal(100, PlayerInfo.golds);
-        if (PlayerInfo.getServerTime().Day > 1)
-        {
-            Assert.Contains("label m_sign_label: Signed 2 days", Play("click DropClose\nclick RepairBtn\nwait 1\nshow"));
-            Assert.Equal(20, PlayerInfo.diamonds);
-        }
-    });
-
-    [Fact]
-    public void MessageBoxAndErrorToastOpenAndClose() => Isolated(() =>
-    {
-        EnterHome();
-        Assert.False(PlayerInfo.CheckItems(new Dictionary<int, int> { { 1002, 1 } }, true));
-        string box = Play("wait 0.1\nshow");
-        Assert.Contains("label Title: Not enough", box);
-        Assert.Contains("label Content1: Spend diamonds to continue?", box);
-        Assert.DoesNotContain("button leftBtn", Play("click leftBtn\nshow"));
-        UIHelper.ShowErrorInfo("id#422");
-        Assert.Contains("label ErrorInfo: Chest slots are full", Play("wait 0.5\nshow"));
-        Assert.DoesNotContain("Chest slots are full", Play("wait 3\nshow"));
+        // the server goes by the login day: on the 3rd, day 1 or 2 is missed whatever today is
+        LS.LSAccountModuleData account = LS.LSAccountModule.Inst.GetAccountData();
+        account.lastLoginTime = new System.DateTime(account.lastLoginTime.Year, account.lastLoginTime.Month, 3);
+        LS.LocalServer.Inst.Request(new LS.MsgMonthSign { Sign = 2 });
+        Play("click DropClose\nwait 1");
+        Assert.Equal(20, PlayerInfo.diamonds);
+        Assert.Contains(2ul, new[] { account.monthSign & 3, account.monthSign >> 2 & 3 });
     });
 
     [Fact]

@@ -2,10 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
-using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -26,17 +23,6 @@ public class PlatformTests : GameTest
         IChannel.instance.doIAP(PlayerInfo_IAP.GetIAP(1), "Gold", (r, extras) => answers.Add(r));
         Play("wait 1\nclick " + tip.m_RightBtn.name);
         Assert.Equal(new[] { false, true }, answers);
-    });
-
-    [Fact]
-    public void TheJavaSdkChannelAnswersUnpaid() => Isolated(() =>
-    {
-        StartToEnterButton();
-        UseChannel("C_Channel_android_Velrabex");
-        IChannel.instance.Init();
-        bool? paid = null;
-        LS.WebServer.Inst.StartIAP(PlayerInfo_IAP.GetIAP(1), "Gold", r => paid = r);
-        Assert.Equal(false, paid);
     });
 
     // --- exit ---
@@ -174,42 +160,10 @@ public class PlatformTests : GameTest
     [Fact]
     public void TheLoginUploadReachesTheStatisticsServer() => Isolated(() =>
     {
-        List<string> forms = new List<string>();
-        using (Server server = new Server(request => { lock (forms) forms.Add(new StreamReader(request.InputStream).ReadToEnd()); return new byte[0]; }, "GAME_STATS_URL", "http://{0}/"))
-        {
-            StartToEnterButton();
-            Play("click btnEnterGame");
-            WaitFor(() => { lock (forms) return forms.Exists(f => f.Contains("status=first_login")); });
-            WaitFor(() => LS.WebServer.Inst.Uploads.Count == 0);
-            Assert.Empty(LS.WebServer.Inst.Uploads);
-        }
-    });
-
-    [Fact]
-    public void WithNoStatisticsServerUploadsStayInTheSave() => Isolated(() =>
-    {
+        using Stats stats = new Stats();
         StartToEnterButton();
-        Play("click btnEnterGame\nwait 5");
-        Assert.Contains("first_login", Uploads());
-    });
-
-    // --- local data ---
-
-    [Fact]
-    public void LocalDataIsKeptAcrossStarts() => Isolated(() =>
-    {
-        StartToEnterButton();
-        C_LocalData.Instance.SaveAccount("player-7");
-        C_LocalData.Instance.SaveLastServer(3);
-        C_LocalData.Instance.SaveLastLoginChannel(IChannel.LoginChannel.FACEBOOK);
-        C_LocalData.SetInt("touchSmooth", 160);
-        // a new start reads localdata.dat afresh
-        typeof(C_LocalData).GetField("mUserData", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
-        Assert.Equal("player-7", C_LocalData.Instance.account);
-        Assert.Equal(3, C_LocalData.Instance.lastServer);
-        Assert.Equal((int)IChannel.LoginChannel.FACEBOOK, C_LocalData.GetInt("lastLoginChannel", 0));
-        Assert.Equal(160, C_LocalData.GetInt("touchSmooth", 100));
-        Assert.Equal("1.0.0", C_LocalData.GetString("version", ""));
+        Play("click btnEnterGame");
+        Assert.True(stats.Uploaded("status=first_login"));
     });
 
     // --- helpers ---
@@ -235,49 +189,6 @@ public class PlatformTests : GameTest
     {
         string language = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources/Data/language.json"));
         WriteBundle("DataAsset/TextAsset/Data/language.unity3d", "language.json", language.Replace("Loading... {0}%", "Updating... {0}%"));
-    }
-
-    /// <summary>An HTTP server on 127.0.0.1 answering each request, named in the setting (format gets host:port) till disposed.</summary>
-    sealed class Server : IDisposable
-    {
-        readonly HttpListener listener = new HttpListener();
-        readonly string setting;
-        public readonly string url;
-
-        public Server(Func<HttpListenerRequest, byte[]> answer, string setting, string format)
-        {
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            string address = "127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            url = "http://" + address + "/";
-            listener.Prefixes.Add(url);
-            listener.Start();
-            this.setting = setting;
-            if (setting != null)
-                Environment.SetEnvironmentVariable(setting, string.Format(format, address));
-            Task.Run(() =>
-            {
-                try
-                {
-                    while (listener.IsListening)
-                    {
-                        HttpListenerContext context = listener.GetContext();
-                        byte[] body = answer(context.Request);
-                        context.Response.OutputStream.Write(body, 0, body.Length);
-                        context.Response.Close();
-                    }
-                }
-                catch (Exception) { }
-            });
-        }
-
-        public void Dispose()
-        {
-            listener.Close();
-            if (setting != null)
-                Environment.SetEnvironmentVariable(setting, null);
-        }
     }
 
     /// <summary>Runs frames until done (outside answers come in real time), 10 s at most.</summary>

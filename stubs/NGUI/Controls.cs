@@ -6,8 +6,6 @@ public class UICamera : MonoBehaviour
 {
     public class MouseOrTouch
     {
-        public Vector2 pos;
-        public Vector2 delta;
         public GameObject current;
         public GameObject pressed;
         // True while the touch presses a UI object, so the game leaves it to the UI.

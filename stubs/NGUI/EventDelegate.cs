@@ -18,10 +18,6 @@ public class EventDelegate
 
     public EventDelegate() { }
     public EventDelegate(Callback call) { Set(call); }
-    public EventDelegate(MonoBehaviour target, string methodName) { Set(target, methodName); }
-
-    public MonoBehaviour target { get { return mTarget; } set { mTarget = value; mCallback = null; } }
-    public string methodName { get { return mMethodName; } set { mMethodName = value; mCallback = null; } }
 
     public bool isValid { get { return mCallback != null || (mTarget != null && !string.IsNullOrEmpty(mMethodName)); } }
 
@@ -31,8 +27,6 @@ public class EventDelegate
         mTarget = call != null ? call.Target as MonoBehaviour : null;
         mMethodName = call != null ? call.Method.Name : null;
     }
-
-    public void Set(MonoBehaviour target, string methodName) { mTarget = target; mMethodName = methodName; mCallback = null; }
 
     /// <summary>Runs the callback, or the named method on the target (on any component of its object when the target lacks it).</summary>
     public bool Execute()
@@ -72,13 +66,6 @@ public class EventDelegate
         return false;
     }
 
-    public static void Set(List<EventDelegate> list, Callback callback)
-    {
-        if (list == null) return;
-        list.Clear();
-        list.Add(new EventDelegate(callback));
-    }
-
     public static void Add(List<EventDelegate> list, Callback callback) { Add(list, callback, false); }
 
     public static void Add(List<EventDelegate> list, Callback callback, bool oneShot)
@@ -88,11 +75,5 @@ public class EventDelegate
         EventDelegate ed = new EventDelegate(callback);
         ed.oneShot = oneShot;
         list.Add(ed);
-    }
-
-    public static bool Remove(List<EventDelegate> list, Callback callback)
-    {
-        if (list == null) return false;
-        return list.RemoveAll(del => del != null && del.mCallback == callback) > 0;
     }
 }

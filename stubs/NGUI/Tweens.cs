@@ -84,16 +84,6 @@ public abstract class UITweener : MonoBehaviour
         OnUpdate(val, isFinished);
     }
 
-    public void PlayForward() { Play(true); }
-    public void PlayReverse() { Play(false); }
-
-    public void Play(bool forward)
-    {
-        mAmountPerDelta = forward ? Mathf.Abs(mAmountPerDelta) : -Mathf.Abs(mAmountPerDelta);
-        enabled = true;
-        Update();
-    }
-
     /// <summary>Starts over from the beginning of the current direction (waits for the delay again).</summary>
     public void Reset()
     {
@@ -101,8 +91,6 @@ public abstract class UITweener : MonoBehaviour
         mFactor = mAmountPerDelta < 0f ? 1f : 0f;
         Sample(mFactor, false);
     }
-
-    public void ResetToBeginning() { Reset(); }
 
     protected abstract void OnUpdate(float factor, bool isFinished);
 
@@ -212,14 +200,6 @@ public class TweenRotation : UITweener
     {
         value = Quaternion.Euler(Vector3.Lerp(from, to, factor));
     }
-
-    public static TweenRotation Begin(GameObject go, float duration, Quaternion rot)
-    {
-        TweenRotation comp = Begin<TweenRotation>(go, duration);
-        comp.from = comp.value.eulerAngles;
-        comp.to = rot.eulerAngles;
-        return EndAtOnce(comp, duration);
-    }
 }
 
 public class TweenColor : UITweener
@@ -234,14 +214,6 @@ public class TweenColor : UITweener
     }
 
     protected override void OnUpdate(float factor, bool isFinished) { value = Color.Lerp(from, to, factor); }
-
-    public static TweenColor Begin(GameObject go, float duration, Color color)
-    {
-        TweenColor comp = Begin<TweenColor>(go, duration);
-        comp.from = comp.value;
-        comp.to = color;
-        return EndAtOnce(comp, duration);
-    }
 }
 
 // Time that runs on while the game is paused through Time.timeScale.

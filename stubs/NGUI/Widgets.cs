@@ -19,7 +19,7 @@ public class UIWidget : MonoBehaviour
 
 public class UILabel : UIWidget
 {
-    public enum Effect { None, Shadow, Outline }
+    public enum Effect { None, Shadow }
 
     public string text = "";
     public int fontSize = 16;
@@ -69,7 +69,7 @@ public class UILabel : UIWidget
 
 public class UISprite : UIWidget
 {
-    public enum Type { Simple, Sliced, Tiled, Filled }
+    public enum Type { Simple, Filled }
 
     public UIAtlas atlas;
     public string spriteName;

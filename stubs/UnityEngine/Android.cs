@@ -31,8 +31,6 @@ namespace UnityEngine
         public void Call(string methodName, params object[] args) { Answer(methodName, args); }
         public T Call<T>(string methodName, params object[] args) { return Answer<T>(methodName, args); }
         public void CallStatic(string methodName, params object[] args) { Answer(methodName, args); }
-        public T CallStatic<T>(string methodName, params object[] args) { return Answer<T>(methodName, args); }
-        public T Get<T>(string fieldName) { return Answer<T>(fieldName, new object[0]); }
         public T GetStatic<T>(string fieldName) { return Answer<T>(fieldName, new object[0]); }
         public void Dispose() { }
     }

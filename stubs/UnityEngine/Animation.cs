@@ -5,7 +5,7 @@ using System.Text;
 
 namespace UnityEngine
 {
-    public enum AnimatorUpdateMode { Normal = 0, AnimatePhysics = 1, UnscaledTime = 2 }
+    public enum AnimatorUpdateMode { Normal = 0, UnscaledTime = 2 }
 
     // an event of a clip: the method sent to the animator's object when the clip reaches time (seconds)
     [Serializable]
@@ -120,10 +120,6 @@ namespace UnityEngine
             layer = layer < 0 ? 0 : layer;
             states[layer] = Known(layer, new State { name = "", hash = stateNameHash, time = normalizedTime > 0f ? normalizedTime * StateLength : 0f });
         }
-        public void CrossFade(string stateName, float transitionDuration, int layer = -1, float normalizedTime = float.NegativeInfinity)
-        {
-            Play(stateName, layer, normalizedTime);
-        }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer)
         {
@@ -150,11 +146,8 @@ namespace UnityEngine
         public void SetTrigger(string name) { bools[name] = true; triggers.Add(name); }
         public void ResetTrigger(string name) { bools[name] = false; }
         public void SetBool(string name, bool value) { bools[name] = value; }
-        public bool GetBool(string name) { bool v; return bools.TryGetValue(name, out v) && v; }
         public void SetFloat(string name, float value) { floats[name] = value; }
-        public float GetFloat(string name) { float v; return floats.TryGetValue(name, out v) ? v : 0f; }
         public void SetInteger(string name, int value) { ints[name] = value; }
-        public int GetInteger(string name) { int v; return ints.TryGetValue(name, out v) ? v : 0; }
 
         // the time spent in each layer's state advances; the clip's events it passes are sent to this object, and at
         // the clip's end the state moves to its next one
@@ -182,7 +175,6 @@ namespace UnityEngine
         public string name;
         public AnimationClip clip;
         public float time;
-        public float speed = 1f;
     }
 
     public class Animation : Behaviour
@@ -203,8 +195,6 @@ namespace UnityEngine
                 return t;
             }
         }
-        public bool isPlaying { get { return playing != null; } }
         public bool Play(string name) { this[name].time = 0f; playing = name; return true; }
-        public void Stop() { playing = null; }
     }
 }

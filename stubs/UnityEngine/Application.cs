@@ -4,7 +4,7 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
+    public enum RuntimePlatform { IPhonePlayer = 8, Android = 11 }
 
     public static class Application
     {
@@ -18,31 +18,18 @@ namespace UnityEngine
 
         public static string persistentDataPath { get { return Folder("UNITY_PERSISTENT_DATA_PATH", "persistent"); } }
         public static string temporaryCachePath { get { return Folder("UNITY_TEMPORARY_CACHE_PATH", "cache"); } }
-        public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); } }
-        public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static bool isPlaying { get { return true; } }
-        public static bool isEditor { get { return false; } }
-        public static bool runInBackground { get; set; }
-        public static int targetFrameRate { get; set; }
         public static string loadedLevelName { get; internal set; }
         public static int loadedLevel { get; internal set; }
-        public static bool isLoadingLevel { get { return PlayerLoop.pendingLevel != null; } }
 
         public static void Quit() { PlayerLoop.quitRequested = true; }
 
         public static void LoadLevel(string name) { PlayerLoop.QueueLevel(name, false, null); }
-        public static void LoadLevelAdditive(string name) { PlayerLoop.QueueLevel(name, true, null); }
         public static AsyncOperation LoadLevelAsync(string name)
         {
             AsyncOperation op = new AsyncOperation();
             PlayerLoop.QueueLevel(name, false, op);
-            return op;
-        }
-        public static AsyncOperation LoadLevelAdditiveAsync(string name)
-        {
-            AsyncOperation op = new AsyncOperation();
-            PlayerLoop.QueueLevel(name, true, op);
             return op;
         }
     }

@@ -59,7 +59,6 @@ namespace UnityEngine
             foreach (var e in entries) if (Matches(e.Key, name)) return true;
             return false;
         }
-        public Object Load(string name) { return Load(name, typeof(Object)); }
         // the first matching entry that makes an asset of the type; the same asset on each load
         public Object Load(string name, Type type)
         {

@@ -9,7 +9,6 @@ namespace UnityEngine
     public class AudioListener : Behaviour
     {
         public static float volume = 1f;
-        public static bool pause;
     }
 
     public class AudioSource : Behaviour
@@ -19,10 +18,7 @@ namespace UnityEngine
         public float volume = 1f;
         public float pitch = 1f;
         public bool loop;
-        public bool playOnAwake = true;
         public float time;
-        // a source set to play on awake counts as playing until stopped
-        public bool isPlaying { get { return (m_Playing ?? (playOnAwake && clip != null)) && enabled && gameObject.activeInHierarchy; } }
         public void Play() { m_Playing = true; time = 0f; }
         public void PlayDelayed(float delay) { Play(); }
         public void Stop() { m_Playing = false; time = 0f; }

@@ -19,9 +19,6 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction, IEnumerator
     {
         public bool isDone { get; internal set; }
-        public float progress { get { return isDone ? 1f : 0f; } }
-        public int priority { get; set; }
-        public bool allowSceneActivation { get; set; } = true;
         object IEnumerator.Current { get { return null; } }
         bool IEnumerator.MoveNext() { return !isDone; }
         void IEnumerator.Reset() { }

@@ -10,7 +10,6 @@ namespace UnityEngine
             Console.Error.WriteLine(kind + (message == null ? "Null" : message.ToString()) + (context != null ? " (" + context.name + ")" : ""));
         }
         public static void Log(object message) { Write("", message, null); }
-        public static void Log(object message, Object context) { Write("", message, context); }
         public static void LogWarning(object message) { Write("Warning: ", message, null); }
         public static void LogWarning(object message, Object context) { Write("Warning: ", message, context); }
         public static void LogError(object message) { Write("Error: ", message, null); }

@@ -79,16 +79,6 @@ namespace UnityEngine
                 if (!go.destroyed && go.activeInHierarchy) Send(go, message, value);
         }
 
-        /// <summary>Destroys every object (kept ones too) and forgets coroutines, invokes, input, time and loaded files.</summary>
-        public static void Reset()
-        {
-            foreach (GameObject go in objects.ToArray()) if (go.transform.parentT == null) DestroyNow(go);
-            objects.Clear(); components.Clear(); destroyQueue.Clear(); invokes.Clear(); Coroutines.running.Clear(); levelIndex.Clear();
-            pendingLevel = null; quitRequested = quitSent = false;
-            Application.loadedLevelName = null; Application.loadedLevel = 0;
-            Input.Reset(); Time.Reset(); PlayerPrefs.Reset(); Resources.cache.Clear();
-        }
-
         internal static void QueueLevel(string name, bool additive, AsyncOperation op) { pendingLevel = Tuple.Create(name, additive, op); }
 
         static void LoadLevel()

@@ -24,16 +24,8 @@ namespace UnityEngine
         static void Set(string key, string value) { Values[key] = value; Save(); }
         static string Get(string key) { string v; return Values.TryGetValue(key, out v) ? v : null; }
 
-        public static void SetInt(string key, int value) { Set(key, value.ToString(CultureInfo.InvariantCulture)); }
         public static void SetFloat(string key, float value) { Set(key, value.ToString("R", CultureInfo.InvariantCulture)); }
-        public static void SetString(string key, string value) { Set(key, value); }
-        public static int GetInt(string key, int defaultValue = 0) { int r; return int.TryParse(Get(key), NumberStyles.Integer, CultureInfo.InvariantCulture, out r) ? r : defaultValue; }
         public static float GetFloat(string key, float defaultValue = 0f) { float r; return float.TryParse(Get(key), NumberStyles.Float, CultureInfo.InvariantCulture, out r) ? r : defaultValue; }
-        public static string GetString(string key, string defaultValue = "") { return Get(key) ?? defaultValue; }
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
         public static void Save() { File.WriteAllText(FilePath, JsonSerializer.Serialize(Values)); }
-        internal static void Reset() { values = null; }
     }
 }

@@ -53,7 +53,6 @@ namespace UnityEngine
         readonly Dictionary<int, object> props = new Dictionary<int, object>();
         public Shader shader;
         public int renderQueue = 2000;
-        public Material(Shader shader) { this.shader = shader; }
         public Material(Material source)
         {
             name = source.name;
@@ -63,17 +62,10 @@ namespace UnityEngine
         }
         public Material() { }
         T Get<T>(string name, T otherwise) { object v; return props.TryGetValue(Shader.PropertyToID(name), out v) && v is T ? (T)v : otherwise; }
-        public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-        public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
         public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
         public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
         public void SetFloat(string name, float value) { props[Shader.PropertyToID(name)] = value; }
-        public float GetFloat(string name) { return Get(name, 0f); }
-        public void SetColor(string name, Color value) { props[Shader.PropertyToID(name)] = value; }
-        public Color GetColor(string name) { return Get(name, Color.white); }
         public void SetVector(int id, Vector4 value) { props[id] = value; }
-        public void SetTexture(string name, Texture value) { props[Shader.PropertyToID(name)] = value; }
-        public Texture GetTexture(string name) { return Get<Texture>(name, null); }
         public void SetTextureOffset(string name, Vector2 value) { props[Shader.PropertyToID(name + "_ST.offset")] = value; }
         public Vector2 GetTextureOffset(string name) { return Get(name + "_ST.offset", Vector2.zero); }
         public void SetTextureScale(string name, Vector2 value) { props[Shader.PropertyToID(name + "_ST.scale")] = value; }
@@ -85,7 +77,6 @@ namespace UnityEngine
         bool m_Enabled = true;
         Material m_Material, m_Shared;
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
-        public Material sharedMaterial { get { return m_Shared; } set { m_Shared = value; m_Material = null; } }
         // like the engine: the first access makes this renderer's own copy of the shared material
         public Material material
         {
@@ -112,14 +103,10 @@ namespace UnityEngine
         }
     }
 
-    public class MeshRenderer : Renderer { }
     public class SkinnedMeshRenderer : Renderer { }
-
-    public class Mesh : Object { }
 
     public class MeshFilter : Component
     {
-        public Mesh mesh;
     }
 
     public class LineRenderer : Renderer
@@ -142,7 +129,6 @@ namespace UnityEngine
         public float time;
         public bool isPlaying { get { return m_Playing ?? playOnAwake; } }
         public void Play() { m_Playing = true; }
-        public void Stop() { m_Playing = false; }
         public void Clear() { particleCount = 0; }
         public void Emit(int count) { particleCount += count; }
         public void Simulate(float t) { time = t; }
@@ -195,7 +181,6 @@ namespace UnityEngine
                 return null;
             }
         }
-        public static Camera current { get { return main; } }
         public float aspect { get { return Screen.height > 0 ? (float)Screen.width / Screen.height : 1f; } }
 
         // half the view's height at distance z (perspective) or the fixed half height (orthographic)
@@ -218,10 +203,6 @@ namespace UnityEngine
         {
             Vector3 v = WorldToViewportPoint(position);
             return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z);
-        }
-        public Vector3 ScreenToWorldPoint(Vector3 p)
-        {
-            return ViewportToWorldPoint(ScreenToViewportPoint(p));
         }
         public Vector3 ScreenToViewportPoint(Vector3 p) { return new Vector3(p.x / Screen.width, p.y / Screen.height, p.z); }
         public Ray ViewportPointToRay(Vector3 v)

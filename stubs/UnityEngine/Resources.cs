@@ -9,7 +9,6 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         internal byte[] data = new byte[0];
-        public byte[] bytes { get { return data; } }
         public string text { get { return new UTF8Encoding(false).GetString(data).TrimStart('\uFEFF'); } }
         public override string ToString() { return text; }
     }
@@ -61,7 +60,6 @@ namespace UnityEngine
             finally { Prefab.building--; }
         }
 
-        public static void UnloadAsset(Object assetToUnload) { }
         public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true }; }
     }
 }

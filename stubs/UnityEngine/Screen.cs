@@ -6,7 +6,6 @@ namespace UnityEngine
         public static int width = 1280;
         public static int height = 720;
         public static int sleepTimeout = SleepTimeout.SystemSetting;
-        public static float dpi { get { return 160f; } }
     }
 
     public static class SleepTimeout

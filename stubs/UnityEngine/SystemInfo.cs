@@ -6,8 +6,8 @@ using System.Text;
 
 namespace UnityEngine
 {
-    public enum DeviceType { Unknown, Handheld, Console, Desktop }
-    public enum NPOTSupport { None, Restricted, Full }
+    public enum DeviceType { Desktop }
+    public enum NPOTSupport { None }
 
     public static class SystemInfo
     {

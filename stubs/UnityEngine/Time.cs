@@ -11,11 +11,8 @@ namespace UnityEngine
         public static float unscaledTime { get; internal set; }
         public static float realtimeSinceStartup { get { return unscaledTime; } }
         public static float fixedDeltaTime { get { return PlayerLoop.fixedStep; } set { } }
-        public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
         public static int frameCount { get; internal set; }
         public static float timeScale { get { return scale; } set { scale = value < 0f ? 0f : value; } }
         internal static float levelLoadTime;
-
-        internal static void Reset() { time = unscaledTime = levelLoadTime = 0f; frameCount = 0; scale = 1f; }
     }
 }

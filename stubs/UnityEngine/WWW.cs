@@ -51,14 +51,6 @@ namespace UnityEngine
             }
         }
         public byte[] bytes { get { return isDone && !task.IsFaulted ? task.Result : new byte[0]; } }
-        public string text
-        {
-            get
-            {
-                string s = Encoding.UTF8.GetString(bytes);
-                return s.Length > 0 && s[0] == '\uFEFF' ? s.Substring(1) : s;
-            }
-        }
         public Texture2D texture
         {
             get

@@ -16,12 +16,9 @@ namespace UnityEngine
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<Component> components = new List<Component>();
         internal static readonly List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
-        internal static readonly List<Invocation> invokes = new List<Invocation>();
         internal static Tuple<string, bool, AsyncOperation> pendingLevel;
         static readonly Dictionary<string, int> levelIndex = new Dictionary<string, int>();
         static bool quitSent;
-
-        internal sealed class Invocation { public MonoBehaviour owner; public string method; public float due, rate; }
 
         public static void Run(float seconds)
         {
@@ -48,13 +45,6 @@ namespace UnityEngine
             }
             Each(h => h.Update);
             Coroutines.Resume(Coroutine.Wait.Frame);
-            foreach (Invocation i in invokes.ToArray())
-            {
-                if (Object.IsNull(i.owner)) { invokes.Remove(i); continue; }
-                if (Time.time < i.due) continue;
-                if (i.rate < 0f) invokes.Remove(i); else i.due += Math.Max(i.rate, fixedStep);
-                Send(i.owner, i.method, null);
-            }
             Each(h => h.LateUpdate);
             Coroutines.Resume(Coroutine.Wait.EndOfFrame);
             foreach (KeyValuePair<Object, float> d in destroyQueue.ToArray())
@@ -96,7 +86,6 @@ namespace UnityEngine
                 if (!levelIndex.TryGetValue(level.Item1, out index)) levelIndex[level.Item1] = index = levelIndex.Count;
                 Application.loadedLevelName = level.Item1;
                 Application.loadedLevel = index;
-                Time.levelLoadTime = Time.time;
                 SendToAll("OnLevelWasLoaded", index);
             }
             if (level.Item3 != null) level.Item3.isDone = true;
@@ -270,7 +259,7 @@ namespace UnityEngine
         {
             c.destroyed = true;
             components.Remove(c);
-            if (c is MonoBehaviour mb) { Coroutines.Stop(mb, x => true); invokes.RemoveAll(i => i.owner == (object)mb); }
+            if (c is MonoBehaviour mb) Coroutines.Stop(mb, x => true);
         }
     }
 }

@@ -13,6 +13,5 @@ namespace UnityEngine
         public static float fixedDeltaTime { get { return PlayerLoop.fixedStep; } set { } }
         public static int frameCount { get; internal set; }
         public static float timeScale { get { return scale; } set { scale = value < 0f ? 0f : value; } }
-        internal static float levelLoadTime;
     }
 }

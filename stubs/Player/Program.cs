@@ -210,5 +210,6 @@ public static class Player
                 break;
         }
         Application.Quit();
+        PlayerLoop.Frame();
     }
 }

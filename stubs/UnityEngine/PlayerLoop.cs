@@ -50,7 +50,14 @@ namespace UnityEngine
             foreach (KeyValuePair<Object, float> d in destroyQueue.ToArray())
                 if (d.Value <= Time.time) { destroyQueue.Remove(d); DestroyNow(d.Key); }
             if (pendingLevel != null) LoadLevel();
-            if (quitRequested && !quitSent) { quitSent = true; SendToAll("OnApplicationQuit", null); }
+            // On quit the scene is unloaded after OnApplicationQuit: every object is disabled and destroyed.
+            if (quitRequested && !quitSent)
+            {
+                quitSent = true;
+                SendToAll("OnApplicationQuit", null);
+                foreach (GameObject go in objects.ToArray())
+                    if (!go.destroyed && go.transform.parentT == null) DestroyNow(go);
+            }
         }
 
         static void Each(Func<Hooks, MethodInfo> pick)

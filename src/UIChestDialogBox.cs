@@ -284,7 +284,7 @@ public class UIChestDialogBox : MonoBehaviour
 	{
 		Show(data.info);
 		unlocking_root.SetActive(value: true);
-		unlocking_continueButtonLabel.text = "id#251";
+		unlocking_continueButtonLabel.text = LanguageParser.TranslateLanguageID("id#251");
 		yield return StartCoroutine(WaitObject.WaitAny(waitAll: true, continueClicked, closeClicked));
 		// The open request is sent only if continue was clicked. Closing the dialog also ends this
 		// wait.
@@ -308,7 +308,7 @@ public class UIChestDialogBox : MonoBehaviour
 		// pack.
 		allowClose = false;
 		unlocking_root.SetActive(value: true);
-		unlocking_continueButtonLabel.text = "id#478";
+		unlocking_continueButtonLabel.text = LanguageParser.TranslateLanguageID("id#478");
 		if (PlayerInfo_Tutorial.IsTutorialTypeActiving(TutorialType.Tutorial_1101_Chest) || PlayerInfo_Tutorial.IsTutorialTypeActiving(TutorialType.Tutorial_1102_Chest))
 		{
 			UITeach_Click m_UITeach_Click = ResourcesLoad.LoadUI<UITeach_Click>("UITeach/UITeach_Click");

@@ -175,10 +175,11 @@ public static class UIHelper
 			behaviour.enabled = enabled;
 	}
 
+	/// <summary>The text is a language id or plain text.</summary>
 	public static void SetLabelText(UILabel label, string text)
 	{
 		if (label != null)
-			label.text = text;
+			label.text = translate(text);
 	}
 
 	public static void SetLabelText(GameObject go, string text)

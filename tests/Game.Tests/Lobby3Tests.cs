@@ -67,6 +67,7 @@ public class Lobby3Tests : GameTest
         StartToEnterButton();
         string shown = Play("click btnEnterGame\nwait 5\nclick PVP\nwait 1\nclick Chest\nwait 1\nclick unlocking_continueButton\nwait 1\nshow");
         Assert.Contains("label uiName: Gold", shown);
+        Assert.Contains("label Label: Continue", shown); // the dialog's button, from its language key
         Assert.True(LS.LSPvpChestModule.Instance.rawDatas[0].finished);
         Assert.Equal(0, LS.GameStatistics.Instance.GetCounter("SPEND_DIAMOND"));
     });

@@ -28,6 +28,7 @@ public class StartTests : GameTest
         Assert.Contains("label DiamondNum: 56", popups);
         Assert.Contains("button SevenSign", popups);
         Assert.Contains("button NoticeClose", popups);
+        Assert.Contains("label Label: Close", popups); // the notice button's language key, shown as its text
         Assert.DoesNotContain("button Character", popups);
         string home = Play("click SevenSign\nwait 1\nclick DropClose\nclick SevenClose\nwait 0.5\nshow");
         Assert.Contains("label m_nickName_label: Ann", home);

@@ -114,6 +114,8 @@ public class AIController : AIBase
             if (agent != null)
             {
                 agent.speed = navSpeedBeforeFreeze;
+                if (agent.enabled)
+                    agent.Resume();
             }
         }
 

@@ -176,6 +176,8 @@ public abstract class AIControllerSmart : AIBase
             if (agent != null)
             {
                 agent.speed = navSpeedBeforeFreeze;
+                if (agent.enabled)
+                    agent.Resume();
             }
         }
 

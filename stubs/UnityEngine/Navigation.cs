@@ -40,6 +40,7 @@ namespace UnityEngine
         public float remainingDistance { get { return m_HasDestination ? Vector3.Distance(nextPosition, m_Destination) : 0f; } }
         public void Stop() { m_Stopped = true; }
         public void Stop(bool stopUpdates) { m_Stopped = true; }
+        public void Resume() { m_Stopped = false; }
 
         // moves toward the destination at speed; the path ends within stoppingDistance
         void Update()

@@ -84,6 +84,10 @@ public class AIControllerAerobatSmall : AIControllerSmart
         }
         else
         {
+            if (behavior == AI_IDEL)
+            {
+                trigger.targetBehavior = this.AI_DestroySelf;
+            }
             if (behavior == this.AI_DestroySelf)
             {
                 if (AI_DestroySelf.targetEnemy != null)

@@ -254,10 +254,10 @@ public class AIControllerVampire : AIControllerSmart
 				else if (behavior == IDLETwo)
 				{
 					
-					// The candidates are 1 to 4 minus the last pick, so the same tracer is not
-					// chosen twice in a row. After picking 2, the draw is from {1, 3, 4}.
-					// m_ExceptNumber starts at -1, so the first draw has all four.
-					int[] num2 = Enumerable.ToArray<int>(Enumerable.Except<int>(Enumerable.Range(1, 4), new int[] { m_ExceptNumber }));
+					// The candidates are 1 to 3 minus the last pick, so the same tracer is not
+					// chosen twice in a row. After picking 2, the draw is from {1, 3}.
+					// m_ExceptNumber starts at -1, so the first draw has all three.
+					int[] num2 = Enumerable.ToArray<int>(Enumerable.Except<int>(Enumerable.Range(1, 3), new int[] { m_ExceptNumber }));
 					int randomNumber = UnityEngine.Random.Range(0, num2.Length);
 					int Idle_Number = num2[randomNumber];
 					switch (Idle_Number)
@@ -380,8 +380,8 @@ public class AIControllerVampire : AIControllerSmart
 					else
 					{
 						// This is the same no-repeat draw as in the tutorial branch, taken over
-						// Range(1, 5).
-						int[] num2 = Enumerable.ToArray<int>(Enumerable.Except<int>(Enumerable.Range(1, 5), new int[] { m_ExceptNumber }));
+						// Range(1, 4).
+						int[] num2 = Enumerable.ToArray<int>(Enumerable.Except<int>(Enumerable.Range(1, 4), new int[] { m_ExceptNumber }));
 						int randomNumber = UnityEngine.Random.Range(0, num2.Length);
 						int Idle_Number = num2[randomNumber];
 						switch (Idle_Number)

@@ -138,9 +138,8 @@ public class AIDamageReceiver : MonoBehaviour {
                        }
                    }
 
-                   // A hit reaction is sent only for a strong single hit that did not also count
-                   // as a combo.
-                   if ((!bDoCombo) && bDoStrong)
+                   // A hit reaction is sent for every hit that did not count as a combo.
+                   if (!bDoCombo)
                    {
                        GameObject causer = info.damageSource;
 

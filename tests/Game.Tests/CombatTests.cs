@@ -70,6 +70,18 @@ public class CombatTests : GameTest
     });
 
     [Fact]
+    public void AnOrdinaryHitTurnsASoldierToAlert() => Isolated(() =>
+    {
+        PlayerController player = EnterLevel();
+        GameObject soldier = Soldier("Body");
+        soldier.GetComponent<AICharacterAttribute>().defence = 100;
+        BehaviorAlert alert = soldier.GetComponent<BehaviorAlert>();
+        soldier.GetComponent<BehaviorIdle>().triggers = new List<AIBehaviorTrigger> { new AIBehaviorTrigger { triggerType = BehaviorTriggerType.BeAttack, targetBehavior = alert } };
+        player.currentWeapon.Fire_Player();
+        Assert.True(alert.enabled);
+    });
+
+    [Fact]
     public void ATurretIdlesThenFiresAtThePlayerUntilEmptyAndReloads() => Isolated(() =>
     {
         PlayerController player = EnterLevel();

@@ -360,7 +360,7 @@ public class AssetUpdateManager<T> : SingletonClass<AssetUpdateManager<T>> where
 		using(WWW www = new WWW(SingletonClass<GameResConfig>.instance.protocolURLHead+relativeAssetPath)) {
 			yield return www;
 			AssetBundle _assetbundle = www.assetBundle;
-			this [name].assetEntity = _assetbundle.Load (assetName, typeof(T)) as T;
+			this [name].assetEntity = _assetbundle != null ? _assetbundle.Load (assetName, typeof(T)) as T : null;
 			this [name].assetBundle = _assetbundle;
 			this [name].isExistCache = true;
 		} 
@@ -380,7 +380,7 @@ public class AssetUpdateManager<T> : SingletonClass<AssetUpdateManager<T>> where
 		using(WWW www = new WWW(SingletonClass<GameResConfig>.instance.protocolURLHead+relativeAssetPath)) {
 			yield return www;
 			AssetBundle _assetbundle = www.assetBundle;
-			this [name].assetEntity = _assetbundle.Load (assetName, typeof(T)) as T;
+			this [name].assetEntity = _assetbundle != null ? _assetbundle.Load (assetName, typeof(T)) as T : null;
 			this [name].assetBundle = _assetbundle;
 			this [name].isExistCache = true;
 		} 

@@ -579,8 +579,9 @@ public class AreaContent : MonoBehaviour
         // Hide the markers before entrances are rebuilt for the new difficulty.
         OnScrollPreStart();
         PlayerInfo.ShowUISelect_ByDifficulty(difficulty);
-        // Toggling fires OnDisable, which clears the static target id. It then fires OnEnable,
-        // which re-evaluates the entrance and re-clicks the stored stage.
+        // The static target id is cleared, then toggling fires OnEnable, which re-evaluates the
+        // entrance and re-clicks the stored stage.
+        BattleEntrance.target_difficulty_area_level_id = 0;
         foreach (var battleEntrance in listBattleEntrance)
         {
             battleEntrance.gameObject.SetActive(false);

@@ -21,7 +21,7 @@ public class BattleEntrance : MonoBehaviour {
 	Color starOff = new Color(0.2f, 0.2f, 0.2f);
 
     /// <summary>
-    /// Shared by all entrances. 0 means no target, and any entrance being disabled resets it to 0.
+    /// Shared by all entrances. 0 means no target, and an entrance disabled through its parents resets it to 0.
     /// </summary>
     public static int target_difficulty_area_level_id = 0;
     void Start()
@@ -51,7 +51,7 @@ public class BattleEntrance : MonoBehaviour {
 
     private void OnDisable()
     {
-        if (target_difficulty_area_level_id != 0)
+        if (target_difficulty_area_level_id != 0 && gameObject.activeSelf)
         {
             target_difficulty_area_level_id = 0;
         }

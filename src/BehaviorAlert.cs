@@ -7,6 +7,9 @@ public class BehaviorAlert : AIBehavior {
     public float alertTime;
 
     public bool bNeedOffsetAlertTime = false;
+
+    private bool bBaseAlertTimeSaved = false;
+    private float baseAlertTime;
     
     public override void OnEnable()
     {
@@ -16,7 +19,12 @@ public class BehaviorAlert : AIBehavior {
         if(bNeedOffsetAlertTime)
         {
             // Float Random.Range spreads alert lengths over 0 to 2.5 s, both ends included.
-            alertTime = alertTime + UnityEngine.Random.Range(0f, 2.5f);
+            if (!bBaseAlertTimeSaved)
+            {
+                baseAlertTime = alertTime;
+                bBaseAlertTimeSaved = true;
+            }
+            alertTime = baseAlertTime + UnityEngine.Random.Range(0f, 2.5f);
         }
     }
 

@@ -64,7 +64,7 @@ public class BehaviorBoomAttackSmart : AIBehaviorSmart {
         }
  
 		if(BoomHoldTime>=0.8f){
-			if(m_BoomEffect!=null){
+			{
 				BoomHoldTime = 0f;
 
 				// Angles run 0 to 140 in steps of 20, giving eight missiles whose spread is passed
@@ -78,7 +78,9 @@ public class BehaviorBoomAttackSmart : AIBehaviorSmart {
 				FireOneMissile(m_BoomEffectPosition,120f);
 				FireOneMissile(m_BoomEffectPosition,140f);
 				PlayerController.Instance.playerCamera.StartShakeCamera(1,-1,-1,-1);
-				GameObject bigbang=UnityEngine.Object.Instantiate(m_BoomEffect,m_BoomEffectPosition.position,Quaternion.identity)as GameObject;
+				if(m_BoomEffect!=null){
+					GameObject bigbang=UnityEngine.Object.Instantiate(m_BoomEffect,m_BoomEffectPosition.position,Quaternion.identity)as GameObject;
+				}
 				aiController.OnTrigger(BehaviorTriggerType.Done);
 			}
 		}

@@ -381,9 +381,14 @@ public class BehaviorCloseCombatMonsterAttack : BehaviorCloseCombatMonsterMove
         {
             GameObject go = e.GetData<GameObject>();
             // Only the enemy this monster currently targets is dropped when it goes stealthed.
-            if (aiController != null && go != null && aiController.EnemyList != null && aiController.EnemyList.Count > 0 && targetEnemy == go)
+            if (aiController != null && go != null && aiController.EnemyList != null && aiController.EnemyList.Count > 0 && (targetEnemy == go || curAttackTarget == go))
             {
                 aiController.EnemyList.Remove(go);
+
+                if (curAttackTarget == go)
+                {
+                    curAttackTarget = null;
+                }
             }
         } 
         else if (e.id == AIEventID.UnitDead)

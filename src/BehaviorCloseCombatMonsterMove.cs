@@ -108,7 +108,7 @@ public class BehaviorCloseCombatMonsterMove : AIBehavior
 
         bool bRaySee = true;
 
-        if (!bStealth && bRaySee && aiController != null)
+        if (target != null && !bStealth && bRaySee && aiController != null)
         {
             aiController.AddEnemy(target);
 

@@ -140,7 +140,7 @@ public class BehaviorDieSmart : AIBehaviorSmart
                 }
                 else
                 {
-                    if (DeadEffectClone == null)
+                    if (DeadEffectClone == null && DeadEffect != null)
                     {
                         DeadEffectClone = Instantiate(DeadEffect) as GameObject;
                         if (DeadEffectPoint != null && DeadEffectClone != null)

@@ -234,7 +234,7 @@ public class BehaviorFireLaserSmart : AIBehaviorSmart
 			{
 				// Damage from an object with this name is ignored entirely: no enemy is added and
 				// no trigger fires.
-				if (enemy.name == "Explosion_R20(clone)")
+				if (enemy.name == "Explosion_R20(Clone)")
 				{
 					return;
 				}
@@ -316,11 +316,12 @@ public class BehaviorFireLaserSmart : AIBehaviorSmart
 		}
 		else
 		{
+			m_AttackInfo = null;
 			finalFireRange = fFireRange;
 		}
 
-		// Created once per run and parented to the fire point so it follows it. The reference is
-		// cleared in OnBehaviorDone.
+		// Created once per run and parented to the fire point so it follows it. It is destroyed
+		// in OnBehaviorDone.
 		if (m_FireEffectPrefab != null && m_FireEffect == null)
 		{
 			 m_FireEffect = (GameObject)GameObject.Instantiate(m_FireEffectPrefab);
@@ -404,6 +405,7 @@ public class BehaviorFireLaserSmart : AIBehaviorSmart
 			}
 			// Refs are cleared so the next run creates a fresh beam and effect.
 			Object.DestroyObject(m_LaserObjClone);
+			Object.DestroyObject(m_FireEffect);
 			m_LBSystem = null;
 			m_LaserObjClone = null;
 			m_FireEffect = null;

@@ -175,6 +175,7 @@ public class BehaviorFireLaserSmartNormal : AIBehaviorSmart {
 			// 99.
 			aimDir = UnityEngine.Random.Range(1, 100) < 50 ? -1 : 1;
 			aimTo = aimDir == -1 ? aimPointLeft : aimPointRight;
+			aimFrom = aimDir == -1 ? aimPointRight : aimPointLeft;
 
 			if (behaviorConfig.attackAudioClip != null) {
 				NGUITools.PlaySound(behaviorConfig.attackAudioClip);
@@ -293,7 +294,7 @@ public class BehaviorFireLaserSmartNormal : AIBehaviorSmart {
 			base.OnEvent (e);
 			GameObject target = e.GetData<GameObject>();
 			if (target != null) {
-				if(target.name == "Explosion_R20(clone)") {
+				if(target.name == "Explosion_R20(Clone)") {
 					return;
 				}
 				aiController.AddEnemy(target);
@@ -366,6 +367,9 @@ public class BehaviorFireLaserSmartNormal : AIBehaviorSmart {
 			// Clearing these makes the next OpenLaserFire create fresh instances.
 			m_LBSystem = null;
 			m_LaserObj = null;
+		}
+		if(m_FireEffect != null) {
+			GameObject.DestroyObject(m_FireEffect);
 			m_FireEffect = null;
 		}
 	}

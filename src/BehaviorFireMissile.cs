@@ -126,6 +126,11 @@ public class BehaviorFireMissile : BehaviorMove {
 
 					FireOneMissile(transFirePointList[0], 0);
 					curMissileIdx++;
+					if(curMissileIdx == transFirePointList.Count)
+					{
+						mCurStage = FireMissileState.Fired;
+						curMissileIdx = 0;
+					}
 				}
 				else if(missileOutAcc < missileOutInterval)
 				{
@@ -192,6 +197,8 @@ public class BehaviorFireMissile : BehaviorMove {
 	{
 		base.OnDisable();
 		mCurStage = FireMissileState.Invalid;
+		curMissileIdx = 0;
+		missileOutAcc = 0;
 		
 		animator.ResetTrigger("FireMissile");
 		animator.ResetTrigger("MissileLock");

@@ -119,6 +119,7 @@ public class BehaviorFireMissileSmart : AIBehaviorSmart
 					// Clearing the flag here makes a second enable finish at once until
 					// UpdateFiredState sets it true again.
 					gameObject.GetComponent<AIControllerThor>().m_MissileHasCoolDown = false;
+					lockingAccTime = 0.0f;
 				}
 				else
 				{
@@ -143,6 +144,7 @@ public class BehaviorFireMissileSmart : AIBehaviorSmart
 				{
 					mCurStage = FireMissileState.Locking;
                     gameObject.GetComponent<AIControllerCopter>().m_MissileHasCoolDown = false;
+                    lockingAccTime = 0.0f;
 				}
 				else
 				{
@@ -165,6 +167,7 @@ public class BehaviorFireMissileSmart : AIBehaviorSmart
 				{
 					mCurStage = FireMissileState.Locking;
                     gameObject.GetComponent<AIControllerSpiderMachine>().m_MissileHasCoolDown = false;
+                    lockingAccTime = 0.0f;
 				}
 				else
 				{

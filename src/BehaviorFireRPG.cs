@@ -140,9 +140,11 @@ public class BehaviorFireRPG : BehaviorMove
 			UIHelper.SendMsgToUI("UIMain", "OnPlayerBombed", null);
 			UIHelper.SendMsgToUI("UIMain", "SetBombingTipsSprite", alertSpriteName);
 
-			// targetEnemy must be set on the first locking frame, because it is used here without
-			// a null check.
-			posTarget = targetEnemy.transform.position;
+			// targetEnemy may be null on the first locking frame, so it is checked before use.
+			if (targetEnemy != null)
+			{
+				posTarget = targetEnemy.transform.position;
+			}
 
 			if (alertRoarSound)
 			{

@@ -29,6 +29,7 @@ public class BehaviorFlySquatPantSmart : AIBehaviorSmart
 		base.OnEnable();
 
 		fDelaySquatPantAccTime = 0.0f;
+		m_IsOnTheGround = false;
 		animator.SetTrigger("OnFlyBlast");
 		// Needs AIControllerThor, BoxCollider and Rigidbody on the same object.
 		gameObject.GetComponent<AIControllerThor>().m_IsOnDamage = true;

@@ -9,6 +9,7 @@ public class BehaviorIdle : AIBehavior
     public AudioClip m_IdelAudioClipDelay;
     public float m_AudioDelayTime = -1.0f;
     private float m_AudioDelayTimeAcc = 0.0f;
+    private bool m_AudioPlayed = false;
 
 	protected float idleTime;
 	//站位时的环境音效
@@ -26,6 +27,7 @@ public class BehaviorIdle : AIBehavior
 			idleTime = float.MaxValue;	//一直站位
 		}
         m_AudioDelayTimeAcc = 0.0f;
+        m_AudioPlayed = false;
 	}
 
 	public override void OnDisable()
@@ -112,8 +114,11 @@ public class BehaviorIdle : AIBehavior
     private void PlaySound()
     {
         // With the default delay of -1 the clip plays on the first frame. Once the delay has
-        // passed, the accumulator stops growing, so the clip plays on every later frame until
-        // OnDisable resets it.
+        // passed, the clip plays once until OnEnable resets it.
+        if (m_AudioPlayed)
+        {
+            return;
+        }
         if (m_IsDelay)
         {
             if (m_IdelAudioClipDelay != null)
@@ -126,6 +131,7 @@ public class BehaviorIdle : AIBehavior
                 else
                 {
                     SoundManager.PlaySFX(m_IdelAudioClipDelay, transform.position);
+                    m_AudioPlayed = true;
                     return;
                 }
 
@@ -136,6 +142,7 @@ public class BehaviorIdle : AIBehavior
             if (m_IdelAudioClipDelay != null)
             {
                 SoundManager.PlaySFX(m_IdelAudioClipDelay, transform.position);
+                m_AudioPlayed = true;
                 return;
             }
         }

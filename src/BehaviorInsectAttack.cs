@@ -16,10 +16,13 @@ public class BehaviorInsectAttack : AIBehavior
 		animator.SetTrigger ("Move");
 		NavMeshHit hit;
 		// Looks for a navmesh point within 1 unit of the spot 10 units behind the insect. If none
-		// is found, no destination is set and the attack sequence never starts.
+		// is found, no destination is set and the attack starts from the current position.
 		if (NavMesh.SamplePosition (transform.position - transform.forward.normalized * 10, out hit, 1f, agent.walkableMask)) {
 			position = hit.position;
 			agent.SetDestination(hit.position);
+			StartCoroutine("ToArrivePosition");
+		} else {
+			position = transform.position;
 			StartCoroutine("ToArrivePosition");
 		}
 		base.OnEnable ();

@@ -50,6 +50,9 @@ public class BehaviorJump: AIBehavior
 		animator.SetInteger("JumpFly", (int)AnimationState.NULL);
 		animator.SetInteger("JumpLand", (int)AnimationState.NULL);
 		bFlying = false;
+		fFlightAccTime = 0.0f;
+		fLandingAccTime = 0.0f;
+		fRotationAccTime = 0.0f;
 
 		//计算飞行参数
 		CalcFlightParams (out fFlightDuration, out fVelocityX, out fVelocityY);

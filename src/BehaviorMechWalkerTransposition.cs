@@ -45,12 +45,12 @@ public class BehaviorMechWalkerTransposition : BehaviorTransposition
 			}
 			if (fRotateToFrontAccTime > 1.5f)
 			{
+				eDirStatus = DirStatus.FACED_FRONT;
 				return true;
 			}
 			// The blend factor is elapsed time / 2, so at the 1.5 s cutoff it is 0.75.
 			vecCurDir = Vector3.Slerp(vecCurDir, vecTargetDir, fRotateToFrontAccTime / 2f);
 			transOriginalDir.gameObject.transform.forward = vecCurDir;
-			eDirStatus = DirStatus.FACED_FRONT;
 			fRotateToFrontAccTime += Time.deltaTime;
 			return false;
 		}
@@ -78,7 +78,7 @@ public class BehaviorMechWalkerTransposition : BehaviorTransposition
 	public override void Update()
 	{
 		// base.Update is skipped while a turn is in progress and FaceFront still returns false.
-		if (eDirStatus != DirStatus.NOT_FACED_FRONT && !FaceFront())
+		if (eDirStatus != DirStatus.FACED_FRONT && !FaceFront())
 		{
 			return;
 		}

@@ -20,6 +20,8 @@ public class BehaviorSearch : BehaviorMove
 	{
 		base.OnEnable();
 
+		searchedPathIDList.Clear();
+
 		// The target being walked to on entry counts as searched.
 		if (curTargetID >= 0)
 		{

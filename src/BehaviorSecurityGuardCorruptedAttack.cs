@@ -40,6 +40,7 @@ public class BehaviorSecurityGuardCorruptedAttack : BehaviorCloseCombatMonsterAt
 			AnimationClip clip = animator.GetCurrentAnimationClipState(0)[0].clip;
 			if( !clip.name.Contains("Attack") ){
 				yield return null;
+				continue;
 			}
 			
 			float time = clip.length/animator.speed;

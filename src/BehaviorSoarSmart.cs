@@ -397,8 +397,8 @@ public class BehaviorSoarSmart : AIBehaviorSmart
 	public override void OnEvent (AIEvent e)
 	{
 		base.OnEvent(e);
-		// Only events whose data is this object are handled here.
-		if(e.GetData<GameObject>() == gameObject)
+		// Events whose data is this object are ignored here.
+		if(e.GetData<GameObject>() != gameObject)
 		{
 			if(e.id == AIEventID.UnitDie)
 			{

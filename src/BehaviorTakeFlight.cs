@@ -90,6 +90,8 @@ public class BehaviorTakeFlight : AIBehavior
 		vecRoute = transTargetHangPoint.position - transform.position;
 		
 		pullBackProtectionAcc = 0;
+		fRotationAccTime = 0;
+		fHangingAccTime = 0;
 	}
 	
 	public override void OnDisable ()
@@ -185,7 +187,7 @@ public class BehaviorTakeFlight : AIBehavior
 				// vecRoute is unnormalized and taken from the start position, so the climb takes
 				// about 1/fLiftSpeed seconds (1s at the default).
 				Vector3 vecDelta = vecRoute * fLiftSpeed * Time.deltaTime;
-				transform.position += vecDelta;
+				transform.position = Vector3.MoveTowards(transform.position, transTargetHangPoint.position, vecDelta.magnitude);
 			}
 			
 			if (pullBackProtectionAcc < pullBackProtectionTime)
@@ -214,12 +216,12 @@ public class BehaviorTakeFlight : AIBehavior
 				animator.SetInteger("JumpLand", 0);
 				
 				Vector3 vecDelta = vecRoute * fDropSpeed * Time.deltaTime;
-				transform.position += vecDelta;
+				transform.position = Vector3.MoveTowards(transform.position, transTargetDropPoint.position, vecDelta.magnitude);
 			}
 			else
 			{
 				Vector3 vecDelta = vecRoute * fDropSpeed * Time.deltaTime;
-				transform.position += vecDelta;
+				transform.position = Vector3.MoveTowards(transform.position, transTargetDropPoint.position, vecDelta.magnitude);
 			}
 			
 			if (pullBackProtectionAcc < pullBackProtectionTime)

@@ -33,7 +33,7 @@ public class BulletHitEffect : MonoBehaviour
 		{
 			gameObject = (UnityEngine.Object.Instantiate(this.prefabCement) as GameObject);
 		}
-		else if (this.tagHitTarget == "Maetl")
+		else if (this.tagHitTarget == "Metal")
 		{
 			gameObject = (UnityEngine.Object.Instantiate(this.prefabMetal) as GameObject);
 		}

@@ -49,7 +49,8 @@ public class Concentrate : SkillComponent
             else
                 enabled = false;
 
-            ApplySkill();
+            if (enabled)
+                ApplySkill();
 
             return true;
         }

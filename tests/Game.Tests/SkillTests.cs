@@ -69,5 +69,8 @@ public class SkillTests : GameTest
         Play("click Slot0/UISkillIcon(Clone)\nwait 1");
         Assert.Equal(0.1f, Time.timeScale);
         Assert.Equal(new[] { 1, 1, 1, 1 }, new[] { Uses(3), Uses(4), Uses(8), Uses(10) });
+        // the icon is ready again before the slowed skill ends: the second cast ends it at normal speed
+        Play("wait 31\nclick Slot0/UISkillIcon(Clone)\nwait 1");
+        Assert.Equal(1f, Time.timeScale);
     });
 }

@@ -99,6 +99,8 @@ public class CrazyBattle : MonoBehaviour
     public List<C_CrazyMonster> m_CrazyMonster = new List<C_CrazyMonster>();
     [System.NonSerialized]
     public List<GameObject> m_MonsterList = new List<GameObject>();
+    // Monsters spawned by kill-count entries that are not yet killed.
+    private List<GameObject> m_CountedMonsters = new List<GameObject>();
 
     /// <summary>
     /// The live monster nearest the player, chosen while the auto-weapon skill runs.
@@ -135,11 +137,11 @@ public class CrazyBattle : MonoBehaviour
 
         for (int i = 0; i < m_CrazyWave.Count; i++)
         {
-            // This counts changes of wave number, not the highest number. Numbers 1,1,2,3 give 3,
-            // and 1,3 give 2. A 0 number is never counted.
-            if (m_CrazyWave[i].m_WaveNumber != 0 && m_CrazyWave[i].m_WaveNumber != m_AllWaveS)
+            // This takes the highest wave number. Numbers 1,1,2,3 give 3, and 1,3 give 3. A 0
+            // number is never counted.
+            if (m_CrazyWave[i].m_WaveNumber > m_AllWaveS)
             {
-                m_AllWaveS++;
+                m_AllWaveS = m_CrazyWave[i].m_WaveNumber;
             }
                 
 
@@ -213,6 +215,7 @@ public class CrazyBattle : MonoBehaviour
                 m_PassWave = m_NowWave;
                 m_NowWave = m_CrazyWave[m_SmallWave].m_WaveNumber;
 
+                int m_SpawnStart = m_MonsterList.Count;
                 RefreshMonster(m_CrazyWave[m_SmallWave].m_CrazyMonster);
                 UIHelper.SetLabelText(UIMain_Crazy.C_UIMain_Crazy.m_Label, string.Format(LanguageParser.TranslateLanguageID("id#678"), m_NowWave.ToString()));
                 UIHelper.SetVisible(UIMain_Crazy.C_UIMain_Crazy.m_Root, true);
@@ -223,6 +226,7 @@ public class CrazyBattle : MonoBehaviour
                 {
                     m_IsNumber = true;
                     m_RemainingAmount = m_CrazyWave[m_SmallWave].m_RemainingAmount;
+                    m_CountedMonsters.AddRange(m_MonsterList.GetRange(m_SpawnStart, m_MonsterList.Count - m_SpawnStart));
 
                     m_NRemainingAmount += m_CrazyWave[m_SmallWave].m_CrazyMonster.Count;
                     m_AllMonsterAcount += m_CrazyWave[m_SmallWave].m_CrazyMonster.Count;
@@ -261,11 +265,13 @@ public class CrazyBattle : MonoBehaviour
                     }
                 }
 
+                int m_SpawnStart = m_MonsterList.Count;
                 RefreshMonster(m_CrazyWave[m_SmallWave].m_CrazyMonster);
                 if (m_CrazyWave[m_SmallWave].m_IsNumber == true)
                 {
                     m_IsNumber = true;
                     m_RemainingAmount = m_CrazyWave[m_SmallWave].m_RemainingAmount;
+                    m_CountedMonsters.AddRange(m_MonsterList.GetRange(m_SpawnStart, m_MonsterList.Count - m_SpawnStart));
 
                     // Only kill-count entries add to the alive counter. Monsters from timed
                     // entries are not counted.
@@ -466,8 +472,10 @@ public class CrazyBattle : MonoBehaviour
             }
         }
 
-        // Kills are counted only while a kill-count entry is active.
-        if (m_IsNumber == true)
+        // Kills are counted while a kill-count entry is active, and for monsters spawned by a
+        // kill-count entry.
+        bool m_Counted = m_CountedMonsters.Remove(m_Obj);
+        if (m_IsNumber == true || m_Counted)
         {
             m_NRemainingAmount--;
             // The mission completes when the last wave is up, every entry has been used and the
@@ -478,7 +486,7 @@ public class CrazyBattle : MonoBehaviour
                 GameManager.Instance.curMissionState = MissionState.NearlyCompleted;
             }
 
-            if (m_RemainingAmount == m_NRemainingAmount)
+            if (m_IsNumber == true && m_RemainingAmount == m_NRemainingAmount)
             {
                 // These are cleared before RefreshWave because it may set them again for the next
                 // kill-count entry. Clearing them afterwards would lose those values.

@@ -121,7 +121,7 @@ public class DestroyBattle : MonoBehaviour
                             
                             if (aaa <= a)
                             {
-                                index = templist2.IndexOf(a);
+                                index = templist.FindIndex(w => w.m_Probability == a);
                                 tempDestroyBattleWave2.m_RefreshWaveTime = templist[index].m_RefreshWaveTime;
                                 tempDestroyBattleWave2.m_WaveInterval = templist[index].m_WaveInterval;
                                 tempDestroyBattleWave2.m_MonsterConfig = templist[index].m_MonsterConfig;
@@ -317,7 +317,7 @@ public class DestroyBattle : MonoBehaviour
         DestroyBattleMonsterConfig m_DMC = m_Obj.GetComponent<DestroyBattleMonsterConfig>();
         UIMonsterHeadTopSign m_ObjSign = m_Obj.GetComponent<UIMonsterHeadTopSign>();
         //显示得分
-        if (m_ObjSign != null)
+        if (m_ObjSign != null && m_DMC != null)
         {
             string name = "UI/Elements/UIHeadTopJumpWords/UIHeadTopJumpWords_CashScore";
             string strGO = GameToolsOperator.GameStringOperator.getSubstringValue(name, name.LastIndexOf("/") + 1);

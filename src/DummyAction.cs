@@ -764,6 +764,7 @@ public class DummyAction : Entity {
 			me_camp.attack_uniqueid = enemy_cache_dummy.uniqueid;
 			me_camp.attack_position = enemy_cache_dummy.enemyAimTarget.position;
 		}
+		me_camp.timestamp = Time.realtimeSinceStartup;
 
 		attack_uniqueid = me_camp.attack_uniqueid;
 		attack_position = me_camp.attack_position;

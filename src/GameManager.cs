@@ -230,6 +230,7 @@ public class GameManager : MonoBehaviour,NEventSystem.ffIEventListener
                 if (delayRecover < 0.01f)
                 {
                     Time.timeScale = 1.0f;
+                    Time.fixedDeltaTime = fixedTimeStep;
                     delayRecover = -1.0f;
                     slowMotion = false;
                 }
@@ -595,6 +596,7 @@ public class GameManager : MonoBehaviour,NEventSystem.ffIEventListener
         if (delayRecover > 0.0f)
         {
             Time.timeScale = 1.0f;
+            Time.fixedDeltaTime = fixedTimeStep;
             delayRecover = -1.0f;
             slowMotion = false;
         }
@@ -885,6 +887,7 @@ public class GameManager : MonoBehaviour,NEventSystem.ffIEventListener
         {
             if (curPlayerCtrl.IsDead)
             {
+                _failReason = EFailReason.Die;
                 curMissionState = MissionState.Failed;
                 isTheGame = false;
                 StartCoroutine(ShowSettlementUI(MissionCompleteDelay));

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Globalization;
 
 public partial class JsonBindingSerializer
 {
@@ -46,7 +47,7 @@ public partial class JsonBindingSerializer
 		new JsonSerializeFilter
 		{
 			Supported = t => t.IsPrimitive,
-			Serialize = (w, t, v) => w.writer.Write(v),
+			Serialize = (w, t, v) => w.writer.Write(Convert.ToString(v, CultureInfo.InvariantCulture)),
 			Deserialize = (r, t) => {
 
 				// A char is read as the single next raw character, unquoted, matching how
@@ -54,25 +55,25 @@ public partial class JsonBindingSerializer
 				if (t == typeof(char))
 					return r.ReadChar();
 				if (t == typeof(sbyte))
-					return (sbyte.Parse(r.ReadNumber()));
+					return (sbyte.Parse(r.ReadNumber(), CultureInfo.InvariantCulture));
 				if (t == typeof(byte))
-					return (byte.Parse(r.ReadNumber()));
+					return (byte.Parse(r.ReadNumber(), CultureInfo.InvariantCulture));
 				if (t == typeof(short))
-					return (short.Parse(r.ReadNumber()));
+					return (short.Parse(r.ReadNumber(), CultureInfo.InvariantCulture));
 				if (t == typeof(ushort))
-					return (ushort.Parse(r.ReadNumber()));
+					return (ushort.Parse(r.ReadNumber(), CultureInfo.InvariantCulture));
 				if (t == typeof(int))
-					return (int.Parse(r.ReadNumber()));
+					return (int.Parse(r.ReadNumber(), CultureInfo.InvariantCulture));
 				if (t == typeof(uint))
-					return (uint.Parse(r.ReadNumber()));
+					return (uint.Parse(r.ReadNumber(), CultureInfo.InvariantCulture));
 				if (t == typeof(long))
-					return (long.Parse(r.ReadNumber()));
+					return (long.Parse(r.ReadNumber(), CultureInfo.InvariantCulture));
 				if (t == typeof(ulong))
-					return (ulong.Parse(r.ReadNumber()));
+					return (ulong.Parse(r.ReadNumber(), CultureInfo.InvariantCulture));
 				if (t == typeof(float))
-					return (float.Parse(r.ReadNumber()));
+					return (float.Parse(r.ReadNumber(), CultureInfo.InvariantCulture));
 				if (t == typeof(double))
-					return (double.Parse(r.ReadNumber()));
+					return (double.Parse(r.ReadNumber(), CultureInfo.InvariantCulture));
 				throw new FormatException();
 			}
 		},

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using Xunit;
 
@@ -14,6 +15,23 @@ public class StartTests : GameTest
         Assert.Contains("label GoldNum: 0", home);
         Assert.Contains("button Character", home);
         Assert.True(File.Exists(SavePath));
+    });
+
+    [Fact]
+    public void TheSaveWritesPlainNumbersInAnyCulture() => Isolated(() =>
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("sv-SE"); // writes a minus as U+2212
+        try
+        {
+            StartToEnterButton();
+            Play("click btnEnterGame\nwait 3");
+            Assert.Contains("\"secondaryOid\":-1", Save());
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     });
 
     [Fact]

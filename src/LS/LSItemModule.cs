@@ -83,7 +83,7 @@ namespace LS
 
             foreach (var component in item.components)
             {
-                data.SubDirect(component.itemId, component.itemNum, G_CONST.LogReason.synthetic);
+                data.SubDirect(component.itemId, component.itemNum * number, G_CONST.LogReason.synthetic);
             }
             data.AddDirect(itemID, number, G_CONST.LogReason.synthetic);
 

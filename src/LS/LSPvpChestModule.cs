@@ -82,7 +82,7 @@ namespace LS
             LSItemModuleData itemData = LSItemModule.Inst.GetItemData();
             itemPacks = null;
             var data = rawDatas.FirstOrDefault(c => c.position == position);
-            if (data == null)
+            if (data == null || data.finished)
                 return false;
             if (!useDiamond)
             {

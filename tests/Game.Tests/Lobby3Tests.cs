@@ -70,6 +70,7 @@ public class Lobby3Tests : GameTest
         Assert.Contains("label Label: Continue", shown); // the dialog's button, from its language key
         Assert.True(LS.LSPvpChestModule.Instance.rawDatas[0].finished);
         Assert.Equal(0, LS.GameStatistics.Instance.GetCounter("SPEND_DIAMOND"));
+        Assert.False(LS.LSPvpChestModule.Instance.EndOpen(0, 0, false, out _)); // an opened chest gives no second reward
     });
 
     [Fact]

@@ -611,6 +611,7 @@ internal class C_CameraUpdateMode_Normal : I_CameraUpdateMode
         if (GameMode.CurGameMode == eGameMode.CrazyBattle && UICrazyBattleSkillBar.C_UICrazyBattleSkillBar.m_IsAutoWeaponSkill && CharacterAnimation.m_CState != E_CharacterState.StateMove)
         {
             HandleCameraShake();
+            player_camera.UpdateCamera_localEulerAngles(player_camera.transform.localEulerAngles);
             ApplyRecoil(delta_time);
             AdjustPlayerRotation();
             player_camera.UpdateTouchSmooth();

@@ -737,7 +737,7 @@ public class PlayerInfo : MonoBehaviour, NEventSystem.ffIEventDispatcher
 			if(level < areaLevels.Count) {
 				difficultyLevelRank.selected_difficulty_area_level_id = Level.pack_difficulty_area_level(difficulty,area,level+1);
 			} else {
-				if(area == areaLevels.Count) {
+				if(area == difficultyLevelRank.area_datas.Count) {
 					difficultyLevelRank.selected_difficulty_area_level_id = Level.pack_difficulty_area_level(difficulty,area,level);
 				} else {
 					difficultyLevelRank.selected_difficulty_area_level_id = Level.pack_difficulty_area_level(difficulty,area+1,1);
@@ -889,7 +889,7 @@ public class PlayerInfo : MonoBehaviour, NEventSystem.ffIEventDispatcher
 		// once any of their own levels is passed or the previous difficulty is fully passed.
 		return difficultyId == 1 || 
 			data.userLevelDatas[difficultyId - 1].passed_level_count > 0 ||
-				data.userLevelDatas[difficultyId - 2].passed_level_count >= Level.GetDifficultyLevelCount(difficultyId);
+				data.userLevelDatas[difficultyId - 2].passed_level_count >= Level.GetDifficultyLevelCount(difficultyId - 1);
 	}
 
 	public static bool ShowUISelect_ByDifficulty(int difficulty_id) {

@@ -193,7 +193,7 @@ public class RPGBattle : MonoBehaviour
 	private void OnEnable()
 	{
 		aiming = false;
-		if (ENEMY_LAYER_INDEX == -1)
+		if (ENEMY_LAYER_INDEX == -1 || hitLayer == -1)
 		{
 			ENEMY_LAYER_INDEX = LayerMask.NameToLayer("Enemy");
 			PLAYER_LAYER_INDEX = LayerMask.NameToLayer("Player");

@@ -42,14 +42,14 @@ public static class RTConfig
 	{
 		if (hero)
 		{
-			return (int)RTConfig.heroBirth[UnityEngine.Random.Range(0, RTConfig.heroBirth.Count - 1)];
+			return (int)RTConfig.heroBirth[UnityEngine.Random.Range(0, RTConfig.heroBirth.Count)];
 		}
-		return (int)RTConfig.aiBirth[UnityEngine.Random.Range(0, RTConfig.aiBirth.Count - 1)];
+		return (int)RTConfig.aiBirth[UnityEngine.Random.Range(0, RTConfig.aiBirth.Count)];
 	}
 
 	public static int RandomWeapon()
 	{
-		return (int)RTConfig.weapons[UnityEngine.Random.Range(0, RTConfig.weapons.Count - 1)];
+		return (int)RTConfig.weapons[UnityEngine.Random.Range(0, RTConfig.weapons.Count)];
 	}
 
 	/// <summary>
@@ -86,6 +86,6 @@ public static class RTConfig
 
 	public static string RandomName()
 	{
-		return (string)RTConfig.aiNames[UnityEngine.Random.Range(0, RTConfig.aiNames.Count - 1)];
+		return (string)RTConfig.aiNames[UnityEngine.Random.Range(0, RTConfig.aiNames.Count)];
 	}
 }

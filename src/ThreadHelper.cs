@@ -17,15 +17,25 @@ public class ThreadHelper : MonoBehaviour
 
 	public static void RunUiThread (Action action)
 	{
-		queue.Enqueue(action);
+		lock (queue)
+		{
+			queue.Enqueue(action);
+		}
 	}
 
 	void Update()
 	{
         // Drains everything, including actions queued during the drain, within the same frame.
-        while (queue.Count > 0)
+        while (true)
         {
-            queue.Dequeue().Invoke();
+            Action next;
+            lock (queue)
+            {
+                if (queue.Count == 0)
+                    break;
+                next = queue.Dequeue();
+            }
+            next.Invoke();
         }
 	}
 }

@@ -132,10 +132,10 @@ public class UIBpWeaponItem : UIBase
 	void TypeWriter()
 	{
 
-		name.gameObject.AddComponent<TypewriterEffect>();
-		kind.gameObject.AddComponent<TypewriterEffect>();
-		fireName.gameObject.AddComponent<TypewriterEffect>();
-		fireValue.gameObject.AddComponent<TypewriterEffect>();
+		if (name.GetComponent<TypewriterEffect>() == null) name.gameObject.AddComponent<TypewriterEffect>();
+		if (kind.GetComponent<TypewriterEffect>() == null) kind.gameObject.AddComponent<TypewriterEffect>();
+		if (fireName.GetComponent<TypewriterEffect>() == null) fireName.gameObject.AddComponent<TypewriterEffect>();
+		if (fireValue.GetComponent<TypewriterEffect>() == null) fireValue.gameObject.AddComponent<TypewriterEffect>();
 		name.gameObject.SetActive(true);
 		kind.gameObject.SetActive(true);
 		fireName.gameObject.SetActive (true);

@@ -689,7 +689,8 @@ public class CharacterAnimation : MonoBehaviour
                                                 }
                                                 else
                                                 {
-                                                    CrazyBattle.m_CrazyBattle.m_MonsterList.Remove(CrazyBattle.m_CrazyBattle.m_MonsterList[i]);
+                                                    CrazyBattle.m_CrazyBattle.m_MonsterList.RemoveAt(i);
+                                                    i--;
                                                 }
 
 
@@ -706,7 +707,8 @@ public class CharacterAnimation : MonoBehaviour
                                                 }
                                                 else
                                                 {
-                                                    CrazyBattle.m_CrazyBattle.m_MonsterList.Remove(CrazyBattle.m_CrazyBattle.m_MonsterList[i]);
+                                                    CrazyBattle.m_CrazyBattle.m_MonsterList.RemoveAt(i);
+                                                    i--;
                                                 }
 
                                             }

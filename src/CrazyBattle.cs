@@ -450,7 +450,8 @@ public class CrazyBattle : MonoBehaviour
                     }
                     else
                     {
-                        m_MonsterList.Remove(m_MonsterList[i]);
+                        m_MonsterList.RemoveAt(i);
+                        i--;
                     } 
                 }
                 else
@@ -465,7 +466,8 @@ public class CrazyBattle : MonoBehaviour
                     }
                     else
                     {
-                        m_MonsterList.Remove(m_MonsterList[i]);
+                        m_MonsterList.RemoveAt(i);
+                        i--;
                     }
                 }
 

@@ -168,7 +168,8 @@ public class UICrazyBattleSkillBar : UIBase
                             }
                             else
                             {
-                                CrazyBattle.m_CrazyBattle.m_MonsterList.Remove(CrazyBattle.m_CrazyBattle.m_MonsterList[i]);
+                                CrazyBattle.m_CrazyBattle.m_MonsterList.RemoveAt(i);
+                                i--;
                             }
                         }
                         else
@@ -183,7 +184,8 @@ public class UICrazyBattleSkillBar : UIBase
                             }
                             else
                             {
-                                CrazyBattle.m_CrazyBattle.m_MonsterList.Remove(CrazyBattle.m_CrazyBattle.m_MonsterList[i]);
+                                CrazyBattle.m_CrazyBattle.m_MonsterList.RemoveAt(i);
+                                i--;
                             }
                         }
                     }

@@ -478,8 +478,8 @@ public class UIEquipRebuilds : UIBase, NEventSystem.ffIEventListener
             bool canAdv = true;
             for (int i = 0; i < advanceUpRequirements.Count; i++)
             {
-                var i1 = weaponMenuBtns[i];
-                if (!i1.state)
+                var i1 = advanceUpRequirements[i];
+                if (PlayerInfo.GetItemCount(i1.Key) < i1.Value)
                     canAdv = false;
             }
 

@@ -138,13 +138,14 @@ public class UIGameLogo : UIBase
                     m_ACTTIME += Time.deltaTime;
                 else
                 {
-                    // Only a skip stops the voice and hides the opening here.
+                    // Only a skip stops the voice here.
                     SoundManager.StopSFXObject(m_Begin);
                     uiRootOpening.SetActive(false);
                     break;
                 }
                 yield return null;
             }
+            uiRootOpening.SetActive(false);
             // Turns the NGUI camera back on so the UI takes input again.
             uiGameLogoCamera.enabled = true;
         }

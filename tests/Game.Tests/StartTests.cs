@@ -18,6 +18,16 @@ public class StartTests : GameTest
     });
 
     [Fact]
+    public void AnOpeningLeftToRunClosesAtItsEnd() => Isolated(() =>
+    {
+        Player.Start();
+        // a touch after its end would show the skip tip, were the opening still up
+        string shown = Play("wait 60\nhold\nwait 1\nshow");
+        Assert.Contains("button btnEnterGame", shown);
+        Assert.DoesNotContain("TipsLabel", shown);
+    });
+
+    [Fact]
     public void TheSaveWritesPlainNumbersInAnyCulture() => Isolated(() =>
     {
         CultureInfo culture = CultureInfo.CurrentCulture;

@@ -140,7 +140,7 @@ public class UIGetWay : UIBase
                 int start;
                 // Finds the first level that cannot be entered. If index k is locked, start
                 // becomes max(k-4, 0): with k = 6 the window is indices 2, 3, 4. If every level
-                // can be entered, start ends at the last index and only that level is shown.
+                // can be entered, the last three levels are shown.
                 for (start = -1; start < tmp.Count - 1; start++)
                 {
                     if (!PlayerInfo.CanEnterLevel(tmp[start + 1]))
@@ -150,9 +150,9 @@ public class UIGetWay : UIBase
                     } 
                 }
 
-                if (start == -1)
+                if (start == tmp.Count - 1)
                 {
-                    start = tmp.Count - 3;
+                    start = Mathf.Max(tmp.Count - 3, 0);
                 }
 
                 int slot_index = 0;

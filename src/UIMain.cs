@@ -1876,7 +1876,7 @@ public class UIMain : UIBase
         attackedSprite.transform.localEulerAngles = new Vector3(0f, 0f, angle2Z);
         attackedSprite.transform.localPosition = offsetPos;
         UIHelper.SetWidgetTweenAlpha(floodTexture.gameObject, 0.3f, m_AttackedDirSpriteInitAlpha * 1f
-		                                                 , 0.0f, OnAttackedSpriteFadeOutFinished);
+		                                                 , 0.0f, delegate() { foreach (AttackedDirSpriteInfo info in m_AttackDirSpriteInfoList) { if (info != null) info.bIsUsed = false; } });
     }
 
     /// <summary>
@@ -2249,7 +2249,7 @@ public class UIMain : UIBase
                     audio.Play();
                 }
             }
-            else
+            else if (percent > 0.3f)
             {
                 audio.Stop();
                 m_BefBloodPer = false;

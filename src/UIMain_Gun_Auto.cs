@@ -141,6 +141,7 @@ public class UIMain_Gun_Auto : UIMain_Gun_Base
     protected override void InitBullets(int bullet_count)
     {
         bullets_capacity = bullet_count;
+        m_bulletTweenColor = m_bullet.GetComponent<TweenColor>();
         BulletsICONUpdate(bullet_count);
         // The label colour is captured only outside the power-up and its ending, so a green or
         // restored colour is never saved as the normal one.
@@ -186,8 +187,8 @@ public class UIMain_Gun_Auto : UIMain_Gun_Base
             }
             else
             {
-                // The first initialisation shows a full clip. m_bulletTweenColor is fetched only
-                // here, and UpdateBullets relies on it outside the power-up.
+                // The first initialisation shows a full clip. m_bulletTweenColor is fetched at the
+                // start of every initialisation, and UpdateBullets relies on it outside the power-up.
                 UIHelper.SetLabelText(m_bullet_num_label, bullet_count.ToString());
                 m_bullet.fillAmount = 1;
                 m_shellcase.fillAmount = 0;

@@ -67,6 +67,11 @@ public class UIRankList : MonoBehaviour
 		{
 			boxCollider.enabled = true;
 		}
+		boxCollider = m_HeadBtn.GetComponent<BoxCollider>();
+		if (boxCollider)
+		{
+			boxCollider.enabled = true;
+		}
 
 		if (UIFunctionRoot.Instance != null)
 		{
@@ -92,7 +97,7 @@ public class UIRankList : MonoBehaviour
 	
 	private void RegisterEvent()
 	{
-		for (int i = 0; i < titleBtns.Count - 1; ++i)
+		for (int i = 0; i < titleBtns.Count; ++i)
 		{
 			UIHelper.AddBtnClickEventListener(titleBtns[i].gameObject, OnClickTitleBtn);
 		}
@@ -113,7 +118,7 @@ public class UIRankList : MonoBehaviour
 		
 		foreach (GameObject temp in childs)
 		{
-			DestroyObject(temp);
+			UnityEngine.Object.DestroyImmediate(temp);
 		}
 		
 		for (int i = 0; i < dataList.Count && i < 9; ++i)
@@ -133,7 +138,11 @@ public class UIRankList : MonoBehaviour
 	
 	private void RefreshAllInfoUi()
 	{
-		List<LS.CommonRank> dataList = this.rankListDatas[this.selectedTitleBtnIndex];
+		List<LS.CommonRank> dataList;
+		if (!this.rankListDatas.TryGetValue(this.selectedTitleBtnIndex, out dataList))
+		{
+			return;
+		}
 		
 		// Children are collected first because destroying while walking GetChild would shift the
 		// indices.

@@ -228,7 +228,6 @@ public class UIRanking : UIBase,ffIEventListener
 			BoxCollider clickSide = m_rankGrid_gameobject.transform.parent.FindChild("ClickSide").GetComponent<BoxCollider>();
 			if(m_my_fighting_cell != null)
 			{
-				UIHelper.SetVisible(m_myrankroot_gameobject , true);
 				UIHelper.SetVisible<UIRankListItem>(m_my_fighting_cell , true);
 				// Both tabs' own-rank cells sit under m_myrank_gameobject, so the other tab's cell
 				// is hidden.
@@ -236,6 +235,7 @@ public class UIRanking : UIBase,ffIEventListener
 					
 				if (!m_myrankroot_gameobject.gameObject.activeSelf) 
 				{
+					UIHelper.SetVisible(m_myrankroot_gameobject , true);
 					// clipRange is center x, center y, width, height. A 600-high area centered at
 					// 0 spans -300 to 300; after the shift it is 460 high centered at 70, spanning
 					// -160 to 300. The top edge stays put and the bottom rises 140. The collider
@@ -339,12 +339,12 @@ public class UIRanking : UIBase,ffIEventListener
 						BoxCollider clickSide = m_rankGrid_gameobject.transform.parent.FindChild("ClickSide").GetComponent<BoxCollider>();
 			if(m_my_pvp_cell != null)
 			{
-				UIHelper.SetVisible(m_myrankroot_gameobject , true);
 				UIHelper.SetVisible<UIRankListItem>(m_my_pvp_cell , true);
 				UIHelper.SetVisible<UIRankListItem>(m_my_fighting_cell , false);
 
 				if (!m_myrankroot_gameobject.gameObject.activeSelf) 
 				{
+					UIHelper.SetVisible(m_myrankroot_gameobject , true);
 					temp.clipRange += new Vector4 (0 , 70 , 0 , -140);
 					clickSide.center+= new Vector3 (0 , 70);
 					clickSide.size  += new Vector3 (0 , -140);

@@ -84,6 +84,10 @@ public class UIShowWeaponAndArmor : UIBase
     public GameObject m_Locked;
     public GameObject m_Titp;
 
+    // Colliders and animator locked by the last swap click, until they are unlocked again.
+    private List<BoxCollider> m_PendingBoxes;
+    private Animator m_PendingAnim;
+
     protected override void Awake()
     {
         RegisterEvent();
@@ -162,6 +166,20 @@ public class UIShowWeaponAndArmor : UIBase
         }
     }
 
+    private void OnDisable()
+    {
+        if (m_PendingBoxes != null)
+        {
+            m_ChangeGun.spriteName = "changegun";
+            for (int i = 0; i < m_PendingBoxes.Count; i++)
+            {
+                m_PendingBoxes[i].enabled = true;
+            }
+            m_PendingAnim.enabled = false;
+            m_PendingBoxes = null;
+        }
+    }
+
     /// <summary>
     /// 设置枪的等级
     /// </summary>
@@ -177,6 +195,16 @@ public class UIShowWeaponAndArmor : UIBase
         {
             // The dictionary indexer throws if weaponID has no template.
             ItemTemplate item_fw = Item.ItemLinkIDToItemTemplate[weaponData_Fw.weaponID];
+            UIHelper.SetVisible(m_Locked, false);
+            UIHelper.SetVisible<UILabel>(fw, true);
+            UIHelper.SetVisible<UIAdvanceLevel>(fwWeaponLevel, true);
+            UIHelper.SetVisible<UILabel>(fwPowerValue, true);
+            UIHelper.SetVisible<UISprite>(fwpic, true);
+            UIHelper.SetVisible<UILabel>(fwName, true);
+            UIHelper.SetVisible<UISprite>(fwTop, true);
+            UIHelper.SetVisible<UIButton>(fwUpgradeBtn, true);
+            UIHelper.SetVisible<UIButton>(fwChangeBtn, true);
+            fwRoot.gameObject.GetComponent<BoxCollider>().enabled = true;
             // Quality 1 to 4 pick the frame sprite, and the name label is set only inside these
             // branches. Any other quality leaves the frame and name as they were.
             if (weaponData_Fw.weaponQualityLv == 1)
@@ -340,6 +368,8 @@ public class UIShowWeaponAndArmor : UIBase
         // Each collider in the list is enabled again after 1.2 s, whatever its state before the
         // click. The animator is also switched off then, so the button stays locked for the whole
         // swap.
+        m_PendingBoxes = boxColliders;
+        m_PendingAnim = Anim;
         StartCoroutine(WaitTimeForBtn(1.2f, boxColliders, Anim));
     }
 
@@ -362,6 +392,7 @@ public class UIShowWeaponAndArmor : UIBase
 
         // The animator stays off until the next swap click enables it again.
         m_Anim.enabled = false;
+        m_PendingBoxes = null;
     }
     /// <summary>
     /// 副武器升级(改造界面，那个钳子)

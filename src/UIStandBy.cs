@@ -86,18 +86,6 @@ public class UIStandBy : UIBase
     void Start()
     {
         m_UIStandBy = this;
-        UILabel lable_title = m_Continue.GetComponentInChildren<UILabel>();
-        // Start runs once per instance, so this title follows the caller of the first showing
-        // only.
-        if (caller == "OnMatch1v1")
-        {
-            UIHelper.SetLabelText(lable_title, LanguageParser.TranslateLanguageID("id#502"));
-        }
-        else
-        {
-            UIHelper.SetLabelText(lable_title, LanguageParser.TranslateLanguageID("id#503"));
-        }
-
         RefreshRedDot();
     }
 
@@ -111,9 +99,16 @@ public class UIStandBy : UIBase
             PlayerInfo_Tutorial.NextAvailableTutorial("UIStandBy");
         }
         PlayerInfo_Skill.CheckSkillSlot();
+        UILabel lable_title = m_Continue.GetComponentInChildren<UILabel>();
         if (caller == "OnMatch1v1")
         {
             m_TeamBtn.SetActive(false);
+            UIHelper.SetLabelText(lable_title, LanguageParser.TranslateLanguageID("id#502"));
+        }
+        else
+        {
+            m_TeamBtn.SetActive(true);
+            UIHelper.SetLabelText(lable_title, LanguageParser.TranslateLanguageID("id#503"));
         }
         UIFunctionRoot.mTurnUI = TurnUI.uiStandBy;
         // The getter creates the panel when it is missing, so these callbacks are wired again on

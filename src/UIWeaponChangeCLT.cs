@@ -114,6 +114,7 @@ public class UIWeaponChangeCLT : UIBase
         if (come == 1)
         {
             WeaponData worn_weapon = GetWeaponData(PlayerInfo.EquipedMainWeapon);
+            UIHelper.SetVisible(m_Obj, true);
             ItemTemplate item = Item.ItemLinkIDToItemTemplate[worn_weapon.weaponID];
             UIHelper.SetLabelText(Name, item.name);
             UIHelper.SetLabelText(Value, worn_weapon.weaponScore.ToString());
@@ -123,6 +124,7 @@ public class UIWeaponChangeCLT : UIBase
             WeaponData worn_weapon = GetWeaponData(PlayerInfo.EquipedSecondaryWeapon);
             if (worn_weapon != null)
             {
+                UIHelper.SetVisible(m_Obj, true);
                 ItemTemplate item = Item.ItemLinkIDToItemTemplate[worn_weapon.weaponID];
                 UIHelper.SetLabelText(Name, item.name);
                 UIHelper.SetLabelText(Value, worn_weapon.weaponScore.ToString());

@@ -177,7 +177,7 @@ public class WeaponBattle : MonoBehaviour
             clip_capacity = item_template.AttrValue((int)ItemTemplate.AttributeType.clip);
             shoot_speed = item_template.AttrValue((int)ItemTemplate.AttributeType.fire_speed);
             
-            attr_accurate = (float)item_template.AttrValue((int)ItemTemplate.AttributeType.reload_time) / 100000f;	    //转化为小数，逻辑中不需要除
+            attr_accurate = (float)item_template.AttrValue((int)ItemTemplate.AttributeType.accurate) / 100000f;	    //转化为小数，逻辑中不需要除
             attr_recoil = (float)item_template.AttrValue((int)ItemTemplate.AttributeType.recoil) / 100000f;		    //同上
         }
         sub_type = item_template.subType;

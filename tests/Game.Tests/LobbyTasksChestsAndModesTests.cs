@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-public class Lobby3Tests : GameTest
+public class LobbyTasksChestsAndModesTests : GameTest
 {
     const string PvpModesOpen = "\"LS.LSStoryLevelModule\":{\"dictStarRank\":{\"3101\":1,\"3102\":1,\"3103\":1},\"dictAreaStarAward\":{}}";
 

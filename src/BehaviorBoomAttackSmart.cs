@@ -64,25 +64,23 @@ public class BehaviorBoomAttackSmart : AIBehaviorSmart {
         }
  
 		if(BoomHoldTime>=0.8f){
-			{
-				BoomHoldTime = 0f;
+			BoomHoldTime = 0f;
 
-				// Angles run 0 to 140 in steps of 20, giving eight missiles whose spread is passed
-				// to RotateSelfAroundXOnGroud.
-				FireOneMissile(m_BoomEffectPosition,0f);
-				FireOneMissile(m_BoomEffectPosition,20f);
-				FireOneMissile(m_BoomEffectPosition,40f);
-				FireOneMissile(m_BoomEffectPosition,60f);
-				FireOneMissile(m_BoomEffectPosition,80f);
-				FireOneMissile(m_BoomEffectPosition,100f);
-				FireOneMissile(m_BoomEffectPosition,120f);
-				FireOneMissile(m_BoomEffectPosition,140f);
-				PlayerController.Instance.playerCamera.StartShakeCamera(1,-1,-1,-1);
-				if(m_BoomEffect!=null){
-					GameObject bigbang=UnityEngine.Object.Instantiate(m_BoomEffect,m_BoomEffectPosition.position,Quaternion.identity)as GameObject;
-				}
-				aiController.OnTrigger(BehaviorTriggerType.Done);
+			// Angles run 0 to 140 in steps of 20, giving eight missiles whose spread is passed
+			// to RotateSelfAroundXOnGroud.
+			FireOneMissile(m_BoomEffectPosition,0f);
+			FireOneMissile(m_BoomEffectPosition,20f);
+			FireOneMissile(m_BoomEffectPosition,40f);
+			FireOneMissile(m_BoomEffectPosition,60f);
+			FireOneMissile(m_BoomEffectPosition,80f);
+			FireOneMissile(m_BoomEffectPosition,100f);
+			FireOneMissile(m_BoomEffectPosition,120f);
+			FireOneMissile(m_BoomEffectPosition,140f);
+			PlayerController.Instance.playerCamera.StartShakeCamera(1,-1,-1,-1);
+			if(m_BoomEffect!=null){
+				GameObject bigbang=UnityEngine.Object.Instantiate(m_BoomEffect,m_BoomEffectPosition.position,Quaternion.identity)as GameObject;
 			}
+			aiController.OnTrigger(BehaviorTriggerType.Done);
 		}
 		else{
 			BoomHoldTime += Time.deltaTime;

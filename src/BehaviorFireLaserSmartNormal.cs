@@ -169,8 +169,6 @@ public class BehaviorFireLaserSmartNormal : AIBehaviorSmart {
 			fFireDamageTime = 0;
 			fFireLoopCount = behaviorConfig.laserFireLoopCount;
 
-			aimFrom = aimTo;
-
 			// The integer Range excludes 100 and gives 1..99, so -1 (left first) has 49 chances in
 			// 99.
 			aimDir = UnityEngine.Random.Range(1, 100) < 50 ? -1 : 1;

@@ -187,15 +187,13 @@ public class UIMain_Gun_Auto : UIMain_Gun_Base
             }
             else
             {
-                // The first initialisation shows a full clip. m_bulletTweenColor is fetched at the
-                // start of every initialisation, and UpdateBullets relies on it outside the power-up.
+                // The first initialisation shows a full clip.
                 UIHelper.SetLabelText(m_bullet_num_label, bullet_count.ToString());
                 m_bullet.fillAmount = 1;
                 m_shellcase.fillAmount = 0;
                 float m_SinResult = Mathf.Sin(Mathf.PI * (22f - (44 * m_shellcase.fillAmount))/180)*270f;
                 float m_CosResult = Mathf.Cos(Mathf.PI * (22f - (44 * m_shellcase.fillAmount)) / 180) * 270f;
                 m_num_label_root.transform.localPosition = new Vector3(m_CosResult, m_SinResult, 0);
-                m_bulletTweenColor = m_bullet.GetComponent<TweenColor>();
             }
         }
     }

@@ -75,13 +75,13 @@ public class PersonvPerson : UIBase
 	{
 		// Slot 0 is null so that indices 1 and 2 map straight to the two exhibit cameras; the
 		// index must be 1 or 2 here.
-		Camera[] array = new Camera[]
+		Camera[] cameras = new Camera[]
 		{
 			null,
 			UIFunctionRoot.Instance.ExhibitPlayerCamera1,
 			UIFunctionRoot.Instance.ExhibitPlayerCamera2
 		};
-		Camera camera = array[index];
+		Camera camera = cameras[index];
 		return new PersonvPerson.ExhibitCameraInfo
 		{
 			index = index,
@@ -94,7 +94,7 @@ public class PersonvPerson : UIBase
 	{
 		if (info.index >= 0 && UIFunctionRoot.Instance && UIFunctionRoot.Instance.ExhibitPlayer_Root)
 		{
-			Camera[] array = new Camera[]
+			Camera[] cameras = new Camera[]
 			{
 				null,
 				UIFunctionRoot.Instance.ExhibitPlayerCamera1,
@@ -102,11 +102,11 @@ public class PersonvPerson : UIBase
 			};
 			UIFunctionRoot.Instance.ExhibitPlayer_Root.SetActive(visible);
 			// Starts at 1 to skip the null slot; only the camera matching info.index stays active.
-			for (int i = 1; i < array.Length; i++)
+			for (int i = 1; i < cameras.Length; i++)
 			{
-				array[i].gameObject.SetActive(info.index == i);
+				cameras[i].gameObject.SetActive(info.index == i);
 			}
-			Camera camera = array[info.index];
+			Camera camera = cameras[info.index];
 			camera.depth = info.cameraDepth;
 			// On enable, baseInfo is set, so the camera goes to the saved position plus offset;
 			// the saved info has no baseInfo, so on disable its own position comes back.
@@ -124,9 +124,9 @@ public class PersonvPerson : UIBase
 	public void OnMatch1v1()
 	{
 		UIStandBy.caller = "OnMatch1v1";
-		GameObject gameObject = UIHelper.ShowUI(UIFunctionRoot.sFuncUIRootNode, "UIStandBy");
+		GameObject standBy = UIHelper.ShowUI(UIFunctionRoot.sFuncUIRootNode, "UIStandBy");
 		// When the standby screen returns, returnCallback shows this screen again.
-		gameObject.GetComponent<UIBase>().setReturn(new ReturnCallback(PersonvPerson.returnCallback));
+		standBy.GetComponent<UIBase>().setReturn(new ReturnCallback(PersonvPerson.returnCallback));
 		UIHelper.SetVisible(this.m_TutorialClick.m_TutorialClickRoot, false);
 		UIManager.SetUIVisible("UIPersonvPerson", false);
 	}
@@ -143,9 +143,9 @@ public class PersonvPerson : UIBase
 		{
 			// Fill is progress within the current level, e.g. thresholds 100 and 250 with exp 160
 			// give (160-100)/150 = 0.4.
-			int num = RTConfig.LevelExp(rTBattleData.level - 1);
-			int num2 = RTConfig.LevelExp(rTBattleData.level) - num;
-			this.rank_exp.fillAmount = (float)(rTBattleData.exp - num) / (float)num2;
+			int levelStartExp = RTConfig.LevelExp(rTBattleData.level - 1);
+			int levelExpSpan = RTConfig.LevelExp(rTBattleData.level) - levelStartExp;
+			this.rank_exp.fillAmount = (float)(rTBattleData.exp - levelStartExp) / (float)levelExpSpan;
 		}
 		// Rank -1 shows as "-", and ranks above 999 show as "999+".
 		string text = (rTBattleData.rank != -1) ? ((rTBattleData.rank <= 999) ? rTBattleData.rank.ToString() : "999+") : "-";

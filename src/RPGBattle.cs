@@ -172,8 +172,8 @@ public class RPGBattle : MonoBehaviour
 			// order.
 			mOriginalShader = new Shader[weaponRenderers.Length];
 			int i = 0;
-			int num = weaponRenderers.Length;
-			while (i < num)
+			int count = weaponRenderers.Length;
+			while (i < count)
 			{
 				Renderer renderer = weaponRenderers[i];
 				if (renderer != null)
@@ -212,8 +212,8 @@ public class RPGBattle : MonoBehaviour
 			// seconds. With begin 2 and rate 0.3 that takes 0.6 s, and it is 1 at 0.3 s.
 			if (ShootSightDeflect_ReboundTime < ShootSightDeflect_RecoverRate * ShootSightDeflect_ReboundBegin)
 			{
-				float num = ShootSightDeflect_ReboundTime / (ShootSightDeflect_RecoverRate * ShootSightDeflect_ReboundBegin);
-				ShootSightDeflect_Dynamic = ShootSightDeflect_ReboundBegin * (1f - num);
+				float reboundProgress = ShootSightDeflect_ReboundTime / (ShootSightDeflect_RecoverRate * ShootSightDeflect_ReboundBegin);
+				ShootSightDeflect_Dynamic = ShootSightDeflect_ReboundBegin * (1f - reboundProgress);
 			}
 			else
 			{
@@ -227,23 +227,23 @@ public class RPGBattle : MonoBehaviour
 		}
 		if (aiming || isSquatAim)
 		{
-			int num2 = 0;
+			int enemyAimState = 0;
 			Ray screenCenterRay = ownerPlayer.playerCamera.ScreenCenterRay();
 			RaycastHit hitInfo;
 			// Detection uses a fixed 300 range rather than fireRange, so an enemy past fireRange
 			// can be reported as far (-1).
 			if (Physics.Raycast(screenCenterRay.origin, screenCenterRay.direction, out hitInfo, 300f, hitLayer) && hitInfo.collider.gameObject.layer == ENEMY_LAYER_INDEX)
 			{
-				num2 = ((!(fireRange > hitInfo.distance)) ? (-1) : 1);
+				enemyAimState = ((!(fireRange > hitInfo.distance)) ? (-1) : 1);
 			}
 			else
 			{
-				num2 = 0;
+				enemyAimState = 0;
 			}
 			// The UI is told only when the state changes.
-			if (num2 != aim_enemy_state)
+			if (enemyAimState != aim_enemy_state)
 			{
-				aim_enemy_state = num2;
+				aim_enemy_state = enemyAimState;
 				if (m_UIMain_Rpg_Base != null)
 				{
 					m_UIMain_Rpg_Base.OnCrossEnemy(this, aim_enemy_state);
@@ -254,33 +254,33 @@ public class RPGBattle : MonoBehaviour
 			// without ShowBloodBar ignore it.
 			if ((bool)hitInfo.collider)
 			{
-				GameObject gameObject = null;
+				GameObject target = null;
 				if (!GameMode.IsPVP)
 				{
-					gameObject = GameManager.Instance.GetEnemyByCollider(hitInfo.collider);
+					target = GameManager.Instance.GetEnemyByCollider(hitInfo.collider);
 				}
 				else
 				{
-					bool flag = false;
-					gameObject = hitInfo.collider.gameObject;
+					bool onEnemyLayer = false;
+					target = hitInfo.collider.gameObject;
 					if (hitInfo.collider.gameObject.layer == ENEMY_LAYER_INDEX)
 					{
-						flag = true;
+						onEnemyLayer = true;
 					}
-					if (flag)
+					if (onEnemyLayer)
 					{
-						Transform transform = gameObject.transform;
+						Transform root = target.transform;
 						// In PvP the blood bar goes to the root of the enemy hierarchy.
-						while (transform.parent != null)
+						while (root.parent != null)
 						{
-							transform = transform.parent;
+							root = root.parent;
 						}
-						gameObject = transform.gameObject;
+						target = root.gameObject;
 					}
 				}
-				if ((bool)gameObject)
+				if ((bool)target)
 				{
-					gameObject.SendMessage("ShowBloodBar", SendMessageOptions.DontRequireReceiver);
+					target.SendMessage("ShowBloodBar", SendMessageOptions.DontRequireReceiver);
 				}
 			}
 		}
@@ -297,16 +297,16 @@ public class RPGBattle : MonoBehaviour
 		}
 		GameObject enemy = null;
 		HitPart hit_part = HitPart.Body;
-		Vector3 zero = Vector3.zero;
-		Vector3 zero2 = Vector3.zero;
+		Vector3 hitPoint = Vector3.zero;
+		Vector3 hitNormal = Vector3.zero;
 		if (Physics.Raycast(fire_origin, fire_direction, out hitInfo, fireRange, hitLayer))
 		{
-			zero = hitInfo.point;
-			bool flag = false;
+			hitPoint = hitInfo.point;
+			bool hitEnemy = false;
 			hit_part = HitPart.Body;
 			if (hitInfo.collider.gameObject.layer == ENEMY_LAYER_INDEX)
 			{
-				flag = true;
+				hitEnemy = true;
 				if (m_UIMain_Rpg_Base != null)
 				{
 					m_UIMain_Rpg_Base.OnHitEnemy();
@@ -320,21 +320,21 @@ public class RPGBattle : MonoBehaviour
 				// handling.
 				if (enemy == null)
 				{
-					flag = false;
+					hitEnemy = false;
 				}
 			}
 			else
 			{
 				enemy = hitInfo.collider.gameObject;
 			}
-			if (flag)
+			if (hitEnemy)
 			{
-				zero = hitInfo.point;
-				zero2 = -fire_direction;
+				hitPoint = hitInfo.point;
+				hitNormal = -fire_direction;
 			}
 			else if (enemy != null)
 			{
-				zero2 = hitInfo.normal;
+				hitNormal = hitInfo.normal;
 				AISystem.Instance.OnRangeEvent(new AIEvent(AIEventID.RicochetSound, attakerObj), hitInfo.point, ricochetSoundRange);
 				tryAttackExplosionObject(hitInfo, hit_part, enemy, fire_direction);
 			}
@@ -342,8 +342,8 @@ public class RPGBattle : MonoBehaviour
 		else
 		{
 			// On a miss, the bullet is sent to the point at full fireRange.
-			zero = fire_origin + fire_direction * fireRange;
-			zero2 = -fire_direction;
+			hitPoint = fire_origin + fire_direction * fireRange;
+			hitNormal = -fire_direction;
 			AISystem.Instance.OnRangeEvent(new AIEvent(AIEventID.RicochetSound, attakerObj), hitInfo.point, ricochetSoundRange);
 		}
 		if (projectilePrefab != null)
@@ -352,30 +352,30 @@ public class RPGBattle : MonoBehaviour
 			attackInfo = AttackInfo.BuildAttackInfo_PlayerAttack(ownerPlayer.characterAttribute, hitInfo, HitPart.Body, enemy, fire_direction);
 			// The bullet travels from firePoint to the hit point, not along the camera ray, so it
 			// converges on the crosshair target.
-			Vector3 vector = zero - firePoint.position;
-			GameObject gameObject = UnityEngine.Object.Instantiate(projectilePrefab, firePoint.position, Quaternion.LookRotation(vector.normalized)) as GameObject;
-			SimpleBullet component = gameObject.GetComponent<SimpleBullet>();
-			component.attack = m_Attack;
-			component.range = m_Range;
-			component.attackInfo = attackInfo;
+			Vector3 toHitPoint = hitPoint - firePoint.position;
+			GameObject bulletObject = UnityEngine.Object.Instantiate(projectilePrefab, firePoint.position, Quaternion.LookRotation(toHitPoint.normalized)) as GameObject;
+			SimpleBullet bullet = bulletObject.GetComponent<SimpleBullet>();
+			bullet.attack = m_Attack;
+			bullet.range = m_Range;
+			bullet.attackInfo = attackInfo;
 			// Stops 0.2 short of the hit point.
-			component.distance = vector.magnitude - 0.2f;
-			component.hitObject = enemy;
-			component.hitPoint = zero;
-			component.hitNormal = zero2;
+			bullet.distance = toHitPoint.magnitude - 0.2f;
+			bullet.hitObject = enemy;
+			bullet.hitPoint = hitPoint;
+			bullet.hitNormal = hitNormal;
 			// 1 in PvE, otherwise the local hero's unique id.
-			component.bomb_from = ((!GameMode.IsPVP) ? 1 : RTGame.hero_role_info.uniqueid);
+			bullet.bomb_from = ((!GameMode.IsPVP) ? 1 : RTGame.hero_role_info.uniqueid);
 		}
 	}
 
 	public void PlayRpgSound(RPGAudioIndex soundIndex)
 	{
-		int num = (int)soundIndex;
+		int index = (int)soundIndex;
 		// Only the upper bound is checked. Before Init sets firePoint, sounds are skipped
 		// silently.
-		if (num < audioClips.Length && firePoint != null)
+		if (index < audioClips.Length && firePoint != null)
 		{
-			SoundManager.PlaySFX(audioClips[num], firePoint.position);
+			SoundManager.PlaySFX(audioClips[index], firePoint.position);
 		}
 	}
 
@@ -398,33 +398,33 @@ public class RPGBattle : MonoBehaviour
 			return;
 		}
 		int i = 0;
-		int num = weaponRenderers.Length;
-		while (i < num)
+		int count = weaponRenderers.Length;
+		while (i < count)
 		{
 			Renderer renderer = weaponRenderers[i];
 			if (!(renderer == null) && !(mOriginalShader[i] == null))
 			{
 				Shader shader = renderer.material.shader;
-				Shader shader2 = null;
-				bool flag = true;
+				Shader wantedShader = null;
+				bool setAlpha = true;
 				// Alpha near 1 restores the saved shader. Any other value swaps in the transparent
 				// one and sets _Alpha.
 				if (!Mathf.Approximately(fAlpha, 1f))
 				{
-					shader2 = mTransparentShder;
+					wantedShader = mTransparentShder;
 				}
 				else
 				{
-					flag = false;
-					shader2 = mOriginalShader[i];
+					setAlpha = false;
+					wantedShader = mOriginalShader[i];
 				}
-				if (shader != shader2)
+				if (shader != wantedShader)
 				{
 					// Renderer.material gives a per-renderer copy, so this affects only this
 					// weapon.
-					renderer.material.shader = shader2;
+					renderer.material.shader = wantedShader;
 				}
-				if (flag)
+				if (setAlpha)
 				{
 					renderer.material.SetFloat("_Alpha", fAlpha);
 				}
@@ -456,38 +456,38 @@ public class RPGBattle : MonoBehaviour
 			}
 			else
 			{
-				ExplosionSource[] array = null;
-				array = ((Component)rayCastHit.transform).gameObject.GetComponentsInChildren<ExplosionSource>();
-				if (array != null)
+				ExplosionSource[] explosionSources = null;
+				explosionSources = ((Component)rayCastHit.transform).gameObject.GetComponentsInChildren<ExplosionSource>();
+				if (explosionSources != null)
 				{
-					AttackInfo attackInfo2 = null;
-					attackInfo2 = AttackInfo.BuildAttackInfo_PlayerAttack(ownerPlayer.characterAttribute, rayCastHit, hit_part, hit_object, hit_direction);
-					for (int i = 0; i < array.Length; i++)
+					AttackInfo attackInfo = null;
+					attackInfo = AttackInfo.BuildAttackInfo_PlayerAttack(ownerPlayer.characterAttribute, rayCastHit, hit_part, hit_object, hit_direction);
+					for (int i = 0; i < explosionSources.Length; i++)
 					{
-						((Component)array[i].transform).gameObject.SendMessage("OnDamage", attackInfo2, SendMessageOptions.RequireReceiver);
+						((Component)explosionSources[i].transform).gameObject.SendMessage("OnDamage", attackInfo, SendMessageOptions.RequireReceiver);
 					}
 				}
 			}
 		}
 		else
 		{
-			ExplosionSource explosionSource2 = null;
-			explosionSource2 = ((Component)rayCastHit.transform).gameObject.GetComponent<ExplosionSource>();
-			if (explosionSource2 != null)
+			ExplosionSource explosionSource = null;
+			explosionSource = ((Component)rayCastHit.transform).gameObject.GetComponent<ExplosionSource>();
+			if (explosionSource != null)
 			{
-				return explosionSource2.uniqueID;
+				return explosionSource.uniqueID;
 			}
-			ExplosionSource[] array2 = null;
-			array2 = ((Component)rayCastHit.transform).gameObject.GetComponentsInChildren<ExplosionSource>();
+			ExplosionSource[] explosionSources = null;
+			explosionSources = ((Component)rayCastHit.transform).gameObject.GetComponentsInChildren<ExplosionSource>();
 			// PvP returns an id only when exactly one child source exists. Otherwise it falls
 			// through and returns 0.
-			if (array2 != null && array2.Length == 1)
+			if (explosionSources != null && explosionSources.Length == 1)
 			{
-				return array2[0].uniqueID;
+				return explosionSources[0].uniqueID;
 			}
 		}
-		ExplosiveObject component = hit_object.GetComponent<ExplosiveObject>();
-		if (component != null)
+		ExplosiveObject explosiveObject = hit_object.GetComponent<ExplosiveObject>();
+		if (explosiveObject != null)
 		{
 			hit_object.SendMessage("Explode", null, SendMessageOptions.DontRequireReceiver);
 		}

@@ -293,7 +293,7 @@ public class RPGBattle : MonoBehaviour
 		// While stealthing, the ricochet AI event carries no attacker.
 		if (!ownerPlayer.isStealthing)
 		{
-			attakerObj = ((Component)ownerPlayer).gameObject;
+			attakerObj = ownerPlayer.gameObject;
 		}
 		GameObject enemy = null;
 		HitPart hit_part = HitPart.Body;
@@ -447,24 +447,24 @@ public class RPGBattle : MonoBehaviour
 		if (!GameMode.IsPVP)
 		{
 			ExplosionSource explosionSource = null;
-			explosionSource = ((Component)rayCastHit.transform).gameObject.GetComponent<ExplosionSource>();
+			explosionSource = rayCastHit.transform.gameObject.GetComponent<ExplosionSource>();
 			if (explosionSource != null)
 			{
 				AttackInfo attackInfo = null;
 				attackInfo = AttackInfo.BuildAttackInfo_PlayerAttack(ownerPlayer.characterAttribute, rayCastHit, hit_part, hit_object, hit_direction);
-				((Component)rayCastHit.transform).gameObject.SendMessage("OnDamage", attackInfo, SendMessageOptions.RequireReceiver);
+				rayCastHit.transform.gameObject.SendMessage("OnDamage", attackInfo, SendMessageOptions.RequireReceiver);
 			}
 			else
 			{
 				ExplosionSource[] explosionSources = null;
-				explosionSources = ((Component)rayCastHit.transform).gameObject.GetComponentsInChildren<ExplosionSource>();
+				explosionSources = rayCastHit.transform.gameObject.GetComponentsInChildren<ExplosionSource>();
 				if (explosionSources != null)
 				{
 					AttackInfo attackInfo = null;
 					attackInfo = AttackInfo.BuildAttackInfo_PlayerAttack(ownerPlayer.characterAttribute, rayCastHit, hit_part, hit_object, hit_direction);
 					for (int i = 0; i < explosionSources.Length; i++)
 					{
-						((Component)explosionSources[i].transform).gameObject.SendMessage("OnDamage", attackInfo, SendMessageOptions.RequireReceiver);
+						explosionSources[i].gameObject.SendMessage("OnDamage", attackInfo, SendMessageOptions.RequireReceiver);
 					}
 				}
 			}
@@ -472,13 +472,13 @@ public class RPGBattle : MonoBehaviour
 		else
 		{
 			ExplosionSource explosionSource = null;
-			explosionSource = ((Component)rayCastHit.transform).gameObject.GetComponent<ExplosionSource>();
+			explosionSource = rayCastHit.transform.gameObject.GetComponent<ExplosionSource>();
 			if (explosionSource != null)
 			{
 				return explosionSource.uniqueID;
 			}
 			ExplosionSource[] explosionSources = null;
-			explosionSources = ((Component)rayCastHit.transform).gameObject.GetComponentsInChildren<ExplosionSource>();
+			explosionSources = rayCastHit.transform.gameObject.GetComponentsInChildren<ExplosionSource>();
 			// PvP returns an id only when exactly one child source exists. Otherwise it falls
 			// through and returns 0.
 			if (explosionSources != null && explosionSources.Length == 1)

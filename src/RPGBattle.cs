@@ -348,8 +348,7 @@ public class RPGBattle : MonoBehaviour
 		}
 		if (projectilePrefab != null)
 		{
-			AttackInfo attackInfo = null;
-			attackInfo = AttackInfo.BuildAttackInfo_PlayerAttack(ownerPlayer.characterAttribute, hitInfo, HitPart.Body, enemy, fire_direction);
+			AttackInfo attackInfo = AttackInfo.BuildAttackInfo_PlayerAttack(ownerPlayer.characterAttribute, hitInfo, HitPart.Body, enemy, fire_direction);
 			// The bullet travels from firePoint to the hit point, not along the camera ray, so it
 			// converges on the crosshair target.
 			Vector3 toHitPoint = hitPoint - firePoint.position;
@@ -383,8 +382,7 @@ public class RPGBattle : MonoBehaviour
 	{
 		if (weaponRenderers != null && weaponRenderers.Length > 0)
 		{
-			Renderer[] array = weaponRenderers;
-			foreach (Renderer renderer in array)
+			foreach (Renderer renderer in weaponRenderers)
 			{
 				renderer.enabled = visible;
 			}
@@ -446,22 +444,18 @@ public class RPGBattle : MonoBehaviour
 	{
 		if (!GameMode.IsPVP)
 		{
-			ExplosionSource explosionSource = null;
-			explosionSource = rayCastHit.transform.gameObject.GetComponent<ExplosionSource>();
+			ExplosionSource explosionSource = rayCastHit.transform.gameObject.GetComponent<ExplosionSource>();
 			if (explosionSource != null)
 			{
-				AttackInfo attackInfo = null;
-				attackInfo = AttackInfo.BuildAttackInfo_PlayerAttack(ownerPlayer.characterAttribute, rayCastHit, hit_part, hit_object, hit_direction);
+				AttackInfo attackInfo = AttackInfo.BuildAttackInfo_PlayerAttack(ownerPlayer.characterAttribute, rayCastHit, hit_part, hit_object, hit_direction);
 				rayCastHit.transform.gameObject.SendMessage("OnDamage", attackInfo, SendMessageOptions.RequireReceiver);
 			}
 			else
 			{
-				ExplosionSource[] explosionSources = null;
-				explosionSources = rayCastHit.transform.gameObject.GetComponentsInChildren<ExplosionSource>();
+				ExplosionSource[] explosionSources = rayCastHit.transform.gameObject.GetComponentsInChildren<ExplosionSource>();
 				if (explosionSources != null)
 				{
-					AttackInfo attackInfo = null;
-					attackInfo = AttackInfo.BuildAttackInfo_PlayerAttack(ownerPlayer.characterAttribute, rayCastHit, hit_part, hit_object, hit_direction);
+					AttackInfo attackInfo = AttackInfo.BuildAttackInfo_PlayerAttack(ownerPlayer.characterAttribute, rayCastHit, hit_part, hit_object, hit_direction);
 					for (int i = 0; i < explosionSources.Length; i++)
 					{
 						explosionSources[i].gameObject.SendMessage("OnDamage", attackInfo, SendMessageOptions.RequireReceiver);
@@ -471,14 +465,12 @@ public class RPGBattle : MonoBehaviour
 		}
 		else
 		{
-			ExplosionSource explosionSource = null;
-			explosionSource = rayCastHit.transform.gameObject.GetComponent<ExplosionSource>();
+			ExplosionSource explosionSource = rayCastHit.transform.gameObject.GetComponent<ExplosionSource>();
 			if (explosionSource != null)
 			{
 				return explosionSource.uniqueID;
 			}
-			ExplosionSource[] explosionSources = null;
-			explosionSources = rayCastHit.transform.gameObject.GetComponentsInChildren<ExplosionSource>();
+			ExplosionSource[] explosionSources = rayCastHit.transform.gameObject.GetComponentsInChildren<ExplosionSource>();
 			// PvP returns an id only when exactly one child source exists. Otherwise it falls
 			// through and returns 0.
 			if (explosionSources != null && explosionSources.Length == 1)

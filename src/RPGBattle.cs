@@ -227,18 +227,18 @@ public class RPGBattle : MonoBehaviour
 		}
 		if (aiming || isSquatAim)
 		{
-			int enemyAimState = 0;
+			int enemyAimState = AIM_ENEMY_STATE_NONE;
 			Ray screenCenterRay = ownerPlayer.playerCamera.ScreenCenterRay();
 			RaycastHit hitInfo;
 			// Detection uses a fixed 300 range rather than fireRange, so an enemy past fireRange
 			// can be reported as far (-1).
-			if (Physics.Raycast(screenCenterRay.origin, screenCenterRay.direction, out hitInfo, 300f, hitLayer) && hitInfo.collider.gameObject.layer == ENEMY_LAYER_INDEX)
+			if (Physics.Raycast(screenCenterRay.origin, screenCenterRay.direction, out hitInfo, MAX_FIRE_RANGE, hitLayer) && hitInfo.collider.gameObject.layer == ENEMY_LAYER_INDEX)
 			{
-				enemyAimState = ((!(fireRange > hitInfo.distance)) ? (-1) : 1);
+				enemyAimState = ((!(fireRange > hitInfo.distance)) ? AIM_ENEMY_STATE_FAR : AIM_ENEMY_STATE_GET);
 			}
 			else
 			{
-				enemyAimState = 0;
+				enemyAimState = AIM_ENEMY_STATE_NONE;
 			}
 			// The UI is told only when the state changes.
 			if (enemyAimState != aim_enemy_state)
@@ -513,7 +513,7 @@ public class RPGBattle : MonoBehaviour
 	{
 		aiming = true;
 		// Resets to no enemy so the crosshair starts neutral until Update's next ray.
-		aim_enemy_state = 0;
+		aim_enemy_state = AIM_ENEMY_STATE_NONE;
 		if (m_UIMain_Rpg_Base != null)
 		{
 			m_UIMain_Rpg_Base.OnCrossEnemy(this, aim_enemy_state);

@@ -97,28 +97,28 @@ public class UIFunction_new : UIBase, ffIEventListener
 	{
 		// Width of each right-bottom button and x of its red dot; narrower values are used when
 		// the screen is not 16:9.
-		int num = 180;
-		int num2 = 75;
+		int buttonWidth = 180;
+		int redDotX = 75;
 		if (!UIRoot.is_16_9)
 		{
-			num = 150;
-			num2 = 60;
+			buttonWidth = 150;
+			redDotX = 60;
 		}
 		for (int i = 0; i < this.m_rightBottom_btn_list.Length; i++)
 		{
 			UIFunction_new.FunRightBottomBtn funRightBottomBtn = this.m_rightBottom_btn_list[i];
-			UISprite component = funRightBottomBtn.m_btn.GetComponent<UISprite>();
-			component.width = num;
-			BoxCollider component2 = funRightBottomBtn.m_btn.GetComponent<BoxCollider>();
+			UISprite buttonSprite = funRightBottomBtn.m_btn.GetComponent<UISprite>();
+			buttonSprite.width = buttonWidth;
+			BoxCollider buttonCollider = funRightBottomBtn.m_btn.GetComponent<BoxCollider>();
 			// The collider follows the sprite width so the tap area matches the drawn button; the
 			// height stays at 78.
-			component2.size = new Vector2((float)num, 78f);
+			buttonCollider.size = new Vector2((float)buttonWidth, 78f);
 			// Buttons sit left of the parent's origin, the last one ending half a width short of
-			// it. With 16:9 and five buttons: num = 180, start = -900 + 90 = -810, so x = -810,
+			// it. With 16:9 and five buttons: buttonWidth = 180, start = -900 + 90 = -810, so x = -810,
 			// -630, -450, -270, -90.
-			int num3 = -num * this.m_rightBottom_btn_list.Length + num / 2;
-			funRightBottomBtn.m_btn.transform.localPosition = new Vector2((float)(num3 + i * num), 0f);
-			funRightBottomBtn.m_reddot.transform.localPosition = new Vector2((float)num2, 25f);
+			int firstX = -buttonWidth * this.m_rightBottom_btn_list.Length + buttonWidth / 2;
+			funRightBottomBtn.m_btn.transform.localPosition = new Vector2((float)(firstX + i * buttonWidth), 0f);
+			funRightBottomBtn.m_reddot.transform.localPosition = new Vector2((float)redDotX, 25f);
 		}
 		// Layout runs before base.Awake so the base class sees the final button sizes and
 		// positions.
@@ -135,8 +135,8 @@ public class UIFunction_new : UIBase, ffIEventListener
 		UIButton[] leftBottom_btn_list = this.m_leftBottom_btn_list;
 		for (int j = 0; j < leftBottom_btn_list.Length; j++)
 		{
-			UIButton btn2 = leftBottom_btn_list[j];
-			UIHelper.AddBtnClickEventListener(btn2, new UIEventListener.VoidDelegate(this.OnClickLeftBottomBtn));
+			UIButton button = leftBottom_btn_list[j];
+			UIHelper.AddBtnClickEventListener(button, new UIEventListener.VoidDelegate(this.OnClickLeftBottomBtn));
 		}
 		UIFunction_new.FunRightBottomBtn[] rightBottom_btn_list = this.m_rightBottom_btn_list;
 		for (int k = 0; k < rightBottom_btn_list.Length; k++)
@@ -163,9 +163,9 @@ public class UIFunction_new : UIBase, ffIEventListener
 		case "Character":
 		{
 			UIManager.SetUIVisible("UIFunction_new", false);
-			GameObject gameObject = UIManager.ShowUI("UICharacter", false, true);
-			UIHelper.AttachParent(UIFunctionRoot.sFuncUIRootNode, gameObject);
-			gameObject.GetComponent<UIBase>().setReturn(new ReturnCallback(UIFunction_new.returnCallback));
+			GameObject characterUI = UIManager.ShowUI("UICharacter", false, true);
+			UIHelper.AttachParent(UIFunctionRoot.sFuncUIRootNode, characterUI);
+			characterUI.GetComponent<UIBase>().setReturn(new ReturnCallback(UIFunction_new.returnCallback));
 			return;
 		}
 		case "Ranking":
@@ -174,25 +174,25 @@ public class UIFunction_new : UIBase, ffIEventListener
 			return;
 		case "Task":
 		{
-			GameObject gameObject2 = UIHelper.ShowUIAndDestroyPre("TaskSystem");
-			gameObject2.GetComponent<UIBase>().setReturn(new ReturnCallback(UIFunction_new.returnCallback));
+			GameObject taskUI = UIHelper.ShowUIAndDestroyPre("TaskSystem");
+			taskUI.GetComponent<UIBase>().setReturn(new ReturnCallback(UIFunction_new.returnCallback));
 			UIManager.SetUIVisible("UIFunction_new", false);
 			return;
 		}
 		case "PVP":
 		{
 			UIManager.SetUIVisible("UIFunction_new", false);
-			GameObject gameObject3 = UIHelper.ShowUIAndDestroyPre("UIPersonvPerson");
-			PersonvPerson component = gameObject3.GetComponent<PersonvPerson>();
-			component.RefreshPvPInfo();
-			component.setReturn(new ReturnCallback(UIFunction_new.returnCallback));
+			GameObject pvpUI = UIHelper.ShowUIAndDestroyPre("UIPersonvPerson");
+			PersonvPerson personvPerson = pvpUI.GetComponent<PersonvPerson>();
+			personvPerson.RefreshPvPInfo();
+			personvPerson.setReturn(new ReturnCallback(UIFunction_new.returnCallback));
 			return;
 		}
 		case "PVE":
 		{
 			PlayerInfo.ShowUISelect_ByDifficulty(PlayerInfo.CurrentDifficulty);
-			GameObject gameObject4 = UIHelper.ShowUIAndDestroyPre("UISelect");
-			gameObject4.GetComponent<UIBase>().setReturn(new ReturnCallback(UIFunction_new.returnCallback));
+			GameObject selectUI = UIHelper.ShowUIAndDestroyPre("UISelect");
+			selectUI.GetComponent<UIBase>().setReturn(new ReturnCallback(UIFunction_new.returnCallback));
 			UIManager.SetUIVisible("UIFunction_new", false);
 			return;
 		}
@@ -207,8 +207,8 @@ public class UIFunction_new : UIBase, ffIEventListener
 		case "Shop":
 		{
 			UIShopCounter.TabPage = E_UIShopCounterTabPage.Weapon;
-			GameObject gameObject = UIHelper.ShowUIAndDestroyPre("UIShopCounter");
-			gameObject.GetComponent<UIBase>().setReturn(new ReturnCallback(UIFunction_new.returnCallback));
+			GameObject shopUI = UIHelper.ShowUIAndDestroyPre("UIShopCounter");
+			shopUI.GetComponent<UIBase>().setReturn(new ReturnCallback(UIFunction_new.returnCallback));
 			UIManager.SetUIVisible("UIFunction_new", false);
 			return;
 		}
@@ -219,23 +219,23 @@ public class UIFunction_new : UIBase, ffIEventListener
 		case "Notice_Btn":
 		{
 			UIActiveCenter.TabPage = E_ActiveCenterTabPage.Notification;
-			GameObject gameObject2 = UIHelper.ShowUIAndDestroyPre("UIActiveCenter");
-			gameObject2.GetComponent<UIBase>().setReturn(new ReturnCallback(UIFunction_new.returnCallback));
+			GameObject activeCenterUI = UIHelper.ShowUIAndDestroyPre("UIActiveCenter");
+			activeCenterUI.GetComponent<UIBase>().setReturn(new ReturnCallback(UIFunction_new.returnCallback));
 			UIManager.SetUIVisible("UIFunction_new", false);
 			return;
 		}
 		case "Activity_Btn":
 		{
 			UIActiveCenter.TabPage = E_ActiveCenterTabPage.Active;
-			GameObject gameObject3 = UIHelper.ShowUIAndDestroyPre("UIActiveCenter");
-			gameObject3.GetComponent<UIBase>().setReturn(new ReturnCallback(UIFunction_new.returnCallback));
+			GameObject activeCenterUI = UIHelper.ShowUIAndDestroyPre("UIActiveCenter");
+			activeCenterUI.GetComponent<UIBase>().setReturn(new ReturnCallback(UIFunction_new.returnCallback));
 			UIManager.SetUIVisible("UIFunction_new", false);
 			return;
 		}
 		case "Package":
 		{
-			GameObject gameObject4 = UIHelper.ShowUIAndDestroyPre("UIBackPack");
-			gameObject4.GetComponent<UIBase>().setReturn(new ReturnCallback(UIFunction_new.returnCallback));
+			GameObject backPackUI = UIHelper.ShowUIAndDestroyPre("UIBackPack");
+			backPackUI.GetComponent<UIBase>().setReturn(new ReturnCallback(UIFunction_new.returnCallback));
 			UIManager.SetUIVisible("UIFunction_new", false);
 			return;
 		}
@@ -252,11 +252,11 @@ public class UIFunction_new : UIBase, ffIEventListener
 		{
 			if (go == this.m_left_btn_list[i].gameObject)
 			{
-				GameObject gameObject = UIHelper.ShowUI(UIFunctionRoot.sFuncUIRootNode, "UIGift_tips");
-				UIGiftTips component = gameObject.GetComponent<UIGiftTips>();
+				GameObject giftTipsUI = UIHelper.ShowUI(UIFunctionRoot.sFuncUIRootNode, "UIGift_tips");
+				UIGiftTips giftTips = giftTipsUI.GetComponent<UIGiftTips>();
 				// Button i opens product m_iap_product_list[i], so both arrays must keep the same
 				// order and m_iap_product_list must be at least as long.
-				component.ShowGift(i, this.m_iap_product_list[i]);
+				giftTips.ShowGift(i, this.m_iap_product_list[i]);
 				break;
 			}
 		}
@@ -268,22 +268,22 @@ public class UIFunction_new : UIBase, ffIEventListener
 		for (int i = 0; i < discountWeaponGift.Count; i++)
 		{
 			// Gift IDs not listed in m_discount_id_list have no button and are skipped.
-			int num = this.m_discount_id_list.IndexOf(discountWeaponGift[i]);
-			if (num != -1)
+			int slot = this.m_discount_id_list.IndexOf(discountWeaponGift[i]);
+			if (slot != -1)
 			{
-				if (go == this.m_left_btn_list2[num].gameObject)
+				if (go == this.m_left_btn_list2[slot].gameObject)
 				{
 					ShopItemData_DiscountWeapon discountWeaponCommondity_ByCommodityID = Shop.Instance.GetDiscountWeaponCommondity_ByCommodityID(discountWeaponGift[i]);
-					GameObject gameObject = UIManager.ShowUI("UIDiscountWeapon", false, false);
-					UIHelper.AttachParent(UIFunctionRoot.sFuncUIRootNode, gameObject);
-					UIDiscountWeapon component = gameObject.GetComponent<UIDiscountWeapon>();
+					GameObject discountWeaponUI = UIManager.ShowUI("UIDiscountWeapon", false, false);
+					UIHelper.AttachParent(UIFunctionRoot.sFuncUIRootNode, discountWeaponUI);
+					UIDiscountWeapon discountWeapon = discountWeaponUI.GetComponent<UIDiscountWeapon>();
 					// Re-checks the left buttons when the discount window closes, since the
 					// purchase or expiry may change which gifts are shown.
-					component.setReturn(delegate
+					discountWeapon.setReturn(delegate
 					{
 						this.showLeftBtnList(false);
 					});
-					component.ShowForBuy(discountWeaponCommondity_ByCommodityID);
+					discountWeapon.ShowForBuy(discountWeaponCommondity_ByCommodityID);
 					break;
 				}
 			}
@@ -355,16 +355,16 @@ public class UIFunction_new : UIBase, ffIEventListener
 		{
 			if ((PlayerInfo.GetMonthSignToday() || !PlayerInfo.isFirstOpenMonthSignUI) && PlayerInfo.isShowPopup == -1 && PlayerInfo.getPopupNotificationInfo(out notificationInfo))
 			{
-				GameObject gameObject = UIManager.ShowUI("UINotification", false, false);
-				UINotification component = gameObject.GetComponent<UINotification>();
-				component.Show(notificationInfo);
+				GameObject notificationUI = UIManager.ShowUI("UINotification", false, false);
+				UINotification notification = notificationUI.GetComponent<UINotification>();
+				notification.Show(notificationInfo);
 			}
 		}
 		else if (PlayerInfo.isShowPopup == -1 && PlayerInfo_Tutorial.NoTutorialTypeActiving() && PlayerInfo.getPopupNotificationInfo(out notificationInfo))
 		{
-			GameObject gameObject2 = UIManager.ShowUI("UINotification", false, false);
-			UINotification component2 = gameObject2.GetComponent<UINotification>();
-			component2.Show(notificationInfo);
+			GameObject notificationUI = UIManager.ShowUI("UINotification", false, false);
+			UINotification notification = notificationUI.GetComponent<UINotification>();
+			notification.Show(notificationInfo);
 		}
 		List<StepInfo> list = new List<StepInfo>();
 		list.Add(new StepInfo(E_Teach.weaponUpgrade, "弹教学框", false));
@@ -448,29 +448,29 @@ public class UIFunction_new : UIBase, ffIEventListener
 		UIButton[] left_btn_list = this.m_left_btn_list2;
 		for (int j = 0; j < left_btn_list.Length; j++)
 		{
-			UIButton uIButton = left_btn_list[j];
-			UIHelper.SetVisible<UIButton>(uIButton, false);
+			UIButton button = left_btn_list[j];
+			UIHelper.SetVisible<UIButton>(button, false);
 		}
 		List<int> discountWeaponGift = PlayerInfo.DiscountWeaponGift;
 		for (int k = 0; k < discountWeaponGift.Count; k++)
 		{
-			int num = this.m_discount_id_list.IndexOf(discountWeaponGift[k]);
-			if (num != -1)
+			int slot = this.m_discount_id_list.IndexOf(discountWeaponGift[k]);
+			if (slot != -1)
 			{
 				ShopItemData_DiscountWeapon discountWeaponCommondity_ByCommodityID = Shop.Instance.GetDiscountWeaponCommondity_ByCommodityID(discountWeaponGift[k]);
-				C_IAPProductDetail product2 = PlayerInfo_IAP.GetProduct(discountWeaponCommondity_ByCommodityID.sellprice);
-				C_IAP_Config c_IAP_Config2 = (product2 != null) ? PlayerInfo_IAP.GetIAP(product2.iapId) : null;
-				if (product2 != null && product2.isValid)
+				C_IAPProductDetail product = PlayerInfo_IAP.GetProduct(discountWeaponCommondity_ByCommodityID.sellprice);
+				C_IAP_Config c_IAP_Config = (product != null) ? PlayerInfo_IAP.GetIAP(product.iapId) : null;
+				if (product != null && product.isValid)
 				{
-					UIHelper.SetVisible(this.m_left_btn_list2[num].gameObject, true);
+					UIHelper.SetVisible(this.m_left_btn_list2[slot].gameObject, true);
 					if (add_btn_listen)
 					{
-						UIHelper.AddBtnClickEventListener(this.m_left_btn_list2[num], new UIEventListener.VoidDelegate(this.OnClickLeftBtn2));
+						UIHelper.AddBtnClickEventListener(this.m_left_btn_list2[slot], new UIEventListener.VoidDelegate(this.OnClickLeftBtn2));
 					}
 				}
 				else
 				{
-					UIHelper.SetVisible(this.m_left_btn_list2[num].gameObject, false);
+					UIHelper.SetVisible(this.m_left_btn_list2[slot].gameObject, false);
 				}
 			}
 		}
@@ -613,28 +613,28 @@ public class UIFunction_new : UIBase, ffIEventListener
 		UIButton[] left_btn_list = this.m_left_btn_list;
 		for (int i = 0; i < left_btn_list.Length; i++)
 		{
-			UIButton uIButton = left_btn_list[i];
-			if (uIButton.name == btnName)
+			UIButton button = left_btn_list[i];
+			if (button.name == btnName)
 			{
-				return uIButton;
+				return button;
 			}
 		}
 		UIButton[] left_btn_list2 = this.m_left_btn_list2;
 		for (int j = 0; j < left_btn_list2.Length; j++)
 		{
-			UIButton uIButton2 = left_btn_list2[j];
-			if (uIButton2.name == btnName)
+			UIButton button = left_btn_list2[j];
+			if (button.name == btnName)
 			{
-				return uIButton2;
+				return button;
 			}
 		}
 		UIButton[] leftBottom_btn_list = this.m_leftBottom_btn_list;
 		for (int k = 0; k < leftBottom_btn_list.Length; k++)
 		{
-			UIButton uIButton3 = leftBottom_btn_list[k];
-			if (uIButton3.name == btnName)
+			UIButton button = leftBottom_btn_list[k];
+			if (button.name == btnName)
 			{
-				return uIButton3;
+				return button;
 			}
 		}
 		UIFunction_new.FunRightBottomBtn[] rightBottom_btn_list = this.m_rightBottom_btn_list;
@@ -787,12 +787,12 @@ public class UIFunction_new : UIBase, ffIEventListener
 
 	public void ShowNickNameUI()
 	{
-		GameObject gameObject = UIManager.ShowUI("UINickName", false, true);
+		GameObject nickNameUI = UIManager.ShowUI("UINickName", false, true);
 		// The name screen is moved under the function root only when it exists and is not already
 		// under that root.
-		if (gameObject != null && UIFunctionRoot.sFuncUIRootNode != null && !gameObject.transform.root.gameObject.Equals(UIFunctionRoot.sFuncUIRootNode))
+		if (nickNameUI != null && UIFunctionRoot.sFuncUIRootNode != null && !nickNameUI.transform.root.gameObject.Equals(UIFunctionRoot.sFuncUIRootNode))
 		{
-			UIHelper.AttachParent(UIFunctionRoot.sFuncUIRootNode, gameObject);
+			UIHelper.AttachParent(UIFunctionRoot.sFuncUIRootNode, nickNameUI);
 		}
 	}
 
@@ -888,9 +888,9 @@ public class UIFunction_new : UIBase, ffIEventListener
 	public void OnPvp()
 	{
 		UIManager.SetUIVisible("UIFunction_new", false);
-		GameObject gameObject = UIHelper.ShowUIAndDestroyPre("UIPersonvPerson");
-		PersonvPerson component = gameObject.GetComponent<PersonvPerson>();
-		component.RefreshPvPInfo();
-		component.setReturn(new ReturnCallback(UIFunction_new.returnCallback));
+		GameObject pvpUI = UIHelper.ShowUIAndDestroyPre("UIPersonvPerson");
+		PersonvPerson personvPerson = pvpUI.GetComponent<PersonvPerson>();
+		personvPerson.RefreshPvPInfo();
+		personvPerson.setReturn(new ReturnCallback(UIFunction_new.returnCallback));
 	}
 }

@@ -132,22 +132,19 @@ public class UIFunction_new : UIBase, ffIEventListener
 		// Only this call passes true, so click listeners on the left gift buttons are attached
 		// only here. Every refresh after this passes false.
 		this.showLeftBtnList(true);
-		UIButton[] leftBottom_btn_list = this.m_leftBottom_btn_list;
-		for (int j = 0; j < leftBottom_btn_list.Length; j++)
+		for (int j = 0; j < this.m_leftBottom_btn_list.Length; j++)
 		{
-			UIButton button = leftBottom_btn_list[j];
+			UIButton button = this.m_leftBottom_btn_list[j];
 			UIHelper.AddBtnClickEventListener(button, new UIEventListener.VoidDelegate(this.OnClickLeftBottomBtn));
 		}
-		UIFunction_new.FunRightBottomBtn[] rightBottom_btn_list = this.m_rightBottom_btn_list;
-		for (int k = 0; k < rightBottom_btn_list.Length; k++)
+		for (int k = 0; k < this.m_rightBottom_btn_list.Length; k++)
 		{
-			UIFunction_new.FunRightBottomBtn funRightBottomBtn = rightBottom_btn_list[k];
+			UIFunction_new.FunRightBottomBtn funRightBottomBtn = this.m_rightBottom_btn_list[k];
 			UIHelper.AddBtnClickEventListener(funRightBottomBtn.m_btn, new UIEventListener.VoidDelegate(this.OnClickRightBottomBtn));
 		}
-		UIFunction_new.FunRightBtn[] right_btn_list = this.m_right_btn_list;
-		for (int l = 0; l < right_btn_list.Length; l++)
+		for (int l = 0; l < this.m_right_btn_list.Length; l++)
 		{
-			UIFunction_new.FunRightBtn funRightBtn = right_btn_list[l];
+			UIFunction_new.FunRightBtn funRightBtn = this.m_right_btn_list[l];
 			UIHelper.AddBtnClickEventListener(funRightBtn.m_btn, new UIEventListener.VoidDelegate(this.OnClickRightBtn));
 		}
 		this.InitTutorialUI();
@@ -323,8 +320,7 @@ public class UIFunction_new : UIBase, ffIEventListener
 
 	public void OnEvent(string event_name, object event_sender, object event_args)
 	{
-		string text = event_name;
-		switch (text)
+		switch (event_name)
 		{
 		case "EVENT_UI_HOME_LEFT_BTN":
 			this.showLeftBtnList(false);
@@ -445,10 +441,9 @@ public class UIFunction_new : UIBase, ffIEventListener
 		PlayerInfo.CheckDiscountWeaponCommodity();
 		// All discount buttons are hidden first, so a gift no longer in DiscountWeaponGift stays
 		// hidden.
-		UIButton[] left_btn_list = this.m_left_btn_list2;
-		for (int j = 0; j < left_btn_list.Length; j++)
+		for (int j = 0; j < this.m_left_btn_list2.Length; j++)
 		{
-			UIButton button = left_btn_list[j];
+			UIButton button = this.m_left_btn_list2[j];
 			UIHelper.SetVisible<UIButton>(button, false);
 		}
 		List<int> discountWeaponGift = PlayerInfo.DiscountWeaponGift;
@@ -518,10 +513,9 @@ public class UIFunction_new : UIBase, ffIEventListener
 		// Only buttons named PVP, CrazyBattle and Destroy are locked or unlocked here. Each opens
 		// after clearing level 3101, 3102 or 3103; the lock text passes 3 and 1-3 as format
 		// arguments.
-		UIFunction_new.FunRightBtn[] right_btn_list = this.m_right_btn_list;
-		for (int i = 0; i < right_btn_list.Length; i++)
+		for (int i = 0; i < this.m_right_btn_list.Length; i++)
 		{
-			UIFunction_new.FunRightBtn funRightBtn = right_btn_list[i];
+			UIFunction_new.FunRightBtn funRightBtn = this.m_right_btn_list[i];
 			string name = funRightBtn.m_btn.name;
 			switch (name)
 			{
@@ -610,46 +604,41 @@ public class UIFunction_new : UIBase, ffIEventListener
 	/// </summary>
 	private UIButton getBtn(string btnName)
 	{
-		UIButton[] left_btn_list = this.m_left_btn_list;
-		for (int i = 0; i < left_btn_list.Length; i++)
+		for (int i = 0; i < this.m_left_btn_list.Length; i++)
 		{
-			UIButton button = left_btn_list[i];
+			UIButton button = this.m_left_btn_list[i];
 			if (button.name == btnName)
 			{
 				return button;
 			}
 		}
-		UIButton[] left_btn_list2 = this.m_left_btn_list2;
-		for (int j = 0; j < left_btn_list2.Length; j++)
+		for (int j = 0; j < this.m_left_btn_list2.Length; j++)
 		{
-			UIButton button = left_btn_list2[j];
+			UIButton button = this.m_left_btn_list2[j];
 			if (button.name == btnName)
 			{
 				return button;
 			}
 		}
-		UIButton[] leftBottom_btn_list = this.m_leftBottom_btn_list;
-		for (int k = 0; k < leftBottom_btn_list.Length; k++)
+		for (int k = 0; k < this.m_leftBottom_btn_list.Length; k++)
 		{
-			UIButton button = leftBottom_btn_list[k];
+			UIButton button = this.m_leftBottom_btn_list[k];
 			if (button.name == btnName)
 			{
 				return button;
 			}
 		}
-		UIFunction_new.FunRightBottomBtn[] rightBottom_btn_list = this.m_rightBottom_btn_list;
-		for (int l = 0; l < rightBottom_btn_list.Length; l++)
+		for (int l = 0; l < this.m_rightBottom_btn_list.Length; l++)
 		{
-			UIFunction_new.FunRightBottomBtn funRightBottomBtn = rightBottom_btn_list[l];
+			UIFunction_new.FunRightBottomBtn funRightBottomBtn = this.m_rightBottom_btn_list[l];
 			if (funRightBottomBtn.m_btn.name == btnName)
 			{
 				return funRightBottomBtn.m_btn;
 			}
 		}
-		UIFunction_new.FunRightBtn[] right_btn_list = this.m_right_btn_list;
-		for (int m = 0; m < right_btn_list.Length; m++)
+		for (int m = 0; m < this.m_right_btn_list.Length; m++)
 		{
-			UIFunction_new.FunRightBtn funRightBtn = right_btn_list[m];
+			UIFunction_new.FunRightBtn funRightBtn = this.m_right_btn_list[m];
 			if (funRightBtn.m_btn.name == btnName)
 			{
 				return funRightBtn.m_btn;
@@ -660,10 +649,9 @@ public class UIFunction_new : UIBase, ffIEventListener
 
 	private UIFunction_new.FunRightBottomBtn getRightBottomBtnRoot(string btnName)
 	{
-		UIFunction_new.FunRightBottomBtn[] rightBottom_btn_list = this.m_rightBottom_btn_list;
-		for (int i = 0; i < rightBottom_btn_list.Length; i++)
+		for (int i = 0; i < this.m_rightBottom_btn_list.Length; i++)
 		{
-			UIFunction_new.FunRightBottomBtn funRightBottomBtn = rightBottom_btn_list[i];
+			UIFunction_new.FunRightBottomBtn funRightBottomBtn = this.m_rightBottom_btn_list[i];
 			if (funRightBottomBtn.m_btn.name == btnName)
 			{
 				return funRightBottomBtn;
@@ -674,10 +662,9 @@ public class UIFunction_new : UIBase, ffIEventListener
 
 	private UIFunction_new.FunRightBtn getRightBtnRoot(string btnName)
 	{
-		UIFunction_new.FunRightBtn[] right_btn_list = this.m_right_btn_list;
-		for (int i = 0; i < right_btn_list.Length; i++)
+		for (int i = 0; i < this.m_right_btn_list.Length; i++)
 		{
-			UIFunction_new.FunRightBtn funRightBtn = right_btn_list[i];
+			UIFunction_new.FunRightBtn funRightBtn = this.m_right_btn_list[i];
 			if (funRightBtn.m_btn.name == btnName)
 			{
 				return funRightBtn;

@@ -119,40 +119,40 @@ public class RTBattleRole
 		// Defence is scaled by defence_rate, reduced by penetrate out of 100000, and floored at 1
 		// for the division. Example: defence 200, penetrate 10000 gives 180; fire 360 gives
 		// 100*360/180 = 200, plus (360-180)^1.01 ≈ 189, so 389.
-		int num = (int)((float)this.dictEntityAttrs[1] * this.defence_rate);
-		num = num * (100000 - attack.penetrate) / 100000;
-		if (num < 1)
+		int defence = (int)((float)this.dictEntityAttrs[1] * this.defence_rate);
+		defence = defence * (100000 - attack.penetrate) / 100000;
+		if (defence < 1)
 		{
-			num = 1;
+			defence = 1;
 		}
-		int num2 = (int)((float)attack.fire * attack.fire_rate);
-		int num3 = 100 * num2 / num;
-		if (attack.fire > num)
+		int firePower = (int)((float)attack.fire * attack.fire_rate);
+		int damage = 100 * firePower / defence;
+		if (attack.fire > defence)
 		{
-			num3 += (int)Mathf.Pow((float)(num2 - num), 1.01f);
+			damage += (int)Mathf.Pow((float)(firePower - defence), 1.01f);
 		}
 		if (hitPart == HitPart.Head)
 		{
-			num3 = 150 * num3 / 100;
+			damage = 150 * damage / 100;
 		}
 		else
 		{
 			// Headshots always deal x1.5. Otherwise crit chance is 10% plus 1% per 100 critical,
 			// capped at 50, rolled against 1 to 99.
-			int num4 = 10 + attack.critical / 100;
-			if (num4 > 50)
+			int critChance = 10 + attack.critical / 100;
+			if (critChance > 50)
 			{
-				num4 = 50;
+				critChance = 50;
 			}
-			int num5 = UnityEngine.Random.Range(1, 100);
-			if (num5 <= num4)
+			int critRoll = UnityEngine.Random.Range(1, 100);
+			if (critRoll <= critChance)
 			{
-				num3 = 150 * num3 / 100;
+				damage = 150 * damage / 100;
 			}
 		}
 		if (this.shield_status == 1)
 		{
-			this.shield_hp -= (float)num3;
+			this.shield_hp -= (float)damage;
 			if (this.shield_hp <= 0f)
 			{
 				// shield_hp is negative here, so damage beyond the shield carries into hp.
@@ -164,7 +164,7 @@ public class RTBattleRole
 		}
 		else
 		{
-			this.hp -= num3;
+			this.hp -= damage;
 		}
 		// relive_count_time counts each death once, until the revive timer has run.
 		if (!this.IsAlive() && this.relive_count_time < 0f)
@@ -179,16 +179,16 @@ public class RTBattleRole
 
 	public bool OnBombDamage(int fire, RTBattleRole attack)
 	{
-		int num = (int)((float)this.dictEntityAttrs[1] * this.defence_rate);
+		int defence = (int)((float)this.dictEntityAttrs[1] * this.defence_rate);
 		// Blast damage has no penetrate or crit and uses exponent 1.02.
-		int num2 = 100 * fire / num;
-		if (fire > num)
+		int damage = 100 * fire / defence;
+		if (fire > defence)
 		{
-			num2 += (int)Mathf.Pow((float)(fire - num), 1.02f);
+			damage += (int)Mathf.Pow((float)(fire - defence), 1.02f);
 		}
 		if (this.shield_status == 1)
 		{
-			this.shield_hp -= (float)num2;
+			this.shield_hp -= (float)damage;
 			if (this.shield_hp <= 0f)
 			{
 				this.hp += (int)this.shield_hp;
@@ -199,7 +199,7 @@ public class RTBattleRole
 		}
 		else
 		{
-			this.hp -= num2;
+			this.hp -= damage;
 		}
 		if (!this.IsAlive() && this.relive_count_time < 0f)
 		{
@@ -213,8 +213,8 @@ public class RTBattleRole
 
 	public void Heal(float heal_rate)
 	{
-		int num = (int)((float)this.max_hp * heal_rate);
-		this.hp += num;
+		int healAmount = (int)((float)this.max_hp * heal_rate);
+		this.hp += healAmount;
 		if (this.hp > this.max_hp)
 		{
 			this.hp = this.max_hp;

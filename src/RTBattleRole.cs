@@ -93,7 +93,7 @@ public class RTBattleRole
 	{
 		this.max_hp = this.dictEntityAttrs[2];
 		this.hp = this.max_hp;
-		this.shield_hp = (float)this.shield_hp_max;
+		this.shield_hp = this.shield_hp_max;
 		this.shield_status = 0;
 		this.fire_rate = 1f;
 		this.defence_rate = 1f;
@@ -119,17 +119,17 @@ public class RTBattleRole
 		// Defence is scaled by defence_rate, reduced by penetrate out of 100000, and floored at 1
 		// for the division. Example: defence 200, penetrate 10000 gives 180; fire 360 gives
 		// 100*360/180 = 200, plus (360-180)^1.01 ≈ 189, so 389.
-		int defence = (int)((float)this.dictEntityAttrs[1] * this.defence_rate);
+		int defence = (int)(this.dictEntityAttrs[1] * this.defence_rate);
 		defence = defence * (100000 - attack.penetrate) / 100000;
 		if (defence < 1)
 		{
 			defence = 1;
 		}
-		int firePower = (int)((float)attack.fire * attack.fire_rate);
+		int firePower = (int)(attack.fire * attack.fire_rate);
 		int damage = 100 * firePower / defence;
 		if (attack.fire > defence)
 		{
-			damage += (int)Mathf.Pow((float)(firePower - defence), 1.01f);
+			damage += (int)Mathf.Pow(firePower - defence, 1.01f);
 		}
 		if (hitPart == HitPart.Head)
 		{
@@ -152,7 +152,7 @@ public class RTBattleRole
 		}
 		if (this.shield_status == 1)
 		{
-			this.shield_hp -= (float)damage;
+			this.shield_hp -= damage;
 			if (this.shield_hp <= 0f)
 			{
 				// shield_hp is negative here, so damage beyond the shield carries into hp.
@@ -179,16 +179,16 @@ public class RTBattleRole
 
 	public bool OnBombDamage(int fire, RTBattleRole attack)
 	{
-		int defence = (int)((float)this.dictEntityAttrs[1] * this.defence_rate);
+		int defence = (int)(this.dictEntityAttrs[1] * this.defence_rate);
 		// Blast damage has no penetrate or crit and uses exponent 1.02.
 		int damage = 100 * fire / defence;
 		if (fire > defence)
 		{
-			damage += (int)Mathf.Pow((float)(fire - defence), 1.02f);
+			damage += (int)Mathf.Pow(fire - defence, 1.02f);
 		}
 		if (this.shield_status == 1)
 		{
-			this.shield_hp -= (float)damage;
+			this.shield_hp -= damage;
 			if (this.shield_hp <= 0f)
 			{
 				this.hp += (int)this.shield_hp;
@@ -213,7 +213,7 @@ public class RTBattleRole
 
 	public void Heal(float heal_rate)
 	{
-		int healAmount = (int)((float)this.max_hp * heal_rate);
+		int healAmount = (int)(this.max_hp * heal_rate);
 		this.hp += healAmount;
 		if (this.hp > this.max_hp)
 		{
@@ -224,12 +224,12 @@ public class RTBattleRole
 	public void Update(float delta_time)
 	{
 		// The shield refills whenever it is not raised; reaching max sets the status back to 0.
-		if (this.shield_status != 1 && this.shield_hp < (float)this.shield_hp_max)
+		if (this.shield_status != 1 && this.shield_hp < this.shield_hp_max)
 		{
-			this.shield_hp += (float)this.shield_hp_recover * delta_time;
-			if (this.shield_hp >= (float)this.shield_hp_max)
+			this.shield_hp += this.shield_hp_recover * delta_time;
+			if (this.shield_hp >= this.shield_hp_max)
 			{
-				this.shield_hp = (float)this.shield_hp_max;
+				this.shield_hp = this.shield_hp_max;
 				this.shield_status = 0;
 			}
 		}
@@ -258,7 +258,7 @@ public class RTBattleRole
 		if (shield_on)
 		{
 			// The shield can be raised from 0, or from -1 only once fully refilled.
-			if (this.shield_status == 0 || (this.shield_status == -1 && this.shield_hp == (float)this.shield_hp_max))
+			if (this.shield_status == 0 || (this.shield_status == -1 && this.shield_hp == this.shield_hp_max))
 			{
 				this.shield_status = 1;
 			}

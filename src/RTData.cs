@@ -138,53 +138,53 @@ public class RTData
 			return;
 		}
 		this.rtgame = rtgame;
-		string str = "PVP_DummyPlayer";
+		string prefabName = "PVP_DummyPlayer";
 		if (!this.is_real_user)
 		{
-			str = "PVP_DummyPlayer_AI";
+			prefabName = "PVP_DummyPlayer_AI";
 		}
-		GameObject gameObject = SingletonClass<AssetUpdateManager<GameObject>>.instance.StartLoadAsset(SingletonClass<GameResConfig>.instance.assetFoldList[3], str, str);
-		SingletonClass<AssetUpdateManager<GameObject>>.instance.UnLoad(str, str, null, UnloadStyleMode.ForceFalse);
+		GameObject dummyPrefab = SingletonClass<AssetUpdateManager<GameObject>>.instance.StartLoadAsset(SingletonClass<GameResConfig>.instance.assetFoldList[3], prefabName, prefabName);
+		SingletonClass<AssetUpdateManager<GameObject>>.instance.UnLoad(prefabName, prefabName, null, UnloadStyleMode.ForceFalse);
 		for (int i = 0; i < this.players.Count; i++)
 		{
-			RTBattleRole rTBattleRole = this.players[i];
-			if (rTBattleRole.playerName != PlayerInfo.nickname)
+			RTBattleRole role = this.players[i];
+			if (role.playerName != PlayerInfo.nickname)
 			{
-				GameObject gameObject2 = UnityEngine.Object.Instantiate(gameObject) as GameObject;
-				UIMonsterHeadTopSign component = gameObject2.GetComponent<UIMonsterHeadTopSign>();
-				component.setbloodLevelName(rTBattleRole.pveLevel, rTBattleRole.playerName);
-				DummyAction component2 = gameObject2.GetComponent<DummyAction>();
-				component2.playername = rTBattleRole.playerName;
-				component2.pveLevel = rTBattleRole.pveLevel;
+				GameObject dummy = UnityEngine.Object.Instantiate(dummyPrefab) as GameObject;
+				UIMonsterHeadTopSign headTopSign = dummy.GetComponent<UIMonsterHeadTopSign>();
+				headTopSign.setbloodLevelName(role.pveLevel, role.playerName);
+				DummyAction dummyAction = dummy.GetComponent<DummyAction>();
+				dummyAction.playername = role.playerName;
+				dummyAction.pveLevel = role.pveLevel;
 				// Reset before ReadyGo passes occupyHoleID to Born.
-				component2.pathFinder.occupyHoleID = 0;
-				component2.is_real_user = this.is_real_user;
-				component2.uniqueid = rTBattleRole.uniqueid;
-				component2.camp = rTBattleRole.camp;
-				component2.main_weapon_id = rTBattleRole.main_weapon_id;
-				component2.main_weapon_quality = rTBattleRole.main_weapon_quality_level;
-				component2.second_weapon_id = rTBattleRole.second_weapon_id;
-				component2.second_weapon_quality = rTBattleRole.second_weapon_quality_level;
-				component2.shield_hp = (float)rTBattleRole.shield_hp_max;
-				component2.shield_hp_max = (float)rTBattleRole.shield_hp_max;
-				component2.shield_hp_recover = (float)rTBattleRole.shield_hp_recover;
-				if (component2.shield_hp_recover > 0f)
+				dummyAction.pathFinder.occupyHoleID = 0;
+				dummyAction.is_real_user = this.is_real_user;
+				dummyAction.uniqueid = role.uniqueid;
+				dummyAction.camp = role.camp;
+				dummyAction.main_weapon_id = role.main_weapon_id;
+				dummyAction.main_weapon_quality = role.main_weapon_quality_level;
+				dummyAction.second_weapon_id = role.second_weapon_id;
+				dummyAction.second_weapon_quality = role.second_weapon_quality_level;
+				dummyAction.shield_hp = (float)role.shield_hp_max;
+				dummyAction.shield_hp_max = (float)role.shield_hp_max;
+				dummyAction.shield_hp_recover = (float)role.shield_hp_recover;
+				if (dummyAction.shield_hp_recover > 0f)
 				{
 					// Recovery time is a full refill from empty plus one second, e.g. max 200 at
 					// 50 per second gives 5 s. A zero rate gives 0, so there is no division by
 					// zero.
-					component2.shield_recover_time = component2.shield_hp_max / component2.shield_hp_recover + 1f;
+					dummyAction.shield_recover_time = dummyAction.shield_hp_max / dummyAction.shield_hp_recover + 1f;
 				}
 				else
 				{
-					component2.shield_recover_time = 0f;
+					dummyAction.shield_recover_time = 0f;
 				}
 				// Only dummies on the local player's camp go to the Player layer.
-				if (this.camp == component2.camp)
+				if (this.camp == dummyAction.camp)
 				{
-					UIHelper.SetLayer(gameObject2.transform, LayerMask.NameToLayer("Player"), true);
+					UIHelper.SetLayer(dummy.transform, LayerMask.NameToLayer("Player"), true);
 				}
-				this.dozenPlayers.Add(component2);
+				this.dozenPlayers.Add(dummyAction);
 			}
 		}
 		// Must come after dozenPlayers is filled, because ReadyGo spawns every dummy in the list.
@@ -283,36 +283,36 @@ public class RTData
 		}
 		if (hitobject != null)
 		{
-			bool flag = false;
-			RTBattleRole rTBattleRole = null;
+			bool killed = false;
+			RTBattleRole attacker = null;
 			if (source_uniqueid == this.playerUniqueId)
 			{
-				rTBattleRole = RTGame.hero_role_info;
+				attacker = RTGame.hero_role_info;
 			}
 			else if (RTGame.opp_role_info.uniqueid == source_uniqueid)
 			{
-				rTBattleRole = RTGame.opp_role_info;
+				attacker = RTGame.opp_role_info;
 			}
-			RTBattleRole rTBattleRole2 = null;
+			RTBattleRole target = null;
 			if (hitobject == PlayerController.Instance.gameObject)
 			{
-				rTBattleRole2 = RTGame.hero_role_info;
+				target = RTGame.hero_role_info;
 				// Stealth or spawn protection cancels the hit before any damage or kill is
 				// counted.
-				if (PlayerController.Instance.isStealthing || rTBattleRole2.IsProtect)
+				if (PlayerController.Instance.isStealthing || target.IsProtect)
 				{
 					return;
 				}
-				flag = rTBattleRole2.OnShootDamage(rTBattleRole, hitPart);
+				killed = target.OnShootDamage(attacker, hitPart);
 				// The controller is only updated while alive, so hits on an already dead hero
 				// change role data but not the HUD.
 				if (PlayerController.Instance.characterAttribute.isAlive)
 				{
-					PlayerController.Instance.shieldController.OnShieldValue(true, rTBattleRole2.shield_hp);
-					if (!PlayerController.Instance.characterAttribute.ApplyDamage_RTBattle(rTBattleRole2.hp, rTBattleRole2.max_hp, true))
+					PlayerController.Instance.shieldController.OnShieldValue(true, target.shield_hp);
+					if (!PlayerController.Instance.characterAttribute.ApplyDamage_RTBattle(target.hp, target.max_hp, true))
 					{
 						// Die is told whether this kill reached the three-kill limit.
-						PlayerController.Instance.Die(rTBattleRole.IsKillMax());
+						PlayerController.Instance.Die(attacker.IsKillMax());
 						UIHelper.SendMsgToUI("UIMain", "UpdatePVPKillNumber", null);
 					}
 					UIHelper.SendMsgToUI("UIMain", "OnPlayerAttacked", origin_point);
@@ -324,14 +324,14 @@ public class RTData
 				{
 					if (current.gameObject == hitobject)
 					{
-						rTBattleRole2 = RTGame.opp_role_info;
-						if (rTBattleRole2.IsProtect)
+						target = RTGame.opp_role_info;
+						if (target.IsProtect)
 						{
 							return;
 						}
-						flag = rTBattleRole2.OnShootDamage(rTBattleRole, hitPart);
-						current.OnDummyDamage(rTBattleRole2.hp, rTBattleRole2.max_hp, rTBattleRole2.shield_hp, rTBattleRole.IsKillMax(), hit_position, (hit_position - origin_point).normalized, true, hitPart == HitPart.Head, true);
-						if (rTBattleRole.IsKillMax())
+						killed = target.OnShootDamage(attacker, hitPart);
+						current.OnDummyDamage(target.hp, target.max_hp, target.shield_hp, attacker.IsKillMax(), hit_position, (hit_position - origin_point).normalized, true, hitPart == HitPart.Head, true);
+						if (attacker.IsKillMax())
 						{
 							// Once the attacker reaches the kill limit, the dummy is disabled so
 							// it stops acting.
@@ -341,16 +341,16 @@ public class RTData
 					}
 				}
 			}
-			// flag is true only for the hit that killed. The event list is [killer id, victim id,
+			// killed is true only for the hit that killed. The event list is [killer id, victim id,
 			// 1 if headshot else 0].
-			if (flag)
+			if (killed)
 			{
 				List<int> list = new List<int>();
 				list.Add(source_uniqueid);
-				list.Add(rTBattleRole2.uniqueid);
+				list.Add(target.uniqueid);
 				list.Add((hitPart == HitPart.Head) ? 1 : 0);
 				UIManager.TriggerEventListener("EVENT_UI_PVP_KILLINFO", null, list);
-				if (rTBattleRole.IsKillMax())
+				if (attacker.IsKillMax())
 				{
 					// With support_final, the battle stops without settling and the final
 					// projectile plays; without it, the battle settles here.
@@ -383,31 +383,31 @@ public class RTData
 		}
 		if (hitobject != null)
 		{
-			bool flag = false;
-			RTBattleRole rTBattleRole = null;
+			bool killed = false;
+			RTBattleRole attacker = null;
 			if (source_uniqueid == this.playerUniqueId)
 			{
-				rTBattleRole = RTGame.hero_role_info;
+				attacker = RTGame.hero_role_info;
 			}
 			else if (RTGame.opp_role_info.uniqueid == source_uniqueid)
 			{
-				rTBattleRole = RTGame.opp_role_info;
+				attacker = RTGame.opp_role_info;
 			}
-			RTBattleRole rTBattleRole2 = null;
+			RTBattleRole target = null;
 			if (hitobject == PlayerController.Instance.gameObject)
 			{
-				rTBattleRole2 = RTGame.hero_role_info;
-				if (PlayerController.Instance.isStealthing || rTBattleRole2.IsProtect)
+				target = RTGame.hero_role_info;
+				if (PlayerController.Instance.isStealthing || target.IsProtect)
 				{
 					return;
 				}
-				flag = rTBattleRole2.OnBombDamage(attack, rTBattleRole);
+				killed = target.OnBombDamage(attack, attacker);
 				if (PlayerController.Instance.characterAttribute.isAlive)
 				{
-					PlayerController.Instance.shieldController.OnShieldValue(true, rTBattleRole2.shield_hp);
-					if (!PlayerController.Instance.characterAttribute.ApplyDamage_RTBattle(rTBattleRole2.hp, rTBattleRole2.max_hp, true))
+					PlayerController.Instance.shieldController.OnShieldValue(true, target.shield_hp);
+					if (!PlayerController.Instance.characterAttribute.ApplyDamage_RTBattle(target.hp, target.max_hp, true))
 					{
-						PlayerController.Instance.Die(rTBattleRole.IsKillMax());
+						PlayerController.Instance.Die(attacker.IsKillMax());
 						UIHelper.SendMsgToUI("UIMain", "UpdatePVPKillNumber", null);
 					}
 					UIHelper.SendMsgToUI("UIMain", "OnPlayerAttacked", origin_point);
@@ -419,14 +419,14 @@ public class RTData
 				{
 					if (current.gameObject == hitobject)
 					{
-						rTBattleRole2 = RTGame.opp_role_info;
-						if (rTBattleRole2.IsProtect)
+						target = RTGame.opp_role_info;
+						if (target.IsProtect)
 						{
 							return;
 						}
-						flag = rTBattleRole2.OnBombDamage(attack, rTBattleRole);
-						current.OnDummyDamage(rTBattleRole2.hp, rTBattleRole2.max_hp, rTBattleRole2.shield_hp, rTBattleRole.IsKillMax(), hit_position, (hit_position - origin_point).normalized, true, hitPart == HitPart.Head, true);
-						if (rTBattleRole.IsKillMax())
+						killed = target.OnBombDamage(attack, attacker);
+						current.OnDummyDamage(target.hp, target.max_hp, target.shield_hp, attacker.IsKillMax(), hit_position, (hit_position - origin_point).normalized, true, hitPart == HitPart.Head, true);
+						if (attacker.IsKillMax())
 						{
 							current.enabled = false;
 						}
@@ -434,14 +434,14 @@ public class RTData
 					}
 				}
 			}
-			if (flag)
+			if (killed)
 			{
 				List<int> list = new List<int>();
 				list.Add(source_uniqueid);
-				list.Add(rTBattleRole2.uniqueid);
+				list.Add(target.uniqueid);
 				list.Add((hitPart == HitPart.Head) ? 1 : 0);
 				UIManager.TriggerEventListener("EVENT_UI_PVP_KILLINFO", null, list);
-				if (rTBattleRole.IsKillMax())
+				if (attacker.IsKillMax())
 				{
 					RTData.Instance.rtgame.EndBattle(false, true);
 				}
@@ -459,40 +459,40 @@ public class RTData
 		{
 			return;
 		}
-		RTBattleRole rTBattleRole = null;
-		RTBattleRole rTBattleRole2 = null;
+		RTBattleRole attacker = null;
+		RTBattleRole target = null;
 		if (RTGame.hero_role_info.uniqueid == source_uniqueid)
 		{
-			rTBattleRole = RTGame.hero_role_info;
+			attacker = RTGame.hero_role_info;
 		}
 		else if (RTGame.opp_role_info.uniqueid == source_uniqueid)
 		{
-			rTBattleRole = RTGame.opp_role_info;
+			attacker = RTGame.opp_role_info;
 		}
 		if (RTGame.hero_role_info.uniqueid == target_uniqueid)
 		{
-			rTBattleRole2 = RTGame.hero_role_info;
+			target = RTGame.hero_role_info;
 		}
 		else if (RTGame.opp_role_info.uniqueid == target_uniqueid)
 		{
-			rTBattleRole2 = RTGame.opp_role_info;
+			target = RTGame.opp_role_info;
 		}
-		if (rTBattleRole == null || rTBattleRole2 == null)
+		if (attacker == null || target == null)
 		{
 			return;
 		}
-		bool flag = false;
+		bool killed = false;
 		if (RTGame.hero_role_info.uniqueid != source_uniqueid)
 		{
-			if (PlayerController.Instance.isStealthing || rTBattleRole2.IsProtect)
+			if (PlayerController.Instance.isStealthing || target.IsProtect)
 			{
 				return;
 			}
-			flag = rTBattleRole2.OnBombDamage(attack, rTBattleRole);
+			killed = target.OnBombDamage(attack, attacker);
 			if (PlayerController.Instance.characterAttribute.isAlive)
 			{
-				PlayerController.Instance.shieldController.OnShieldValue(true, rTBattleRole2.shield_hp);
-				if (!PlayerController.Instance.characterAttribute.ApplyDamage_RTBattle(rTBattleRole2.hp, rTBattleRole2.max_hp, true))
+				PlayerController.Instance.shieldController.OnShieldValue(true, target.shield_hp);
+				if (!PlayerController.Instance.characterAttribute.ApplyDamage_RTBattle(target.hp, target.max_hp, true))
 				{
 					PlayerController.Instance.Die(false);
 					UIHelper.SendMsgToUI("UIMain", "UpdatePVPKillNumber", null);
@@ -508,14 +508,14 @@ public class RTData
 			{
 				if (current.uniqueid == target_uniqueid)
 				{
-					rTBattleRole2 = RTGame.opp_role_info;
-					if (rTBattleRole2.IsProtect)
+					target = RTGame.opp_role_info;
+					if (target.IsProtect)
 					{
 						return;
 					}
-					flag = rTBattleRole2.OnBombDamage(attack, rTBattleRole);
-					current.OnDummyDamage(rTBattleRole2.hp, rTBattleRole2.max_hp, rTBattleRole2.shield_hp, false, Vector3.zero, Vector3.one, false, false, true);
-					if (rTBattleRole.IsKillMax())
+					killed = target.OnBombDamage(attack, attacker);
+					current.OnDummyDamage(target.hp, target.max_hp, target.shield_hp, false, Vector3.zero, Vector3.one, false, false, true);
+					if (attacker.IsKillMax())
 					{
 						current.enabled = false;
 					}
@@ -523,15 +523,15 @@ public class RTData
 				}
 			}
 		}
-		if (flag)
+		if (killed)
 		{
 			List<int> list = new List<int>();
 			list.Add(source_uniqueid);
-			list.Add(rTBattleRole2.uniqueid);
+			list.Add(target.uniqueid);
 			// Blast kills never count as headshots.
 			list.Add(0);
 			UIManager.TriggerEventListener("EVENT_UI_PVP_KILLINFO", null, list);
-			if (rTBattleRole.IsKillMax())
+			if (attacker.IsKillMax())
 			{
 				RTData.Instance.rtgame.EndBattle(false, true);
 			}
@@ -559,11 +559,11 @@ public class RTData
 		}
 		else if (syncType == RT_SYNC.RT_SYNC_Shield)
 		{
-			bool flag = (bool)param;
-			RTGame.hero_role_info.ChangeShieldStatus(flag);
-			UIHelper.SendMsgToUI("UIMain", "SwitchShieldState", !flag);
+			bool shieldOn = (bool)param;
+			RTGame.hero_role_info.ChangeShieldStatus(shieldOn);
+			UIHelper.SendMsgToUI("UIMain", "SwitchShieldState", !shieldOn);
 			PlayerController.Instance.shieldController.OnShieldValue(false, RTGame.hero_role_info.shield_hp);
-			if (!flag)
+			if (!shieldOn)
 			{
 				PlayerController.Instance.shieldController.StartRecover();
 			}

@@ -165,9 +165,9 @@ public class RTData
 				dummyAction.main_weapon_quality = role.main_weapon_quality_level;
 				dummyAction.second_weapon_id = role.second_weapon_id;
 				dummyAction.second_weapon_quality = role.second_weapon_quality_level;
-				dummyAction.shield_hp = (float)role.shield_hp_max;
-				dummyAction.shield_hp_max = (float)role.shield_hp_max;
-				dummyAction.shield_hp_recover = (float)role.shield_hp_recover;
+				dummyAction.shield_hp = role.shield_hp_max;
+				dummyAction.shield_hp_max = role.shield_hp_max;
+				dummyAction.shield_hp_recover = role.shield_hp_recover;
 				if (dummyAction.shield_hp_recover > 0f)
 				{
 					// Recovery time is a full refill from empty plus one second, e.g. max 200 at

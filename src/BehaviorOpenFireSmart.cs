@@ -255,28 +255,28 @@ public class BehaviorOpenFireSmart : AIBehaviorSmart
 		base.OnEvent(e);
 		if (e.id == AIEventID.TargetDead)
 		{
-			GameObject data = e.GetData<GameObject>();
+			GameObject deadTarget = e.GetData<GameObject>();
 			if (!(aiController != null))
 			{
 				return;
 			}
-			aiController.EnemyList.Remove(data);
+			aiController.EnemyList.Remove(deadTarget);
 			// A dead target skips straight to the end animation, whatever ammo remains.
 			eAttackStage = AttackStage.EndAttack;
 		}
 		else if (e.id == AIEventID.ReceiveDamage)
 		{
 			base.OnEvent(e);
-			GameObject data2 = e.GetData<GameObject>();
-			if (data2 != null)
+			GameObject attacker = e.GetData<GameObject>();
+			if (attacker != null)
 			{
 				// Damage from explosions is ignored here. Damage with no source object raises the
 				// concealed-attack trigger instead.
-				if (data2.GetComponent<Explosion>() != null)
+				if (attacker.GetComponent<Explosion>() != null)
 				{
 					return;
 				}
-				aiController.AddEnemy(data2);
+				aiController.AddEnemy(attacker);
 				if (aiController != null)
 				{
 					aiController.OnTrigger(BehaviorTriggerType.BeAttack);
@@ -297,13 +297,13 @@ public class BehaviorOpenFireSmart : AIBehaviorSmart
 		}
 		else if (e.id == AIEventID.UnitStealth)
 		{
-			GameObject data3 = e.GetData<GameObject>();
-			if (aiController != null && data3 != null && aiController.EnemyList != null && aiController.EnemyList.Count > 0)
+			GameObject stealthedUnit = e.GetData<GameObject>();
+			if (aiController != null && stealthedUnit != null && aiController.EnemyList != null && aiController.EnemyList.Count > 0)
 			{
-				aiController.EnemyList.Remove(data3);
+				aiController.EnemyList.Remove(stealthedUnit);
 				// Losing sight of a target interrupts only while it is the current target and the
 				// unit is firing.
-				if (targetEnemy == data3 && eAttackStage == AttackStage.Fire)
+				if (targetEnemy == stealthedUnit && eAttackStage == AttackStage.Fire)
 				{
 					aiController.OnTrigger(BehaviorTriggerType.AttackTargetDisappear);
 				}
@@ -315,24 +315,24 @@ public class BehaviorOpenFireSmart : AIBehaviorSmart
 	{
 		RaycastHit hitInfo;
 		Vector3 position = firePoint.position;
-		Vector3 vector;
-		PlayerController component = target.GetComponent<PlayerController>();
+		Vector3 aimDirection;
+		PlayerController targetPlayer = target.GetComponent<PlayerController>();
 		// Player targets are aimed at enemyAimTarget, offset randomly by up to 0.4 in any
 		// direction. Other targets get a sideways offset in [-1, 1] plus an upward 1.2 in PvE or
 		// 0.3 in PvP.
-		vector = ((!(component != null)) ? ((!GameMode.IsPVP) ? (target.transform.position - firePoint.position + new Vector3(Random.insideUnitCircle.x, 1.2f)).normalized : (target.transform.position - firePoint.position + new Vector3(Random.insideUnitCircle.x, 0.3f)).normalized) : (component.enemyAimTarget.position - firePoint.position + Random.insideUnitSphere * 0.4f).normalized);
+		aimDirection = ((!(targetPlayer != null)) ? ((!GameMode.IsPVP) ? (target.transform.position - firePoint.position + new Vector3(Random.insideUnitCircle.x, 1.2f)).normalized : (target.transform.position - firePoint.position + new Vector3(Random.insideUnitCircle.x, 0.3f)).normalized) : (targetPlayer.enemyAimTarget.position - firePoint.position + Random.insideUnitSphere * 0.4f).normalized);
 		AttackInfo attackInfo = null;
 		float distance = 0f;
 		Vector3 hitPoint = Vector3.zero;
-		GameObject gameObject = null;
-		if (Physics.Raycast(position, vector, out hitInfo, fFireRange, hitLayer))
+		GameObject hitEnemy = null;
+		if (Physics.Raycast(position, aimDirection, out hitInfo, fFireRange, hitLayer))
 		{
 			// In PvP with a dead opponent, the ray result is discarded and the shot travels the
 			// full range.
 			if (!GameMode.IsPVP || RTGame.opp_role_info.IsAlive())
 			{
-				gameObject = GameManager.Instance.GetEnemyByCollider(hitInfo.collider);
-				attackInfo = AttackInfo.BuildAttackInfo_MonsterAttack(aiCharacterAttribute, hitInfo, gameObject, false);
+				hitEnemy = GameManager.Instance.GetEnemyByCollider(hitInfo.collider);
+				attackInfo = AttackInfo.BuildAttackInfo_MonsterAttack(aiCharacterAttribute, hitInfo, hitEnemy, false);
 				distance = hitInfo.distance;
 				hitPoint = hitInfo.point;
 			}
@@ -348,24 +348,24 @@ public class BehaviorOpenFireSmart : AIBehaviorSmart
 		if (GameMode.IsPVP)
 		{
 			// PvP damage goes through RTData, not through a local projectile or message.
-			RTData.Instance.DoDamageShootAI(RTData.Instance.playerUniqueId, gameObject, HitPart.Body, firePoint.position, hitPoint, aiCharacterAttribute.attack);
+			RTData.Instance.DoDamageShootAI(RTData.Instance.playerUniqueId, hitEnemy, HitPart.Body, firePoint.position, hitPoint, aiCharacterAttribute.attack);
 		}
 		else if (aiCharacterAttribute.projectilePrefab != null)
 		{
-			GameObject gameObject2 = Object.Instantiate(aiCharacterAttribute.projectilePrefab, aiCharacterAttribute.firePoints[0].position, Quaternion.LookRotation(vector)) as GameObject;
-			if (gameObject2 != null)
+			GameObject bulletObject = Object.Instantiate(aiCharacterAttribute.projectilePrefab, aiCharacterAttribute.firePoints[0].position, Quaternion.LookRotation(aimDirection)) as GameObject;
+			if (bulletObject != null)
 			{
-				SimpleBullet component2 = gameObject2.GetComponent<SimpleBullet>();
-				if (component2 != null)
+				SimpleBullet bullet = bulletObject.GetComponent<SimpleBullet>();
+				if (bullet != null)
 				{
 					// The bullet is given the precomputed hit. On a miss, hitInfo stays default,
 					// so point and normal are zero.
-					component2.distance = distance;
-					component2.attackInfo = attackInfo;
-					component2.hitObject = gameObject;
-					component2.hitPoint = hitInfo.point;
-					component2.hitNormal = hitInfo.normal;
-					component2.bomb_from = -1;
+					bullet.distance = distance;
+					bullet.attackInfo = attackInfo;
+					bullet.hitObject = hitEnemy;
+					bullet.hitPoint = hitInfo.point;
+					bullet.hitNormal = hitInfo.normal;
+					bullet.bomb_from = -1;
 				}
 			}
 		}
@@ -376,14 +376,14 @@ public class BehaviorOpenFireSmart : AIBehaviorSmart
 			attackInfo.hitTarget.SendMessage("OnDamage", attackInfo, SendMessageOptions.DontRequireReceiver);
 			attackInfo.hitTarget.SendMessage("OnHit", attackInfo, SendMessageOptions.DontRequireReceiver);
 		}
-		GameObject gameObject3 = Object.Instantiate(muzzleEffectPrefab) as GameObject;
-		if (firePoint != null && gameObject3 != null)
+		GameObject muzzleEffect = Object.Instantiate(muzzleEffectPrefab) as GameObject;
+		if (firePoint != null && muzzleEffect != null)
 		{
 			// The muzzle effect is attached to the fire point so it follows the barrel.
-			gameObject3.transform.parent = firePoint;
-			gameObject3.transform.localPosition = Vector3.zero;
-			gameObject3.transform.localScale = Vector3.one;
-			gameObject3.transform.rotation = Quaternion.LookRotation(firePoint.forward);
+			muzzleEffect.transform.parent = firePoint;
+			muzzleEffect.transform.localPosition = Vector3.zero;
+			muzzleEffect.transform.localScale = Vector3.one;
+			muzzleEffect.transform.rotation = Quaternion.LookRotation(firePoint.forward);
 		}
 		if (attackAudioClip != null)
 		{

@@ -315,12 +315,11 @@ public class BehaviorOpenFireSmart : AIBehaviorSmart
 	{
 		RaycastHit hitInfo;
 		Vector3 position = firePoint.position;
-		Vector3 aimDirection;
 		PlayerController targetPlayer = target.GetComponent<PlayerController>();
 		// Player targets are aimed at enemyAimTarget, offset randomly by up to 0.4 in any
 		// direction. Other targets get a sideways offset in [-1, 1] plus an upward 1.2 in PvE or
 		// 0.3 in PvP.
-		aimDirection = ((!(targetPlayer != null)) ? ((!GameMode.IsPVP) ? (target.transform.position - firePoint.position + new Vector3(Random.insideUnitCircle.x, 1.2f)).normalized : (target.transform.position - firePoint.position + new Vector3(Random.insideUnitCircle.x, 0.3f)).normalized) : (targetPlayer.enemyAimTarget.position - firePoint.position + Random.insideUnitSphere * 0.4f).normalized);
+		Vector3 aimDirection = ((!(targetPlayer != null)) ? ((!GameMode.IsPVP) ? (target.transform.position - firePoint.position + new Vector3(Random.insideUnitCircle.x, 1.2f)).normalized : (target.transform.position - firePoint.position + new Vector3(Random.insideUnitCircle.x, 0.3f)).normalized) : (targetPlayer.enemyAimTarget.position - firePoint.position + Random.insideUnitSphere * 0.4f).normalized);
 		AttackInfo attackInfo = null;
 		float distance = 0f;
 		Vector3 hitPoint = Vector3.zero;

@@ -83,7 +83,7 @@ public class EntityAttrData
     /// A PVP fighter's attributes (E_ATTR ids; 1 attack, 2 hp, 8 defence) are the hero's at the top
     /// level, so both sides start even.
     /// </summary>
-    public static void GetRTBattleMaxAttrs(RTBattleRole role)
+    public static void FillRTBattleMaxAttrs(RTBattleRole role)
     {
         int level = G_CONST.MAX_HERO_PVE_LEVEL;
         foreach (int id in E_ATTR.enum_id_list)

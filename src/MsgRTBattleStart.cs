@@ -31,7 +31,7 @@ public class MsgRTBattleStart : MsgBase
         roleRedTeam.pveLevel = PlayerInfo.level;
         roleRedTeam.pvpLevel = PlayerInfo.GetRTBattleData().level;
         roleRedTeam.fighting = PlayerInfo.GetPlayerFightingForce(false);
-        EntityAttrData.GetRTBattleMaxAttrs(roleRedTeam);
+        EntityAttrData.FillRTBattleMaxAttrs(roleRedTeam);
         roleRedTeam.ResetAttrs();
         // The player's weapons are copied field by field so battle data is separate from
         // PlayerInfo's.
@@ -61,7 +61,7 @@ public class MsgRTBattleStart : MsgBase
         {
             roleBlueTeam.pvpLevel = 1;
         }
-        EntityAttrData.GetRTBattleMaxAttrs(roleBlueTeam);
+        EntityAttrData.FillRTBattleMaxAttrs(roleBlueTeam);
         roleBlueTeam.ResetAttrs();
         //给予和战斗方随机等级和人名的玩家手枪跟狙击以主角相当的强化等级的
         WeaponData mainGun = new WeaponData(mainWeaponData.Oid, RTConfig.RandomWeapon());

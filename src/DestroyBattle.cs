@@ -115,13 +115,13 @@ public class DestroyBattle : MonoBehaviour
                         templist2.Sort();
                         int index;
                         DestroyBattleWave tempDestroyBattleWave2 = new DestroyBattleWave();
-                        int aaa = UnityEngine.Random.Range(1, 101);
-                        foreach (int a in templist2)
+                        int roll = UnityEngine.Random.Range(1, 101);
+                        foreach (int threshold in templist2)
                         {
                             
-                            if (aaa <= a)
+                            if (roll <= threshold)
                             {
-                                index = templist.FindIndex(w => w.m_Probability == a);
+                                index = templist.FindIndex(w => w.m_Probability == threshold);
                                 tempDestroyBattleWave2.m_RefreshWaveTime = templist[index].m_RefreshWaveTime;
                                 tempDestroyBattleWave2.m_WaveInterval = templist[index].m_WaveInterval;
                                 tempDestroyBattleWave2.m_MonsterConfig = templist[index].m_MonsterConfig;

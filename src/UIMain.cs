@@ -1880,22 +1880,6 @@ public class UIMain : UIBase
     }
 
     /// <summary>
-    /// Frees the slot whose sprite owns the tweener that just finished. UITweener.current is the
-    /// tweener whose finish callback is running.
-    /// </summary>
-    private void OnAttackedSpriteFadeOutFinished()
-    {
-        UITweener tweener = UITweener.current;
-        if(tweener)
-        {
-            AttackedDirSpriteInfo info = FindAttackedSpriteInfo(tweener.gameObject);
-            if(info != null && info.bIsUsed)
-            {
-                info.bIsUsed = false;
-            }
-        }
-    }
-    /// <summary>
     /// Returns the first free slot. When every slot is busy it returns 0, so the first sprite is
     /// reused and the hit is never dropped.
     /// </summary>
@@ -1910,22 +1894,6 @@ public class UIMain : UIBase
             }
         }
         return 0;
-    }
-    private AttackedDirSpriteInfo FindAttackedSpriteInfo(GameObject attackedSprite)
-    {
-        if(null == attackedSprite)
-        {
-            return null;
-        }
-        for(int i = 0, length = m_AttackDirSpriteInfoList.Count; i < length; ++i)
-        {
-            AttackedDirSpriteInfo aInfo = m_AttackDirSpriteInfoList[i];
-            if(aInfo != null && aInfo.attackedSprite == attackedSprite)
-            {
-                return aInfo;
-            }
-        }
-        return null;
     }
 
     /// <summary>

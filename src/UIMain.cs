@@ -2259,9 +2259,9 @@ public class UIMain : UIBase
         UITeach_Talk.CALLBACK_OUTER callback = delegate()
         {
             m_UITeach_Click.ShowClick(m_PauseBtn.transform, E_Teach_Click.PauseGame);
-            GameObject gogooo = new GameObject();
+            GameObject emptyChild = new GameObject();
             UISprite target = m_PauseBtn.GetComponentInChildren<UISprite>();
-            gogooo.transform.parent = target.gameObject.transform;
+            emptyChild.transform.parent = target.gameObject.transform;
             GameManager.ResumeGame();
             return true;
         };

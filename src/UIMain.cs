@@ -2261,7 +2261,7 @@ public class UIMain : UIBase
             m_UITeach_Click.ShowClick(m_PauseBtn.transform, E_Teach_Click.PauseGame);
             GameObject emptyChild = new GameObject();
             UISprite target = m_PauseBtn.GetComponentInChildren<UISprite>();
-            emptyChild.transform.parent = target.gameObject.transform;
+            emptyChild.transform.parent = target.transform;
             GameManager.ResumeGame();
             return true;
         };

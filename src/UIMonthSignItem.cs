@@ -49,10 +49,10 @@ public class UIMonthSignItem : UIBase
 				m_sign_tag.GetComponent<TweenScale> ().onFinished.Clear ();
 				int a;
 				bool b;
-				int c;
+				int missingCount;
 				// Only the third output, the missing-day count, is used.
-				PlayerInfo.GetMonthSignInfo (out a, out a, out c, out a, out b);
-				if (c==0){//领取本月最后一个奖励，自动关闭签到界面，防止遮挡提示框
+				PlayerInfo.GetMonthSignInfo (out a, out a, out missingCount, out a, out b);
+				if (missingCount==0){//领取本月最后一个奖励，自动关闭签到界面，防止遮挡提示框
 					GameObject uimonthsign = UIManager.GetUIObject("UIMonthly_Attendance");
 						if (uimonthsign!=null){
 								uimonthsign.GetComponent<UIMonthSign>().closeUI();

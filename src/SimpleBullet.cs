@@ -46,10 +46,10 @@ public class SimpleBullet : MonoBehaviour
 	/// </summary>
 	private void FixedUpdate()
 	{
-		float num = speed * Time.deltaTime;
+		float stepDistance = speed * Time.deltaTime;
 		// The final step snaps to exactly distance. Destruction waits one more step so the arrival
 		// position and effects show.
-		if (movedDistance + num >= distance)
+		if (movedDistance + stepDistance >= distance)
 		{
 			if (nextFrameDestory)
 			{
@@ -67,11 +67,11 @@ public class SimpleBullet : MonoBehaviour
 				}
 				if (hitEffectPrefab != null && hitObject != null)
 				{
-					GameObject gameObject = UnityEngine.Object.Instantiate(hitEffectPrefab, hitPoint, Quaternion.FromToRotation(Vector3.forward, hitNormal)) as GameObject;
-					BulletHitEffect component = gameObject.GetComponent<BulletHitEffect>();
-					if (component != null)
+					GameObject hitEffect = UnityEngine.Object.Instantiate(hitEffectPrefab, hitPoint, Quaternion.FromToRotation(Vector3.forward, hitNormal)) as GameObject;
+					BulletHitEffect bulletHitEffect = hitEffect.GetComponent<BulletHitEffect>();
+					if (bulletHitEffect != null)
 					{
-						component.tagHitTarget = hitObject.tag;
+						bulletHitEffect.tagHitTarget = hitObject.tag;
 					}
 				}
 				nextFrameDestory = true;
@@ -79,8 +79,8 @@ public class SimpleBullet : MonoBehaviour
 		}
 		else
 		{
-			base.transform.position += base.transform.forward * num;
-			movedDistance += num;
+			base.transform.position += base.transform.forward * stepDistance;
+			movedDistance += stepDistance;
 		}
 	}
 
@@ -88,15 +88,15 @@ public class SimpleBullet : MonoBehaviour
 	{
 		if (!exploded && explosion != null)
 		{
-			Explosion explosion = (Explosion)UnityEngine.Object.Instantiate(this.explosion, base.transform.position, Quaternion.identity);
+			Explosion explosionInstance = (Explosion)UnityEngine.Object.Instantiate(this.explosion, base.transform.position, Quaternion.identity);
 			// Explosion fields are set only for a positive attack. Otherwise the prefab values
 			// stay.
-			if (explosion != null && attack > 0)
+			if (explosionInstance != null && attack > 0)
 			{
-				explosion.bomb_source = -3;
-				explosion.attack = attack;
-				explosion.damageRange = range;
-				explosion.bomb_from = bomb_from;
+				explosionInstance.bomb_source = -3;
+				explosionInstance.attack = attack;
+				explosionInstance.damageRange = range;
+				explosionInstance.bomb_from = bomb_from;
 			}
 			exploded = true;
 		}

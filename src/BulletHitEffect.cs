@@ -24,36 +24,36 @@ public class BulletHitEffect : MonoBehaviour
 	/// </summary>
 	private void Start()
 	{
-		GameObject gameObject = null;
+		GameObject effect = null;
 		if (this.tagHitTarget == "Sandbag")
 		{
-			gameObject = (UnityEngine.Object.Instantiate(this.prefabSandbag) as GameObject);
+			effect = (UnityEngine.Object.Instantiate(this.prefabSandbag) as GameObject);
 		}
 		else if (this.tagHitTarget == "Cement")
 		{
-			gameObject = (UnityEngine.Object.Instantiate(this.prefabCement) as GameObject);
+			effect = (UnityEngine.Object.Instantiate(this.prefabCement) as GameObject);
 		}
 		else if (this.tagHitTarget == "Metal")
 		{
-			gameObject = (UnityEngine.Object.Instantiate(this.prefabMetal) as GameObject);
+			effect = (UnityEngine.Object.Instantiate(this.prefabMetal) as GameObject);
 		}
 		else if (this.tagHitTarget == "Wood")
 		{
-			gameObject = (UnityEngine.Object.Instantiate(this.prefabWood) as GameObject);
+			effect = (UnityEngine.Object.Instantiate(this.prefabWood) as GameObject);
 		}
 		else if (this.tagHitTarget == "RedBrick")
 		{
-			gameObject = (UnityEngine.Object.Instantiate(this.prefabRedBrick) as GameObject);
+			effect = (UnityEngine.Object.Instantiate(this.prefabRedBrick) as GameObject);
 		}
-		if (gameObject != null)
+		if (effect != null)
 		{
-			Transform transform = gameObject.transform;
+			Transform effectTransform = effect.transform;
 			// Parented with an identity local transform, so the effect sits at the hit point and
 			// is destroyed together with this object after DestroyEffectsDelay.
-			transform.parent = base.gameObject.transform;
-			transform.localPosition = Vector3.zero;
-			transform.localRotation = Quaternion.identity;
-			transform.localScale = Vector3.one;
+			effectTransform.parent = base.gameObject.transform;
+			effectTransform.localPosition = Vector3.zero;
+			effectTransform.localRotation = Quaternion.identity;
+			effectTransform.localScale = Vector3.one;
 		}
 		UnityEngine.Object.Destroy(base.gameObject, BulletHitEffect.DestroyEffectsDelay);
 	}

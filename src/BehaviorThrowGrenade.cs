@@ -189,10 +189,10 @@ public class BehaviorThrowGrenade : AIBehavior
 		if(e.id == AIEventID.UnitStealth)
 		{
 			// A stealthed unit is removed from the enemy list.
-			GameObject gameObject = e.GetData<GameObject>();	
-			if(gameObject != null && aiController.EnemyList != null && aiController.EnemyList.Count > 0)
+			GameObject stealthedUnit = e.GetData<GameObject>();	
+			if(stealthedUnit != null && aiController.EnemyList != null && aiController.EnemyList.Count > 0)
 			{
-				aiController.EnemyList.Remove(gameObject);
+				aiController.EnemyList.Remove(stealthedUnit);
 			}
 		}
 	}

@@ -118,7 +118,7 @@ public class MissionSystem : MonoBehaviour
 		{
 			if (PlayerInfo_Tutorial.IsTutorialTypeActiving(TutorialType.Tutorial_Newbie))
 			{
-				li = Level.GetLevelInfo(1701);
+				li = Level.GetLevelInfo(G_CONST.TRAIN_LEVEL_ID);
 				is_control_game_over = false;
 			}
 			else
@@ -128,11 +128,11 @@ public class MissionSystem : MonoBehaviour
 		}
 		else if (GameMode.CurGameMode == eGameMode.DestroyBattle )
 		{
-			li = Level.GetLevelInfo(1801);
+			li = Level.GetLevelInfo(G_CONST.DESTROY_BATTLE_LEVEL_ID);
 		}
 		else if (GameMode.CurGameMode == eGameMode.CrazyBattle)
 		{
-			li = Level.GetLevelInfo(1510);
+			li = Level.GetLevelInfo(G_CONST.CRAZY_BATTLE_LEVEL_ID);
 		}
 
 		if (li != null)

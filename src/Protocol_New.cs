@@ -11,25 +11,25 @@ public  abstract class Protocol_New
     {
 		foreach (var pair in addItems)
 		{
-			if (pair.Key == 1)
+			if (pair.Key == Item.ItemTemplateID_Gold)
 			{
 				PlayerInfo.AddGolds(pair.Value);
 				continue;
 			}
 			
-			if (pair.Key == 2)
+			if (pair.Key == Item.ItemTemplateID_Diamond)
 			{
 				PlayerInfo.AddDiamonds(pair.Value);
 				continue;
 			}
 
-			if (pair.Key == 3)
+			if (pair.Key == Item.ItemTemplateID_SecretToken)
 			{
 				PlayerInfo.AddNewCurrency(pair.Value);
 				continue;
 			}
 
-			if (pair.Key == 45)
+			if (pair.Key == Item.ItemTemplateID_CreditScore)
 			{
 				UITaskSystem.vibrant += pair.Value;
 				continue;
@@ -54,19 +54,19 @@ public  abstract class Protocol_New
     {
 		foreach (var pair in addItems)
 		{
-			if (pair.Key == 1)
+			if (pair.Key == Item.ItemTemplateID_Gold)
 			{
 				PlayerInfo.ReduceGolds(pair.Value);
 				continue;
 			}
 			
-			if (pair.Key == 2)
+			if (pair.Key == Item.ItemTemplateID_Diamond)
 			{
 				PlayerInfo.ReduceDiamonds(pair.Value);
 				continue;
 			}
 
-			if (pair.Key == 3)
+			if (pair.Key == Item.ItemTemplateID_SecretToken)
 			{
 				PlayerInfo.ReduceNewCurrency(pair.Value);
 				continue;
@@ -91,25 +91,25 @@ public  abstract class Protocol_New
     {
         foreach (var pair in AddItemListList)
         {
-			if (pair.id == 1)
+			if (pair.id == Item.ItemTemplateID_Gold)
 			{
 				PlayerInfo.AddGolds(pair.number);
 				continue;
 			}
 			
-			if (pair.id == 2)
+			if (pair.id == Item.ItemTemplateID_Diamond)
 			{
 				PlayerInfo.AddDiamonds(pair.number);
 				continue;
 			}
 
-			if (pair.id == 3)
+			if (pair.id == Item.ItemTemplateID_SecretToken)
             {
                 PlayerInfo.AddNewCurrency(pair.number);
 				continue;
 			}
 
-			if (pair.id == 45)
+			if (pair.id == Item.ItemTemplateID_CreditScore)
 			{
 				UITaskSystem.vibrant += pair.number;
 				continue;

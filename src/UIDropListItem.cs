@@ -14,7 +14,7 @@ public class UIDropListItem : MonoBehaviour {
         itemName.text = item.name;
         // Item id 2 first takes the last quality colour, but qualityColor overrides it whenever it
         // is not null.
-        if (item.id == 2) {
+        if (item.id == Item.ItemTemplateID_Diamond) {
             itemName.color = Item.ItemQualityColors.Values.Last();
         }
         itemName.color = item.qualityColor ?? itemName.color;

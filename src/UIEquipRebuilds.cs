@@ -584,7 +584,7 @@ public class UIEquipRebuilds : UIBase, NEventSystem.ffIEventListener
 				ShowTutorialClick(tabButton[1].transform, false);
 			}
             ItemTemplate consumeTemplate;
-            Item.GetItemTemplate(3, out consumeTemplate);
+            Item.GetItemTemplate(Item.ItemTemplateID_SecretToken, out consumeTemplate);
             UIHelper.SetSprite(this.starUpCondition.cond1_sprite, consumeTemplate.icon);
             if (PlayerInfo.NewCurrency < lvyehejin)
             {
@@ -596,7 +596,7 @@ public class UIEquipRebuilds : UIBase, NEventSystem.ffIEventListener
             }
             UIHelper.SetLabelText(this.starUpCondition.cond1_label, lvyehejin.ToString());
 
-            Item.GetItemTemplate(1, out consumeTemplate);
+            Item.GetItemTemplate(Item.ItemTemplateID_Gold, out consumeTemplate);
             UIHelper.SetSprite(this.starUpCondition.cond2_sprite, consumeTemplate.icon);
             SetWidgetColorOrDefault(this.starUpCondition.cond2_label, !PlayerInfo.check_money(0, gold, false), Color.red);
             UIHelper.SetLabelText(this.starUpCondition.cond2_label, gold.ToString());

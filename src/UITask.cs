@@ -711,7 +711,7 @@ public class UITaskSystem
 			for (int j = 0; j < mDailyTask[i].rewards.Count; j++)
 			{
 				int itemid = mDailyTask[i].rewards[j].id;
-				if (itemid == 45)
+				if (itemid == Item.ItemTemplateID_CreditScore)
 				{
 					return true;
 				}

@@ -149,7 +149,7 @@ namespace LS
             {
                 _diamonds -= money_sub;
                 if(msg != null)
-                    msg.SubTemplateItem(2, money_sub);
+                    msg.SubTemplateItem(Item.ItemTemplateID_Diamond, money_sub);
 
                 GameStatistics.Instance.IncCounter("SPEND_DIAMOND", money_sub);
 
@@ -167,7 +167,7 @@ namespace LS
             {
                 _golds -= money_sub;
                 if (msg != null)
-                    msg.SubTemplateItem(1, money_sub);
+                    msg.SubTemplateItem(Item.ItemTemplateID_Gold, money_sub);
 
                 WebServer.Inst.Upload(
                     ZaldeZo.EReqType.player_money,
@@ -183,7 +183,7 @@ namespace LS
             {
                 _hejin -= money_sub;
                 if (msg != null)
-                    msg.SubTemplateItem(3, money_sub);
+                    msg.SubTemplateItem(Item.ItemTemplateID_SecretToken, money_sub);
 
                 WebServer.Inst.Upload(
                   ZaldeZo.EReqType.player_money,
@@ -208,7 +208,7 @@ namespace LS
             {
                 _diamonds += money_add;
                 if (msg != null)
-                    msg.AddTemplateItem(2, money_add);
+                    msg.AddTemplateItem(Item.ItemTemplateID_Diamond, money_add);
 
                 WebServer.Inst.Upload(
                        ZaldeZo.EReqType.player_money,
@@ -224,7 +224,7 @@ namespace LS
             {
                 _golds += money_add;
                 if (msg != null)
-                    msg.AddTemplateItem(1, money_add);
+                    msg.AddTemplateItem(Item.ItemTemplateID_Gold, money_add);
 
                 WebServer.Inst.Upload(
                        ZaldeZo.EReqType.player_money,
@@ -239,7 +239,7 @@ namespace LS
             {
                 _hejin += money_add;
                 if (msg != null)
-                    msg.AddTemplateItem(3, money_add);
+                    msg.AddTemplateItem(Item.ItemTemplateID_SecretToken, money_add);
 
                 WebServer.Inst.Upload(
                         ZaldeZo.EReqType.player_money,
@@ -253,7 +253,7 @@ namespace LS
             else if (money_type == 3)//活力
             {
                 if (msg != null)
-                    msg.AddTemplateItem(45, money_add);
+                    msg.AddTemplateItem(Item.ItemTemplateID_CreditScore, money_add);
 
                 WebServer.Inst.Upload(
                         ZaldeZo.EReqType.player_money,

@@ -59,7 +59,7 @@ namespace LS
 		{
 			// Total number of item 45 granted as rewards by finished daily tasks. For example, two
 			// finished daily tasks that reward 10 and 15 of item 45 give 25.
-			get { return FinishedTasks.Select(tid=>new TaskData(tid)).Where(t=>t.info.type == TASKTYPE_DALIY).SelectMany(t=>t.rewards).Where(item=>item.id == 45).Sum(item=>item.number); }
+			get { return FinishedTasks.Select(tid=>new TaskData(tid)).Where(t=>t.info.type == TASKTYPE_DALIY).SelectMany(t=>t.rewards).Where(item=>item.id == Item.ItemTemplateID_CreditScore).Sum(item=>item.number); }
 		}
 		
 		static readonly Dictionary<string, TaskDef> taskDefs = new Dictionary<string, TaskDef>();
@@ -160,7 +160,7 @@ namespace LS
 				if(ModuleTime < PlayerInfo.getServer_day_zero_Timestamp()){
 					activeTasks.RemoveWhere(tid => AllTaskInfos[tid].type == TASKTYPE_DALIY);
 					FinishedTasks.RemoveWhere(tid => AllTaskInfos[tid].type == TASKTYPE_DALIY);
-					ItemData.SubDirect(45, ItemData.GetItemCount(45), G_CONST.LogReason.invalid);
+					ItemData.SubDirect(Item.ItemTemplateID_CreditScore, ItemData.GetItemCount(Item.ItemTemplateID_CreditScore), G_CONST.LogReason.invalid);
 					VibrantTaked.Clear();
 					changed = true;
 				}

@@ -116,7 +116,7 @@ public class Discount : MonoBehaviour {
 				var commodity = allTemplates[key];
 				ItemTemplate itemTemplate;
 				if (!Item.GetItemTemplate(commodity.itemID, out itemTemplate)
-					|| itemTemplate.type != 9)
+					|| itemTemplate.type != Item.ItemType_Gift)
 				{
 					continue;
 				}

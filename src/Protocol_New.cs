@@ -38,7 +38,7 @@ public  abstract class Protocol_New
 			ItemTemplate itemTemplate = null;
 			if ( Item.GetItemTemplate( pair.Key, out itemTemplate ) )
 			{
-                if(itemTemplate.type == 3)
+                if(itemTemplate.type == Item.ItemType_Skill)
                 {
                     PlayerInfo_Skill.AddSkillUseTimes(itemTemplate.linkID, pair.Value);
                 }
@@ -75,7 +75,7 @@ public  abstract class Protocol_New
 			ItemTemplate itemTemplate = null;
 			if ( Item.GetItemTemplate( pair.Key, out itemTemplate ) )
 			{
-                if (itemTemplate.type == 3)
+                if (itemTemplate.type == Item.ItemType_Skill)
                 {
                     PlayerInfo_Skill.SubSkillUseTimes(itemTemplate.linkID, pair.Value);
                 }
@@ -118,7 +118,7 @@ public  abstract class Protocol_New
 			ItemTemplate itemTemplate = null;
 			if ( Item.GetItemTemplate( pair.id, out itemTemplate ) )
 			{
-                if (itemTemplate.type == 3)
+                if (itemTemplate.type == Item.ItemType_Skill)
                 {
                     PlayerInfo_Skill.AddSkillUseTimes(itemTemplate.linkID, pair.number);
                 }

@@ -13,7 +13,7 @@ public class Protocol_Synthetic : Protocol_New
 
 		// 检查物品是碎片还是武器
 		ItemTemplate itemTemplate = Item.GetItemTemplate( itemID );
-        if (itemTemplate.type == 1)
+        if (itemTemplate.type == Item.ItemType_Weapon)
         {
 			var comp = UIManager.ShowUI("UINewWeapon").GetComponent<UINewWeapon>();
             comp.Show(itemID,true);

@@ -112,11 +112,11 @@ public class PlayerController : Entity
 			PlayerInfo.EquipedSecondaryWeapon
 		};
 
-		if (PlayerInfo.FakedMainWeapon != -1)
+		if (PlayerInfo.FakedMainWeapon != G_CONST.INVALID_WEAPON_INSTANCE_ID)
 			equip_weapons[0] = PlayerInfo.FakedMainWeapon;
 
 		for (int i = 0; i < equip_weapons.Length; i++) {
-			if (equip_weapons[ i ] == -1)
+			if (equip_weapons[ i ] == G_CONST.INVALID_WEAPON_INSTANCE_ID)
 				continue;
 
 			WeaponBattle wpn = WeaponAssembly.LoadWeaponBattle(equip_weapons[i]);
@@ -220,10 +220,10 @@ public class PlayerController : Entity
 			weapon_index = 0;
 		}
 
-		WeaponBattle wpn = WeaponAssembly.LoadWeaponBattle(-2);
+		WeaponBattle wpn = WeaponAssembly.LoadWeaponBattle(G_CONST.FAKED_WEAPON_INSTANCE_ID);
 		WeaponData weapon_data = null;
 
-		if (wpn != null && PlayerInfo.GetWeaponData(-2, out weapon_data)) {
+		if (wpn != null && PlayerInfo.GetWeaponData(G_CONST.FAKED_WEAPON_INSTANCE_ID, out weapon_data)) {
 			AddWeapon(wpn, weapon_index);
 		}
 		

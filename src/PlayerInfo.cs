@@ -279,7 +279,7 @@ public class PlayerInfo : MonoBehaviour, NEventSystem.ffIEventDispatcher
 	public static int FakedMainWeapon {
 		get {
 			// -2 is the sentinel that GetWeaponData maps to the fake weapon; -1 means none.
-			return LSWeaponModule.Inst.FakeWeapon != null ? -2 : -1;
+			return LSWeaponModule.Inst.FakeWeapon != null ? G_CONST.FAKED_WEAPON_INSTANCE_ID : G_CONST.INVALID_WEAPON_INSTANCE_ID;
 		}
 	}
 
@@ -377,7 +377,7 @@ public class PlayerInfo : MonoBehaviour, NEventSystem.ffIEventDispatcher
 	public static bool GetWeaponData(int oid, out WeaponData weaponData) {
 		if(data != null) {
 			// -2 selects the fake weapon instead of an armory entry.
-			if(oid == -2) {
+			if(oid == G_CONST.FAKED_WEAPON_INSTANCE_ID) {
 				weaponData = LSWeaponModule.Inst.FakeWeapon;
 				return weaponData != null;
 			}

@@ -484,7 +484,7 @@ public class UIShowWeaponAndArmor : UIBase
         }
 
         // -1 means no secondary weapon is equipped, so its dot stays off.
-        if (PlayerInfo.EquipedSecondaryWeapon != -1)
+        if (PlayerInfo.EquipedSecondaryWeapon != G_CONST.INVALID_WEAPON_INSTANCE_ID)
         {
             if (UIEquipRebuilds.GetWeaponCanInteractive(PlayerInfo.EquipedSecondaryWeapon))
             {

@@ -55,7 +55,7 @@ public class UIBattleAlive : UIBase, NEventSystem.ffIEventListener
     void doBuyOver()
     {
         // Diamonds are deducted both in the account data and in the cached PlayerInfo.diamonds.
-        LS.LSAccountModule.Inst.GetAccountData().SubMoney(1, this.diamond_cost, null, G_CONST.LogReason.battleAlive);
+        LS.LSAccountModule.Inst.GetAccountData().SubMoney(G_CONST.MoneyType_Diamonds, this.diamond_cost, null, G_CONST.LogReason.battleAlive);
         PlayerInfo.diamonds -= this.diamond_cost;
 
         LS.LocalServer.Inst.TriggerDataChange();

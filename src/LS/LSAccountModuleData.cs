@@ -145,7 +145,7 @@ namespace LS
         {
             //money_type:0 金币 1 钻石 2 鹤金 3 活力
 
-            if (money_type == 1)
+            if (money_type == G_CONST.MoneyType_Diamonds)
             {
                 _diamonds -= money_sub;
                 if(msg != null)
@@ -163,7 +163,7 @@ namespace LS
                  });
 
             }
-            else if (money_type == 0)
+            else if (money_type == G_CONST.MoneyType_Golds)
             {
                 _golds -= money_sub;
                 if (msg != null)
@@ -179,7 +179,7 @@ namespace LS
                  });
 
             }
-            else if (money_type == 2)
+            else if (money_type == G_CONST.MoneyType_HeJin)
             {
                 _hejin -= money_sub;
                 if (msg != null)
@@ -194,7 +194,7 @@ namespace LS
                         { "reason", reason.ToString()}
                  });
             }
-            else if (money_type == 3)
+            else if (money_type == G_CONST.MoneyType_Vibrant)
             {
                 //活力修改暂时无日志要求
             }
@@ -204,7 +204,7 @@ namespace LS
         {
             //money_type:0 金币 1 钻石 2 鹤金 3 活力
 
-            if (money_type == 1)
+            if (money_type == G_CONST.MoneyType_Diamonds)
             {
                 _diamonds += money_add;
                 if (msg != null)
@@ -220,7 +220,7 @@ namespace LS
                  });
 
             }
-            else if (money_type == 0)
+            else if (money_type == G_CONST.MoneyType_Golds)
             {
                 _golds += money_add;
                 if (msg != null)
@@ -235,7 +235,7 @@ namespace LS
                         { "reason", reason.ToString()}
                  });
             }
-            else if (money_type == 2)
+            else if (money_type == G_CONST.MoneyType_HeJin)
             {
                 _hejin += money_add;
                 if (msg != null)
@@ -250,7 +250,7 @@ namespace LS
                         { "reason", reason.ToString()}
                  });
             }
-            else if (money_type == 3)//活力
+            else if (money_type == G_CONST.MoneyType_Vibrant)//活力
             {
                 if (msg != null)
                     msg.AddTemplateItem(Item.ItemTemplateID_CreditScore, money_add);
@@ -270,17 +270,17 @@ namespace LS
         {
             //money_type:0 金币 1 钻石 2 鹤金 3 活力
 
-            if (money_type == 1)
+            if (money_type == G_CONST.MoneyType_Diamonds)
                 return _diamonds >= money_count;
-            else if (money_type == 0)
+            else if (money_type == G_CONST.MoneyType_Golds)
             {
                 return _golds >= money_count;
             }
-            else if (money_type == 2)
+            else if (money_type == G_CONST.MoneyType_HeJin)
             {
                 return _hejin >= money_count;
             }
-            else if (money_type == 3)
+            else if (money_type == G_CONST.MoneyType_Vibrant)
             {
                 return LSTaskModule.Instance.vibrant >= money_count;
             }
@@ -379,7 +379,7 @@ namespace LS
         {
             if (golds > 0)
             {
-                AddMoney(0, golds, null, reason);
+                AddMoney(G_CONST.MoneyType_Golds, golds, null, reason);
             }
 
             int origin_level = pveLevel;

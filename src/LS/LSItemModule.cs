@@ -41,7 +41,7 @@ namespace LS
             // Diamond cost scales with quantity, e.g. a quick_buy_cost of 20 for 3 items costs 60.
             int totalCost = template.quick_buy_cost * msg.item_number;
             LSAccountModuleData account = LSAccountModule.Inst.GetAccountData();
-            account.SubMoney(1, totalCost, msg, G_CONST.LogReason.materialQuickBuy); // 扣钻石
+            account.SubMoney(G_CONST.MoneyType_Diamonds, totalCost, msg, G_CONST.LogReason.materialQuickBuy); // 扣钻石
             data.Add(msg.item_template_id, msg.item_number, msg, G_CONST.LogReason.materialQuickBuy);
         }
 
@@ -109,22 +109,22 @@ namespace LS
         {
             if (item_templateid == Item.ItemTemplateID_Gold)
             {
-                LSAccountModule.Inst.GetAccountData().AddMoney(0, item_number, msg, reason);
+                LSAccountModule.Inst.GetAccountData().AddMoney(G_CONST.MoneyType_Golds, item_number, msg, reason);
                 return;
             }
             else if (item_templateid == Item.ItemTemplateID_Diamond)
             {
-                LSAccountModule.Inst.GetAccountData().AddMoney(1, item_number, msg, reason);
+                LSAccountModule.Inst.GetAccountData().AddMoney(G_CONST.MoneyType_Diamonds, item_number, msg, reason);
                 return;
             }
             else if (item_templateid == Item.ItemTemplateID_SecretToken)
             {
-                LSAccountModule.Inst.GetAccountData().AddMoney(2, item_number, msg, reason);
+                LSAccountModule.Inst.GetAccountData().AddMoney(G_CONST.MoneyType_HeJin, item_number, msg, reason);
                 return;
             }
             else if (item_templateid == Item.ItemTemplateID_CreditScore)
             {
-                LSAccountModule.Inst.GetAccountData().AddMoney(3, item_number, msg, reason);
+                LSAccountModule.Inst.GetAccountData().AddMoney(G_CONST.MoneyType_Vibrant, item_number, msg, reason);
                 return;
             }
 
@@ -220,22 +220,22 @@ namespace LS
         {
             if (item_templateid == Item.ItemTemplateID_Gold)
             {
-                LSAccountModule.Inst.GetAccountData().SubMoney(0, item_number, msg, reason);
+                LSAccountModule.Inst.GetAccountData().SubMoney(G_CONST.MoneyType_Golds, item_number, msg, reason);
                 return;
             }
             else if (item_templateid == Item.ItemTemplateID_Diamond)
             {
-                LSAccountModule.Inst.GetAccountData().SubMoney(1, item_number, msg, reason);
+                LSAccountModule.Inst.GetAccountData().SubMoney(G_CONST.MoneyType_Diamonds, item_number, msg, reason);
                 return;
             }
             else if (item_templateid == Item.ItemTemplateID_SecretToken)
             {
-                LSAccountModule.Inst.GetAccountData().SubMoney(2, item_number, msg, reason);
+                LSAccountModule.Inst.GetAccountData().SubMoney(G_CONST.MoneyType_HeJin, item_number, msg, reason);
                 return;
             }
             else if (item_templateid == Item.ItemTemplateID_CreditScore)
             {
-                LSAccountModule.Inst.GetAccountData().SubMoney(3, item_number, msg, reason);
+                LSAccountModule.Inst.GetAccountData().SubMoney(G_CONST.MoneyType_Vibrant, item_number, msg, reason);
                 return;
             }
 

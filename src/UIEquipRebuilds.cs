@@ -208,7 +208,7 @@ public class UIEquipRebuilds : UIBase, NEventSystem.ffIEventListener
     {
         // At max rank a message box is shown instead of a request. The model camera is lowered so
         // it does not cover the box, and DiscontentRightBtn raises it again.
-        if ((long)weapon.weaponAdvanceLv == weapon.MaxAdvanceRank)
+        if (weapon.weaponAdvanceLv == weapon.MaxAdvanceRank)
         {
 			mainCamera.depth = -1;
             ShowUnIncreaseMessageBox("07700029", "07700030");
@@ -422,7 +422,7 @@ public class UIEquipRebuilds : UIBase, NEventSystem.ffIEventListener
         WeaponData weapon;
         if (!PlayerInfo.GetWeaponData(mCurWeaponId, out weapon)) return;
 
-        if ((long)weapon.weaponAdvanceLv == weapon.MaxAdvanceRank)
+        if (weapon.weaponAdvanceLv == weapon.MaxAdvanceRank)
         {
             UIHelper.SetVisible(this.advanceUpCondition.root_highest, true);
             UIHelper.SetVisible(this.advanceUpCondition.root_normal, false);
@@ -696,8 +696,8 @@ public class UIEquipRebuilds : UIBase, NEventSystem.ffIEventListener
         {
             string attriName = string.Format(E_NEWATTR.enum_name(attributes[i]), Item.AttrValueStr(attributes[i], attrs[i]));
             //基础属性 + 继承属性。
-            var advattrs = PlayerInfo_Weapon.GetInheritAdvanceAttrs(ownerWeapon, (int)ownerWeapon.MaxAdvanceRank);
-            var starattrs = PlayerInfo_Weapon.GetInheritStarAttrs(ownerWeapon, (int)ownerWeapon.MaxStarLv);
+            var advattrs = PlayerInfo_Weapon.GetInheritAdvanceAttrs(ownerWeapon, ownerWeapon.MaxAdvanceRank);
+            var starattrs = PlayerInfo_Weapon.GetInheritStarAttrs(ownerWeapon, ownerWeapon.MaxStarLv);
             // The first value is base plus the inherited advance and star attributes at the max
             // rank and max star. The second value is the base alone.
             m_WeaponAttrsRoot.transform.GetChild(i).GetComponent<UIWeaponAttributeBar>().Show(attriName,
@@ -813,7 +813,7 @@ public class UIEquipRebuilds : UIBase, NEventSystem.ffIEventListener
         var weapon = PlayerInfo.GetWeaponData(mCurWeaponId);
         // The one-step button stays visible while either the rank or the star level is below its
         // maximum.
-        UIHelper.SetVisible(OneKeyUpgradeButton, (long)weapon.weaponAdvanceLv < weapon.MaxAdvanceRank || (long)weapon.weaponStarLv < weapon.MaxStarLv);
+        UIHelper.SetVisible(OneKeyUpgradeButton, weapon.weaponAdvanceLv < weapon.MaxAdvanceRank || weapon.weaponStarLv < weapon.MaxStarLv);
     }
 
     void RefershCostButtonLabel()
@@ -824,14 +824,14 @@ public class UIEquipRebuilds : UIBase, NEventSystem.ffIEventListener
 		switch (currentTab)
 		{
 		case 0:
-			if ((long)weapon.weaponAdvanceLv < weapon.MaxAdvanceRank)
+			if (weapon.weaponAdvanceLv < weapon.MaxAdvanceRank)
 			{
                 ImproveDiamondUpgradeCostLabel.text = weapon.AdvanceUpDiamond.ToString();
                 SetWidgetColorOrDefault(ImproveDiamondUpgradeCostLabel, !PlayerInfo.check_money(1, weapon.AdvanceUpDiamond, false), Color.red);
 			}
 			break;
 		case 1:
-			if ((long)weapon.weaponStarLv < weapon.MaxStarLv)
+			if (weapon.weaponStarLv < weapon.MaxStarLv)
 			{
                 StarDiamondUpgradeCostLabel.text = weapon.StarUpDiamond.ToString();
                 SetWidgetColorOrDefault(StarDiamondUpgradeCostLabel, !PlayerInfo.check_money(1, weapon.StarUpDiamond, false), Color.red);
@@ -852,11 +852,11 @@ public class UIEquipRebuilds : UIBase, NEventSystem.ffIEventListener
         switch (currentTab)
         {
             case 0:
-                canImprove = (long)weapon.weaponAdvanceLv < weapon.MaxAdvanceRank;
+                canImprove = weapon.weaponAdvanceLv < weapon.MaxAdvanceRank;
                 ++weaponAfter.weaponAdvanceLv;
                 break;
             case 1:
-                canImprove = (long)weapon.weaponStarLv < weapon.MaxStarLv;
+                canImprove = weapon.weaponStarLv < weapon.MaxStarLv;
                 ++weaponAfter.weaponStarLv;
                 break;
             // The inherit tab, or any other tab, returns early and leaves the green upgrade labels
@@ -971,8 +971,7 @@ public class UIEquipRebuilds : UIBase, NEventSystem.ffIEventListener
     {
         WeaponData weaponData;
         PlayerInfo.GetWeaponData(EquipedWeapon, out weaponData);
-        bool canAdvanceUp = weaponData.AdvanceUpRequirements.All(item => PlayerInfo.GetItemCount(item.Key) >= item.Value);
-        return canAdvanceUp;
+        return weaponData.AdvanceUpRequirements.All(item => PlayerInfo.GetItemCount(item.Key) >= item.Value);
     }
 
     public static bool GetWeaponCanInteractive(int weaponOid)

@@ -97,28 +97,28 @@ public class UIFunction_new : UIBase, ffIEventListener
 	{
 		// Width of each right-bottom button and x of its red dot; narrower values are used when
 		// the screen is not 16:9.
-		int num = 180;
-		int num2 = 75;
+		int buttonWidth = 180;
+		int redDotX = 75;
 		if (!UIRoot.is_16_9)
 		{
-			num = 150;
-			num2 = 60;
+			buttonWidth = 150;
+			redDotX = 60;
 		}
 		for (int i = 0; i < this.m_rightBottom_btn_list.Length; i++)
 		{
 			UIFunction_new.FunRightBottomBtn funRightBottomBtn = this.m_rightBottom_btn_list[i];
-			UISprite component = funRightBottomBtn.m_btn.GetComponent<UISprite>();
-			component.width = num;
-			BoxCollider component2 = funRightBottomBtn.m_btn.GetComponent<BoxCollider>();
+			UISprite buttonSprite = funRightBottomBtn.m_btn.GetComponent<UISprite>();
+			buttonSprite.width = buttonWidth;
+			BoxCollider buttonCollider = funRightBottomBtn.m_btn.GetComponent<BoxCollider>();
 			// The collider follows the sprite width so the tap area matches the drawn button; the
 			// height stays at 78.
-			component2.size = new Vector2((float)num, 78f);
+			buttonCollider.size = new Vector2((float)buttonWidth, 78f);
 			// Buttons sit left of the parent's origin, the last one ending half a width short of
-			// it. With 16:9 and five buttons: num = 180, start = -900 + 90 = -810, so x = -810,
+			// it. With 16:9 and five buttons: buttonWidth = 180, start = -900 + 90 = -810, so x = -810,
 			// -630, -450, -270, -90.
-			int num3 = -num * this.m_rightBottom_btn_list.Length + num / 2;
-			funRightBottomBtn.m_btn.transform.localPosition = new Vector2((float)(num3 + i * num), 0f);
-			funRightBottomBtn.m_reddot.transform.localPosition = new Vector2((float)num2, 25f);
+			int firstX = -buttonWidth * this.m_rightBottom_btn_list.Length + buttonWidth / 2;
+			funRightBottomBtn.m_btn.transform.localPosition = new Vector2((float)(firstX + i * buttonWidth), 0f);
+			funRightBottomBtn.m_reddot.transform.localPosition = new Vector2((float)redDotX, 25f);
 		}
 		// Layout runs before base.Awake so the base class sees the final button sizes and
 		// positions.
@@ -132,22 +132,19 @@ public class UIFunction_new : UIBase, ffIEventListener
 		// Only this call passes true, so click listeners on the left gift buttons are attached
 		// only here. Every refresh after this passes false.
 		this.showLeftBtnList(true);
-		UIButton[] leftBottom_btn_list = this.m_leftBottom_btn_list;
-		for (int j = 0; j < leftBottom_btn_list.Length; j++)
+		for (int j = 0; j < this.m_leftBottom_btn_list.Length; j++)
 		{
-			UIButton btn2 = leftBottom_btn_list[j];
-			UIHelper.AddBtnClickEventListener(btn2, new UIEventListener.VoidDelegate(this.OnClickLeftBottomBtn));
+			UIButton button = this.m_leftBottom_btn_list[j];
+			UIHelper.AddBtnClickEventListener(button, new UIEventListener.VoidDelegate(this.OnClickLeftBottomBtn));
 		}
-		UIFunction_new.FunRightBottomBtn[] rightBottom_btn_list = this.m_rightBottom_btn_list;
-		for (int k = 0; k < rightBottom_btn_list.Length; k++)
+		for (int k = 0; k < this.m_rightBottom_btn_list.Length; k++)
 		{
-			UIFunction_new.FunRightBottomBtn funRightBottomBtn = rightBottom_btn_list[k];
+			UIFunction_new.FunRightBottomBtn funRightBottomBtn = this.m_rightBottom_btn_list[k];
 			UIHelper.AddBtnClickEventListener(funRightBottomBtn.m_btn, new UIEventListener.VoidDelegate(this.OnClickRightBottomBtn));
 		}
-		UIFunction_new.FunRightBtn[] right_btn_list = this.m_right_btn_list;
-		for (int l = 0; l < right_btn_list.Length; l++)
+		for (int l = 0; l < this.m_right_btn_list.Length; l++)
 		{
-			UIFunction_new.FunRightBtn funRightBtn = right_btn_list[l];
+			UIFunction_new.FunRightBtn funRightBtn = this.m_right_btn_list[l];
 			UIHelper.AddBtnClickEventListener(funRightBtn.m_btn, new UIEventListener.VoidDelegate(this.OnClickRightBtn));
 		}
 		this.InitTutorialUI();
@@ -163,9 +160,9 @@ public class UIFunction_new : UIBase, ffIEventListener
 		case "Character":
 		{
 			UIManager.SetUIVisible("UIFunction_new", false);
-			GameObject gameObject = UIManager.ShowUI("UICharacter", false, true);
-			UIHelper.AttachParent(UIFunctionRoot.sFuncUIRootNode, gameObject);
-			gameObject.GetComponent<UIBase>().setReturn(new ReturnCallback(UIFunction_new.returnCallback));
+			GameObject characterUI = UIManager.ShowUI("UICharacter", false, true);
+			UIHelper.AttachParent(UIFunctionRoot.sFuncUIRootNode, characterUI);
+			characterUI.GetComponent<UIBase>().setReturn(new ReturnCallback(UIFunction_new.returnCallback));
 			return;
 		}
 		case "Ranking":
@@ -174,25 +171,25 @@ public class UIFunction_new : UIBase, ffIEventListener
 			return;
 		case "Task":
 		{
-			GameObject gameObject2 = UIHelper.ShowUIAndDestroyPre("TaskSystem");
-			gameObject2.GetComponent<UIBase>().setReturn(new ReturnCallback(UIFunction_new.returnCallback));
+			GameObject taskUI = UIHelper.ShowUIAndDestroyPre("TaskSystem");
+			taskUI.GetComponent<UIBase>().setReturn(new ReturnCallback(UIFunction_new.returnCallback));
 			UIManager.SetUIVisible("UIFunction_new", false);
 			return;
 		}
 		case "PVP":
 		{
 			UIManager.SetUIVisible("UIFunction_new", false);
-			GameObject gameObject3 = UIHelper.ShowUIAndDestroyPre("UIPersonvPerson");
-			PersonvPerson component = gameObject3.GetComponent<PersonvPerson>();
-			component.RefreshPvPInfo();
-			component.setReturn(new ReturnCallback(UIFunction_new.returnCallback));
+			GameObject pvpUI = UIHelper.ShowUIAndDestroyPre("UIPersonvPerson");
+			PersonvPerson personvPerson = pvpUI.GetComponent<PersonvPerson>();
+			personvPerson.RefreshPvPInfo();
+			personvPerson.setReturn(new ReturnCallback(UIFunction_new.returnCallback));
 			return;
 		}
 		case "PVE":
 		{
 			PlayerInfo.ShowUISelect_ByDifficulty(PlayerInfo.CurrentDifficulty);
-			GameObject gameObject4 = UIHelper.ShowUIAndDestroyPre("UISelect");
-			gameObject4.GetComponent<UIBase>().setReturn(new ReturnCallback(UIFunction_new.returnCallback));
+			GameObject selectUI = UIHelper.ShowUIAndDestroyPre("UISelect");
+			selectUI.GetComponent<UIBase>().setReturn(new ReturnCallback(UIFunction_new.returnCallback));
 			UIManager.SetUIVisible("UIFunction_new", false);
 			return;
 		}
@@ -207,8 +204,8 @@ public class UIFunction_new : UIBase, ffIEventListener
 		case "Shop":
 		{
 			UIShopCounter.TabPage = E_UIShopCounterTabPage.Weapon;
-			GameObject gameObject = UIHelper.ShowUIAndDestroyPre("UIShopCounter");
-			gameObject.GetComponent<UIBase>().setReturn(new ReturnCallback(UIFunction_new.returnCallback));
+			GameObject shopUI = UIHelper.ShowUIAndDestroyPre("UIShopCounter");
+			shopUI.GetComponent<UIBase>().setReturn(new ReturnCallback(UIFunction_new.returnCallback));
 			UIManager.SetUIVisible("UIFunction_new", false);
 			return;
 		}
@@ -219,23 +216,23 @@ public class UIFunction_new : UIBase, ffIEventListener
 		case "Notice_Btn":
 		{
 			UIActiveCenter.TabPage = E_ActiveCenterTabPage.Notification;
-			GameObject gameObject2 = UIHelper.ShowUIAndDestroyPre("UIActiveCenter");
-			gameObject2.GetComponent<UIBase>().setReturn(new ReturnCallback(UIFunction_new.returnCallback));
+			GameObject activeCenterUI = UIHelper.ShowUIAndDestroyPre("UIActiveCenter");
+			activeCenterUI.GetComponent<UIBase>().setReturn(new ReturnCallback(UIFunction_new.returnCallback));
 			UIManager.SetUIVisible("UIFunction_new", false);
 			return;
 		}
 		case "Activity_Btn":
 		{
 			UIActiveCenter.TabPage = E_ActiveCenterTabPage.Active;
-			GameObject gameObject3 = UIHelper.ShowUIAndDestroyPre("UIActiveCenter");
-			gameObject3.GetComponent<UIBase>().setReturn(new ReturnCallback(UIFunction_new.returnCallback));
+			GameObject activeCenterUI = UIHelper.ShowUIAndDestroyPre("UIActiveCenter");
+			activeCenterUI.GetComponent<UIBase>().setReturn(new ReturnCallback(UIFunction_new.returnCallback));
 			UIManager.SetUIVisible("UIFunction_new", false);
 			return;
 		}
 		case "Package":
 		{
-			GameObject gameObject4 = UIHelper.ShowUIAndDestroyPre("UIBackPack");
-			gameObject4.GetComponent<UIBase>().setReturn(new ReturnCallback(UIFunction_new.returnCallback));
+			GameObject backPackUI = UIHelper.ShowUIAndDestroyPre("UIBackPack");
+			backPackUI.GetComponent<UIBase>().setReturn(new ReturnCallback(UIFunction_new.returnCallback));
 			UIManager.SetUIVisible("UIFunction_new", false);
 			return;
 		}
@@ -252,11 +249,11 @@ public class UIFunction_new : UIBase, ffIEventListener
 		{
 			if (go == this.m_left_btn_list[i].gameObject)
 			{
-				GameObject gameObject = UIHelper.ShowUI(UIFunctionRoot.sFuncUIRootNode, "UIGift_tips");
-				UIGiftTips component = gameObject.GetComponent<UIGiftTips>();
+				GameObject giftTipsUI = UIHelper.ShowUI(UIFunctionRoot.sFuncUIRootNode, "UIGift_tips");
+				UIGiftTips giftTips = giftTipsUI.GetComponent<UIGiftTips>();
 				// Button i opens product m_iap_product_list[i], so both arrays must keep the same
 				// order and m_iap_product_list must be at least as long.
-				component.ShowGift(i, this.m_iap_product_list[i]);
+				giftTips.ShowGift(i, this.m_iap_product_list[i]);
 				break;
 			}
 		}
@@ -268,22 +265,22 @@ public class UIFunction_new : UIBase, ffIEventListener
 		for (int i = 0; i < discountWeaponGift.Count; i++)
 		{
 			// Gift IDs not listed in m_discount_id_list have no button and are skipped.
-			int num = this.m_discount_id_list.IndexOf(discountWeaponGift[i]);
-			if (num != -1)
+			int slot = this.m_discount_id_list.IndexOf(discountWeaponGift[i]);
+			if (slot != -1)
 			{
-				if (go == this.m_left_btn_list2[num].gameObject)
+				if (go == this.m_left_btn_list2[slot].gameObject)
 				{
 					ShopItemData_DiscountWeapon discountWeaponCommondity_ByCommodityID = Shop.Instance.GetDiscountWeaponCommondity_ByCommodityID(discountWeaponGift[i]);
-					GameObject gameObject = UIManager.ShowUI("UIDiscountWeapon", false, false);
-					UIHelper.AttachParent(UIFunctionRoot.sFuncUIRootNode, gameObject);
-					UIDiscountWeapon component = gameObject.GetComponent<UIDiscountWeapon>();
+					GameObject discountWeaponUI = UIManager.ShowUI("UIDiscountWeapon", false, false);
+					UIHelper.AttachParent(UIFunctionRoot.sFuncUIRootNode, discountWeaponUI);
+					UIDiscountWeapon discountWeapon = discountWeaponUI.GetComponent<UIDiscountWeapon>();
 					// Re-checks the left buttons when the discount window closes, since the
 					// purchase or expiry may change which gifts are shown.
-					component.setReturn(delegate
+					discountWeapon.setReturn(delegate
 					{
 						this.showLeftBtnList(false);
 					});
-					component.ShowForBuy(discountWeaponCommondity_ByCommodityID);
+					discountWeapon.ShowForBuy(discountWeaponCommondity_ByCommodityID);
 					break;
 				}
 			}
@@ -323,8 +320,7 @@ public class UIFunction_new : UIBase, ffIEventListener
 
 	public void OnEvent(string event_name, object event_sender, object event_args)
 	{
-		string text = event_name;
-		switch (text)
+		switch (event_name)
 		{
 		case "EVENT_UI_HOME_LEFT_BTN":
 			this.showLeftBtnList(false);
@@ -355,16 +351,16 @@ public class UIFunction_new : UIBase, ffIEventListener
 		{
 			if ((PlayerInfo.GetMonthSignToday() || !PlayerInfo.isFirstOpenMonthSignUI) && PlayerInfo.isShowPopup == -1 && PlayerInfo.getPopupNotificationInfo(out notificationInfo))
 			{
-				GameObject gameObject = UIManager.ShowUI("UINotification", false, false);
-				UINotification component = gameObject.GetComponent<UINotification>();
-				component.Show(notificationInfo);
+				GameObject notificationUI = UIManager.ShowUI("UINotification", false, false);
+				UINotification notification = notificationUI.GetComponent<UINotification>();
+				notification.Show(notificationInfo);
 			}
 		}
 		else if (PlayerInfo.isShowPopup == -1 && PlayerInfo_Tutorial.NoTutorialTypeActiving() && PlayerInfo.getPopupNotificationInfo(out notificationInfo))
 		{
-			GameObject gameObject2 = UIManager.ShowUI("UINotification", false, false);
-			UINotification component2 = gameObject2.GetComponent<UINotification>();
-			component2.Show(notificationInfo);
+			GameObject notificationUI = UIManager.ShowUI("UINotification", false, false);
+			UINotification notification = notificationUI.GetComponent<UINotification>();
+			notification.Show(notificationInfo);
 		}
 		List<StepInfo> list = new List<StepInfo>();
 		list.Add(new StepInfo(E_Teach.weaponUpgrade, "弹教学框", false));
@@ -445,32 +441,31 @@ public class UIFunction_new : UIBase, ffIEventListener
 		PlayerInfo.CheckDiscountWeaponCommodity();
 		// All discount buttons are hidden first, so a gift no longer in DiscountWeaponGift stays
 		// hidden.
-		UIButton[] left_btn_list = this.m_left_btn_list2;
-		for (int j = 0; j < left_btn_list.Length; j++)
+		for (int j = 0; j < this.m_left_btn_list2.Length; j++)
 		{
-			UIButton uIButton = left_btn_list[j];
-			UIHelper.SetVisible<UIButton>(uIButton, false);
+			UIButton button = this.m_left_btn_list2[j];
+			UIHelper.SetVisible<UIButton>(button, false);
 		}
 		List<int> discountWeaponGift = PlayerInfo.DiscountWeaponGift;
 		for (int k = 0; k < discountWeaponGift.Count; k++)
 		{
-			int num = this.m_discount_id_list.IndexOf(discountWeaponGift[k]);
-			if (num != -1)
+			int slot = this.m_discount_id_list.IndexOf(discountWeaponGift[k]);
+			if (slot != -1)
 			{
 				ShopItemData_DiscountWeapon discountWeaponCommondity_ByCommodityID = Shop.Instance.GetDiscountWeaponCommondity_ByCommodityID(discountWeaponGift[k]);
-				C_IAPProductDetail product2 = PlayerInfo_IAP.GetProduct(discountWeaponCommondity_ByCommodityID.sellprice);
-				C_IAP_Config c_IAP_Config2 = (product2 != null) ? PlayerInfo_IAP.GetIAP(product2.iapId) : null;
-				if (product2 != null && product2.isValid)
+				C_IAPProductDetail product = PlayerInfo_IAP.GetProduct(discountWeaponCommondity_ByCommodityID.sellprice);
+				C_IAP_Config c_IAP_Config = (product != null) ? PlayerInfo_IAP.GetIAP(product.iapId) : null;
+				if (product != null && product.isValid)
 				{
-					UIHelper.SetVisible(this.m_left_btn_list2[num].gameObject, true);
+					UIHelper.SetVisible(this.m_left_btn_list2[slot].gameObject, true);
 					if (add_btn_listen)
 					{
-						UIHelper.AddBtnClickEventListener(this.m_left_btn_list2[num], new UIEventListener.VoidDelegate(this.OnClickLeftBtn2));
+						UIHelper.AddBtnClickEventListener(this.m_left_btn_list2[slot], new UIEventListener.VoidDelegate(this.OnClickLeftBtn2));
 					}
 				}
 				else
 				{
-					UIHelper.SetVisible(this.m_left_btn_list2[num].gameObject, false);
+					UIHelper.SetVisible(this.m_left_btn_list2[slot].gameObject, false);
 				}
 			}
 		}
@@ -518,10 +513,9 @@ public class UIFunction_new : UIBase, ffIEventListener
 		// Only buttons named PVP, CrazyBattle and Destroy are locked or unlocked here. Each opens
 		// after clearing level 3101, 3102 or 3103; the lock text passes 3 and 1-3 as format
 		// arguments.
-		UIFunction_new.FunRightBtn[] right_btn_list = this.m_right_btn_list;
-		for (int i = 0; i < right_btn_list.Length; i++)
+		for (int i = 0; i < this.m_right_btn_list.Length; i++)
 		{
-			UIFunction_new.FunRightBtn funRightBtn = right_btn_list[i];
+			UIFunction_new.FunRightBtn funRightBtn = this.m_right_btn_list[i];
 			string name = funRightBtn.m_btn.name;
 			switch (name)
 			{
@@ -610,46 +604,41 @@ public class UIFunction_new : UIBase, ffIEventListener
 	/// </summary>
 	private UIButton getBtn(string btnName)
 	{
-		UIButton[] left_btn_list = this.m_left_btn_list;
-		for (int i = 0; i < left_btn_list.Length; i++)
+		for (int i = 0; i < this.m_left_btn_list.Length; i++)
 		{
-			UIButton uIButton = left_btn_list[i];
-			if (uIButton.name == btnName)
+			UIButton button = this.m_left_btn_list[i];
+			if (button.name == btnName)
 			{
-				return uIButton;
+				return button;
 			}
 		}
-		UIButton[] left_btn_list2 = this.m_left_btn_list2;
-		for (int j = 0; j < left_btn_list2.Length; j++)
+		for (int j = 0; j < this.m_left_btn_list2.Length; j++)
 		{
-			UIButton uIButton2 = left_btn_list2[j];
-			if (uIButton2.name == btnName)
+			UIButton button = this.m_left_btn_list2[j];
+			if (button.name == btnName)
 			{
-				return uIButton2;
+				return button;
 			}
 		}
-		UIButton[] leftBottom_btn_list = this.m_leftBottom_btn_list;
-		for (int k = 0; k < leftBottom_btn_list.Length; k++)
+		for (int k = 0; k < this.m_leftBottom_btn_list.Length; k++)
 		{
-			UIButton uIButton3 = leftBottom_btn_list[k];
-			if (uIButton3.name == btnName)
+			UIButton button = this.m_leftBottom_btn_list[k];
+			if (button.name == btnName)
 			{
-				return uIButton3;
+				return button;
 			}
 		}
-		UIFunction_new.FunRightBottomBtn[] rightBottom_btn_list = this.m_rightBottom_btn_list;
-		for (int l = 0; l < rightBottom_btn_list.Length; l++)
+		for (int l = 0; l < this.m_rightBottom_btn_list.Length; l++)
 		{
-			UIFunction_new.FunRightBottomBtn funRightBottomBtn = rightBottom_btn_list[l];
+			UIFunction_new.FunRightBottomBtn funRightBottomBtn = this.m_rightBottom_btn_list[l];
 			if (funRightBottomBtn.m_btn.name == btnName)
 			{
 				return funRightBottomBtn.m_btn;
 			}
 		}
-		UIFunction_new.FunRightBtn[] right_btn_list = this.m_right_btn_list;
-		for (int m = 0; m < right_btn_list.Length; m++)
+		for (int m = 0; m < this.m_right_btn_list.Length; m++)
 		{
-			UIFunction_new.FunRightBtn funRightBtn = right_btn_list[m];
+			UIFunction_new.FunRightBtn funRightBtn = this.m_right_btn_list[m];
 			if (funRightBtn.m_btn.name == btnName)
 			{
 				return funRightBtn.m_btn;
@@ -660,10 +649,9 @@ public class UIFunction_new : UIBase, ffIEventListener
 
 	private UIFunction_new.FunRightBottomBtn getRightBottomBtnRoot(string btnName)
 	{
-		UIFunction_new.FunRightBottomBtn[] rightBottom_btn_list = this.m_rightBottom_btn_list;
-		for (int i = 0; i < rightBottom_btn_list.Length; i++)
+		for (int i = 0; i < this.m_rightBottom_btn_list.Length; i++)
 		{
-			UIFunction_new.FunRightBottomBtn funRightBottomBtn = rightBottom_btn_list[i];
+			UIFunction_new.FunRightBottomBtn funRightBottomBtn = this.m_rightBottom_btn_list[i];
 			if (funRightBottomBtn.m_btn.name == btnName)
 			{
 				return funRightBottomBtn;
@@ -674,10 +662,9 @@ public class UIFunction_new : UIBase, ffIEventListener
 
 	private UIFunction_new.FunRightBtn getRightBtnRoot(string btnName)
 	{
-		UIFunction_new.FunRightBtn[] right_btn_list = this.m_right_btn_list;
-		for (int i = 0; i < right_btn_list.Length; i++)
+		for (int i = 0; i < this.m_right_btn_list.Length; i++)
 		{
-			UIFunction_new.FunRightBtn funRightBtn = right_btn_list[i];
+			UIFunction_new.FunRightBtn funRightBtn = this.m_right_btn_list[i];
 			if (funRightBtn.m_btn.name == btnName)
 			{
 				return funRightBtn;
@@ -787,12 +774,12 @@ public class UIFunction_new : UIBase, ffIEventListener
 
 	public void ShowNickNameUI()
 	{
-		GameObject gameObject = UIManager.ShowUI("UINickName", false, true);
+		GameObject nickNameUI = UIManager.ShowUI("UINickName", false, true);
 		// The name screen is moved under the function root only when it exists and is not already
 		// under that root.
-		if (gameObject != null && UIFunctionRoot.sFuncUIRootNode != null && !gameObject.transform.root.gameObject.Equals(UIFunctionRoot.sFuncUIRootNode))
+		if (nickNameUI != null && UIFunctionRoot.sFuncUIRootNode != null && !nickNameUI.transform.root.gameObject.Equals(UIFunctionRoot.sFuncUIRootNode))
 		{
-			UIHelper.AttachParent(UIFunctionRoot.sFuncUIRootNode, gameObject);
+			UIHelper.AttachParent(UIFunctionRoot.sFuncUIRootNode, nickNameUI);
 		}
 	}
 
@@ -888,9 +875,9 @@ public class UIFunction_new : UIBase, ffIEventListener
 	public void OnPvp()
 	{
 		UIManager.SetUIVisible("UIFunction_new", false);
-		GameObject gameObject = UIHelper.ShowUIAndDestroyPre("UIPersonvPerson");
-		PersonvPerson component = gameObject.GetComponent<PersonvPerson>();
-		component.RefreshPvPInfo();
-		component.setReturn(new ReturnCallback(UIFunction_new.returnCallback));
+		GameObject pvpUI = UIHelper.ShowUIAndDestroyPre("UIPersonvPerson");
+		PersonvPerson personvPerson = pvpUI.GetComponent<PersonvPerson>();
+		personvPerson.RefreshPvPInfo();
+		personvPerson.setReturn(new ReturnCallback(UIFunction_new.returnCallback));
 	}
 }

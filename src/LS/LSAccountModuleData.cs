@@ -145,11 +145,11 @@ namespace LS
         {
             //money_type:0 金币 1 钻石 2 鹤金 3 活力
 
-            if (money_type == 1)
+            if (money_type == G_CONST.MoneyType_Diamonds)
             {
                 _diamonds -= money_sub;
                 if(msg != null)
-                    msg.SubTemplateItem(2, money_sub);
+                    msg.SubTemplateItem(Item.ItemTemplateID_Diamond, money_sub);
 
                 GameStatistics.Instance.IncCounter("SPEND_DIAMOND", money_sub);
 
@@ -163,11 +163,11 @@ namespace LS
                  });
 
             }
-            else if (money_type == 0)
+            else if (money_type == G_CONST.MoneyType_Golds)
             {
                 _golds -= money_sub;
                 if (msg != null)
-                    msg.SubTemplateItem(1, money_sub);
+                    msg.SubTemplateItem(Item.ItemTemplateID_Gold, money_sub);
 
                 WebServer.Inst.Upload(
                     ZaldeZo.EReqType.player_money,
@@ -179,11 +179,11 @@ namespace LS
                  });
 
             }
-            else if (money_type == 2)
+            else if (money_type == G_CONST.MoneyType_HeJin)
             {
                 _hejin -= money_sub;
                 if (msg != null)
-                    msg.SubTemplateItem(3, money_sub);
+                    msg.SubTemplateItem(Item.ItemTemplateID_SecretToken, money_sub);
 
                 WebServer.Inst.Upload(
                   ZaldeZo.EReqType.player_money,
@@ -194,7 +194,7 @@ namespace LS
                         { "reason", reason.ToString()}
                  });
             }
-            else if (money_type == 3)
+            else if (money_type == G_CONST.MoneyType_Vibrant)
             {
                 //活力修改暂时无日志要求
             }
@@ -204,11 +204,11 @@ namespace LS
         {
             //money_type:0 金币 1 钻石 2 鹤金 3 活力
 
-            if (money_type == 1)
+            if (money_type == G_CONST.MoneyType_Diamonds)
             {
                 _diamonds += money_add;
                 if (msg != null)
-                    msg.AddTemplateItem(2, money_add);
+                    msg.AddTemplateItem(Item.ItemTemplateID_Diamond, money_add);
 
                 WebServer.Inst.Upload(
                        ZaldeZo.EReqType.player_money,
@@ -220,11 +220,11 @@ namespace LS
                  });
 
             }
-            else if (money_type == 0)
+            else if (money_type == G_CONST.MoneyType_Golds)
             {
                 _golds += money_add;
                 if (msg != null)
-                    msg.AddTemplateItem(1, money_add);
+                    msg.AddTemplateItem(Item.ItemTemplateID_Gold, money_add);
 
                 WebServer.Inst.Upload(
                        ZaldeZo.EReqType.player_money,
@@ -235,11 +235,11 @@ namespace LS
                         { "reason", reason.ToString()}
                  });
             }
-            else if (money_type == 2)
+            else if (money_type == G_CONST.MoneyType_HeJin)
             {
                 _hejin += money_add;
                 if (msg != null)
-                    msg.AddTemplateItem(3, money_add);
+                    msg.AddTemplateItem(Item.ItemTemplateID_SecretToken, money_add);
 
                 WebServer.Inst.Upload(
                         ZaldeZo.EReqType.player_money,
@@ -250,10 +250,10 @@ namespace LS
                         { "reason", reason.ToString()}
                  });
             }
-            else if (money_type == 3)//活力
+            else if (money_type == G_CONST.MoneyType_Vibrant)//活力
             {
                 if (msg != null)
-                    msg.AddTemplateItem(45, money_add);
+                    msg.AddTemplateItem(Item.ItemTemplateID_CreditScore, money_add);
 
                 WebServer.Inst.Upload(
                         ZaldeZo.EReqType.player_money,
@@ -270,17 +270,17 @@ namespace LS
         {
             //money_type:0 金币 1 钻石 2 鹤金 3 活力
 
-            if (money_type == 1)
+            if (money_type == G_CONST.MoneyType_Diamonds)
                 return _diamonds >= money_count;
-            else if (money_type == 0)
+            else if (money_type == G_CONST.MoneyType_Golds)
             {
                 return _golds >= money_count;
             }
-            else if (money_type == 2)
+            else if (money_type == G_CONST.MoneyType_HeJin)
             {
                 return _hejin >= money_count;
             }
-            else if (money_type == 3)
+            else if (money_type == G_CONST.MoneyType_Vibrant)
             {
                 return LSTaskModule.Instance.vibrant >= money_count;
             }
@@ -379,7 +379,7 @@ namespace LS
         {
             if (golds > 0)
             {
-                AddMoney(0, golds, null, reason);
+                AddMoney(G_CONST.MoneyType_Golds, golds, null, reason);
             }
 
             int origin_level = pveLevel;

@@ -112,13 +112,13 @@ public class UIFunction_new : UIBase, ffIEventListener
 			BoxCollider buttonCollider = funRightBottomBtn.m_btn.GetComponent<BoxCollider>();
 			// The collider follows the sprite width so the tap area matches the drawn button; the
 			// height stays at 78.
-			buttonCollider.size = new Vector2((float)buttonWidth, 78f);
+			buttonCollider.size = new Vector2(buttonWidth, 78f);
 			// Buttons sit left of the parent's origin, the last one ending half a width short of
 			// it. With 16:9 and five buttons: buttonWidth = 180, start = -900 + 90 = -810, so x = -810,
 			// -630, -450, -270, -90.
 			int firstX = -buttonWidth * this.m_rightBottom_btn_list.Length + buttonWidth / 2;
-			funRightBottomBtn.m_btn.transform.localPosition = new Vector2((float)(firstX + i * buttonWidth), 0f);
-			funRightBottomBtn.m_reddot.transform.localPosition = new Vector2((float)redDotX, 25f);
+			funRightBottomBtn.m_btn.transform.localPosition = new Vector2(firstX + i * buttonWidth, 0f);
+			funRightBottomBtn.m_reddot.transform.localPosition = new Vector2(redDotX, 25f);
 		}
 		// Layout runs before base.Awake so the base class sees the final button sizes and
 		// positions.

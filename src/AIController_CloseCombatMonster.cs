@@ -293,7 +293,7 @@ public class AIController_CloseCombatMonster : AIController
         }
 
         // Touching an Allies-tagged unit makes it both the collided and the current target, then
-        // restarts the attack.
+        // restarts the attack once the attack behaviour is assigned.
         if (collider.tag.Equals(GameTags.Allies))
         {
             AddEnemy(collider);
@@ -301,8 +301,8 @@ public class AIController_CloseCombatMonster : AIController
             {
                 attackBehavior.CurCollidedAttackTarget = collider;
                 attackBehavior.curAttackTarget = collider;
+                ForceSwitchToAttackBehavior();
             }
-            ForceSwitchToAttackBehavior();
         }
     }
 

@@ -25,9 +25,7 @@ public class BehaviorDie : AIBehavior
     public override void OnEnable()
     {
         base.OnEnable();
-        // Update removes the body once behaviorStayTime passes this value, which is zeroed on
-        // every enable.
-        timeToDestroy = 0;
+        // Update removes the body once behaviorStayTime, zeroed on every enable, passes this value.
         if (AISystem.Instance != null)
         {
             AISystem.Instance.OnEvent(new AIEvent(AIEventID.UnitDie, gameObject));

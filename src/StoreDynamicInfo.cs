@@ -197,7 +197,7 @@ public static class StoreDynamicInfo {
         foreach (var key in allMallKeys) {
 
             commodityTemplate commodityInfo = null;
-            if (isDiscountBox && !Mall.GetDiscountTemplate(key, out commodityInfo)) {
+            if (!Mall.GetTemplate(key, out commodityInfo, isDiscountBox ? "Discount" : null)) {
                 continue;
             }
 

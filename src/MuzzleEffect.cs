@@ -8,8 +8,9 @@ public class MuzzleEffect : ParticleEffect
 
 	public float speed = 200f;
 
-	private void Update()
+	protected override void Update()
 	{
+		base.Update();
 		// Counts scaled seconds since creation.
 		survive += Time.deltaTime;
 	}

@@ -80,7 +80,7 @@ public class ParticleEffect : MonoBehaviour
         
 	}
 
-	private void Update()
+	protected virtual void Update()
 	{
 		if(mNeedSimulate)
 		{

@@ -47,6 +47,7 @@ namespace LS
 		public void OnInitDocData() {
 			//remove invalid
 			activeTasks.RemoveWhere( tid => !TaskInfo.sTaskInfos.ContainsKey(tid) );
+			FinishedTasks.RemoveWhere( tid => !TaskInfo.sTaskInfos.ContainsKey(tid) );
 		}
 		
 		int ModuleTime;

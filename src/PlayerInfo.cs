@@ -1188,8 +1188,7 @@ public class PlayerInfo : MonoBehaviour, NEventSystem.ffIEventDispatcher
 	 * 当前时间设置为制定时间
 	 */
 	public static bool IsToday(int timestamp) {
-		// Only the day of month is compared, so a timestamp from 5 March matches any 5th.
-		return (TimestampToDateTime(timestamp).Day == System.DateTime.Now.Day);
+		return (TimestampToDateTime(timestamp).Date == System.DateTime.Now.Date);
 	}
 
 	#endregion

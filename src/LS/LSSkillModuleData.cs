@@ -21,9 +21,9 @@ namespace LS
                     {
                         dictSkills[skillID] = newSkill(skillID, skillInfo.unLockLevel == 0 ? true :
                             LSStoryLevelModule.Inst.IsPassed(skillInfo.unLockLevel));
+                        dictSkills[skillID].slot = slot;
                     }
 
-                    dictSkills[skillID].slot = slot;
                     slot++;
                 }
             }

@@ -82,6 +82,40 @@ public class CombatTests : GameTest
     });
 
     [Fact]
+    public void AKilledSoldierLiesForItsRemovalDelay() => Isolated(() =>
+    {
+        EnterLevel();
+        GameObject soldier = Soldier("Body");
+        BehaviorDie die = soldier.AddComponent<BehaviorDie>();
+        die.timeToDestroy = 2;
+        AIController ai = soldier.GetComponent<AIController>();
+        ai.endBehavior = die;
+        ai.OnDie(); // as a lethal explosion or hit reports it
+        Assert.True(die.enabled);
+        Play("wait 1");
+        Assert.True(soldier != null);
+        Play("wait 1.5");
+        Assert.True(soldier == null);
+    });
+
+    [Fact]
+    public void AMonsterTouchedBeforeItsAttackIsAssignedKeepsItsBehaviour() => Isolated(() =>
+    {
+        EnterLevel();
+        AIController_CloseCombatMonster monster = Prefab.Spawn("{\"name\":\"Monster\",\"components\":{\"Animator\":{},\"AICharacterAttribute\":{\"attr_type\":1,\"entity_level\":1},"
+            + "\"AIController_CloseCombatMonster\":{\"entity_type\":\"EntityType_Gunner\"},\"BehaviorCloseCombatMonsterIdle\":{}}}").GetComponent<AIController_CloseCombatMonster>();
+        monster.attackBehavior = null; // set only when a monster possesses it
+        monster.startBehavior = monster.GetComponent<BehaviorCloseCombatMonsterIdle>();
+        PlayerLoop.Frame();
+        Assert.True(monster.startBehavior.enabled);
+        GameObject ally = new GameObject("Ally");
+        ally.tag = GameTags.Allies;
+        monster.SendMessage("OnTrigger", ally);
+        Assert.True(monster.startBehavior.enabled);
+        Assert.Contains(ally, monster.EnemyList);
+    });
+
+    [Fact]
     public void ATurretIdlesThenFiresAtThePlayerUntilEmptyAndReloads() => Isolated(() =>
     {
         PlayerController player = EnterLevel();

@@ -88,4 +88,16 @@ public class LocalServerTests : GameTest
         Assert.Equal("Ann", Account.nickName);
         Assert.Equal(3, LSStoryLevelModule.Inst.StoryLevelData().dictStarRank[1101]);
     });
+
+    [Fact]
+    public void TheStartKeepsTheSavedSkillSlotsAndDropsFinishedTasksGoneFromTheTable() => Isolated(() =>
+    {
+        WriteSave("\"LS.LSSkillModule\":{\"dictSkills\":{\"2\":{\"skillID\":2,\"skillLevel\":1,\"slot\":-1,\"isUnlock\":true}}},"
+            + "\"LS.LSTaskModule\":{\"FinishedTasks\":[1,99]}");
+        LogIn();
+        Assert.Equal(-1, LSSkillModule.Inst.GetSkillData().dictSkills[2].slot);
+        // a new day: the daily tasks are accepted again past the finished task the table lost
+        Assert.Contains(LSTaskModule.Instance.ActiveTaskList, t => t.TaskID == 102);
+        Assert.Equal(new[] { 1 }, LSTaskModule.Instance.FinishedTasks);
+    });
 }
